@@ -1,0 +1,20 @@
+using System.Windows.Controls;
+using MahApps.Metro.Controls;
+using Microsoft.Practices.Prism.Regions;
+
+namespace Client.CourseCenter.CourseInfo
+{
+    /// <summary>
+    /// CourseTeacherModifyMessageBox.xaml 的交互逻辑
+    /// </summary>
+    public partial class CourseTeacherModifyMessageBox : UserControl
+    {
+        public CourseTeacherModifyMessageBox(CourseDescriptionModifyMessageBoxViewModel viewModel)
+        {
+            InitializeComponent();
+            // Bindings resolve against the description view model; its InitializeCourseInfo copies
+            // the current course's description into Description.
+            DataContext = viewModel;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Client.Infrastructure.ViewModel.File;
+using Model.WebApi;
+using System.Windows;
+using Microsoft.Practices.Unity;
+using Client.Infrastructure.ViewModel;
+using Client.Infrastructure.ServiceInterface;
+using Client.Infrastructure.Helper;
+using Client.CourseCenter.Interface;
+using Client.Infrastructure;
+using Client.CourseCenter.Panel;
+using Client.Infrastructure.ContextMenuOperationBase;
+using Microsoft.Practices.ServiceLocation;
+using Client.Infrastructure.LoginEvent;
+using Microsoft.Practices.Prism.Events;
+
+namespace Client.CourseCenter
+{
+    /// <summary>
+    /// Adds nothing to AttachmentFileViewModel. CourseInfoAttachmentService resolves this type for
+    /// downloads and FileViewModel for viewing.
+    /// </summary>
+    public class CourseInfoAttachmentFileViewModel : AttachmentFileViewModel
+    {
+        public CourseInfoAttachmentFileViewModel()
+            : base()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using Client.CourseTabs.Learning.Interface;
+using MahApps.Metro.Controls;
+using Client.Infrastructure;
+using Client.Infrastructure.ServiceInterface;
+using System.Collections.Generic;
+using System.Windows.Input;
+using System.Windows.Controls;
+using MahApps.Metro.Controls.Dialogs;
+using System.Windows;
+using Client.CourseTabs.Learning.ViewModel;
+using PublishLogger;
+using Model;
+
+namespace Client.CourseCenter.Panel
+{
+    /// <summary>
+    /// NoticePanel.xaml 的交互逻辑
+    /// </summary>
+    public partial class NoticePanel : MetroTabItem, ICourseCenterContentPanel
+    {
+        private ContextMenu operateMenu = new ContextMenu();
+        /// <summary>
+        /// Static, so the selection is shared by every NoticePanel instance and outlives the panel.
+        /// </summary>
+        public static object currentItem = null;
+        public static NoticeModel currentTemp = null;
+
+        public NoticePanel(NoticePanelViewModel myNoticePanelViewModel, ILoginBusinessService loginBusinessService)
+        {
+            InitializeComponent();
+            DataContext = myNoticePanelViewModel;
+            // This panel is shown only when the selected reign lists "NoticePanel" among its
+            // modules.
+            Rules = new List<Func<bool>>()
+            {
+                () =>loginBusinessService.SelectedReign.Model.CourseCenterModules.Contains("NoticePanel"),
+            };
+            KeyDown += NoticeControl_KeyDown;
+        }
+
+        
+
+        public List<Func<bool>> Rules { get; set; }
+
+        private void ListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            try
+            {
+                currentItem = this.itemsList.SelectedItem;
+
+                // A selection that is not a NoticeModel throws here and is only logged, leaving
+                // currentItem set but currentTemp unchanged; a cleared selection sets both to
+                // null.
+                currentTemp = (NoticeModel)currentItem;
+            }
+            catch (Exception ex)
+            {
+                LogCls.WriteLog(LogCls.LogPath, "<NoticePanel.ListView_SelectionChanged>__________" + ex.Message.ToString());
+            }
+        }
+
+        private void NoticeControl_KeyDown(object sender, KeyEventArgs e)
+        {
+            // F5 opens notice entry only for an administrator login; the panel must have keyboard
+            // focus to receive it.
+            if (e.Key == Key.F5 && NoticePanelViewModel.IsLoginAdmin())
+            {
+                Add();
+            }
+        }
+        private void Add()
+        {
+            NoticePanelViewModel.SetContent();
+        }
+
+
+
+    }
+}

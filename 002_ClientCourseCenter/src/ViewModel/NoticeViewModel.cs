@@ -1,0 +1,36 @@
+using System.Collections.ObjectModel;
+using Client.Infrastructure.ContextMenuOperationBase;
+using Model;
+
+namespace Client.CourseCenter.ViewModel
+{
+    public class NoticeViewModel : ContextMenuItem
+    {
+        public NoticeModel noticeModel { get; set; }
+        public ObservableCollection<CurriculumViewModel> CurriculumList { get; set; }
+        /// <summary>
+        /// Leaves noticeModel untouched; the title reads from noticeModel, so it must be assigned
+        /// directly.
+        /// </summary>
+        public void FileWithModel(NoticeModel model)
+        {
+        }
+        public NoticeViewModel()
+        {
+            CurriculumList = new ObservableCollection<CurriculumViewModel>();
+        }
+
+        public override string ContextMenuTitle
+        {
+            get
+            {
+                // Without a notice model only the "通告内容：" prefix is returned.
+                if (noticeModel != null)
+                {
+                    return "通告内容：" + noticeModel.MessageContent;
+                }
+                return "通告内容：";
+            }
+        }
+    }
+}

@@ -1,0 +1,105 @@
+namespace Client.CourseTabs.Learning.Statistics
+{
+    using System;
+    using Microsoft.Practices.Prism.Commands;
+    using Microsoft.Practices.Prism.ViewModel;
+    using Client.CourseTabs.Learning.Interface;
+    using Client.Infrastructure.ViewModel;
+    using Client.Infrastructure.ViewModelInterface;
+    using Client.Infrastructure.ServiceInterface;
+
+    /// <summary>
+    /// Loads the learning-unit progress of whichever student is selected and exposes IsBusy so the
+    /// view can show a loading state.
+    /// </summary>
+    public class OneStudentProgressViewModel : NotificationObject, IBusy
+    {
+        private bool _isBusy;
+        private ProgressStudentViewModel _selectedStudent;
+        private readonly IStatisticsBusinessService _statisticsBusinessService;
+        private readonly IClientReportingService _clientReportingService;
+
+        /// <summary>
+        /// 获取或设置一个值，该值指示是否正忙。
+        /// </summary>
+        public bool IsBusy
+        {
+            get { return this._isBusy; }
+            private set
+            {
+                this._isBusy = value;
+                this.RaisePropertyChanged(() => this.IsBusy);
+            }
+        }
+
+        public ProgressStudentViewModel SelectedStudent
+        {
+            get
+            {
+                return _selectedStudent;
+            }
+            set
+            {
+                _selectedStudent = value;
+                this.RaisePropertyChanged(() => this.SelectedStudent);
+                // HasStudentSelected is computed from SelectedStudent, so it must be re-raised
+                // whenever the selection changes.
+                this.RaisePropertyChanged(() => this.HasStudentSelected);
+                // Clearing the selection only updates bindings; no request is made for a null
+                // student.
+                if (value != null)
+                {
+                    this.UpdateCurrentStudent();
+                }
+            }
+        }
+
+        /// <summary>
+        /// async void so it can be started from the property setter; every exception is caught here
+        /// because none could be observed by a caller.
+        /// </summary>
+        public async void UpdateCurrentStudent()
+        {
+            try
+            {
+                // A new selection made while a load is running is dropped, not queued, so the
+                // shown progress can belong to an earlier student until the selection changes
+                // again.
+                if (this.IsBusy)
+                {
+                    return;
+                }
+
+                this.IsBusy = true;
+
+                await this._statisticsBusinessService.UpdateCurrentStudentLearningUnitProgress(this.SelectedStudent);
+            }
+            catch (Exception ex)
+            {
+                this._clientReportingService.ReportError("获取该同学学习进度时发生了错误");
+                PublishLogger.LogCls.WriteLog(
+                    PublishLogger.LogCls.LogPath, "<OneStudentProgressViewModel.UpdateCurrentStudent>__________" + ex.Message.ToString());
+            }
+            finally
+            {
+                // Runs after the early return too, so a rejected second call also clears IsBusy
+                // while the first load may still be running.
+                this.IsBusy = false;
+            }
+        }
+
+        public bool HasStudentSelected
+        {
+            get { return this.SelectedStudent != null; }
+        }
+
+        /// <summary>
+        /// 初始化OneStudentProgressViewModel类的新实例。
+        /// </summary>
+        public OneStudentProgressViewModel(IStatisticsBusinessService statisticsBusinessService, IClientReportingService clientReportingService)
+        {
+            this._statisticsBusinessService = statisticsBusinessService;
+            this._clientReportingService = clientReportingService;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Client.Infrastructure.ViewModel;
+using Microsoft.Practices.Prism.Events;
+
+namespace Client.Infrastructure.GlobalEvent
+{
+  /// <summary>
+  /// Published with the course the user has just entered.
+  /// </summary>
+  public class CourseEnteredEvent : CompositePresentationEvent<CourseViewModel>
+  {
+  }
+}

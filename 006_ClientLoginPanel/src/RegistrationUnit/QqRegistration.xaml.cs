@@ -1,0 +1,47 @@
+using System.Reflection;
+using System.Windows.Controls;
+using System.Text.RegularExpressions;
+using Model.WebApi;
+namespace Client.LoginPanel.RegistrationUnit
+{
+    public partial class QqRegistration : UserControl, IRegistrationUnitBase
+    {
+
+        /// <summary>
+        /// Needs five or more digits, the first being 1 to 9. For example, "10000" passes and
+        /// "09999" fails.
+        /// </summary>
+        public Regex QqRegx = new Regex(@"[1-9]\d{4,}");
+        public QqRegistration()
+        {
+            InitializeComponent();
+        }
+
+        public void SetInitialValue(string value)
+        {
+            ValueTextBox.Text = value;
+        }
+
+        public PropertyInfo Property
+        {
+            get
+            {
+                // GetProperty returns null if UserSakaiInfoModel has no public property named
+                // "Qq".
+                return typeof(UserSakaiInfoModel).GetProperty("Qq");
+
+            }
+        }
+
+        public string Value
+        {
+            get { return ValueTextBox.Text; }
+        }
+
+
+        public bool IsValid
+        {
+            get { return QqRegx.IsMatch(ValueTextBox.Text); }
+        }
+    }
+}

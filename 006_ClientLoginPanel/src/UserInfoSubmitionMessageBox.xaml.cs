@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Client.LoginPanel.RegistrationUnit;
+
+namespace Client.LoginPanel
+{
+    /// <summary>
+    /// UserInfoSubmitionMessageBox.xaml 的交互逻辑
+    /// </summary>
+    public partial class UserInfoSubmitionMessageBox : UserControl
+    {
+        public UserInfoSubmitionMessageBox()
+        {
+            InitializeComponent();
+            Loaded += UserInfoSubmitionMessageBox_Loaded;
+        }
+        public UserInfoSubmitionMessageBoxViewModel ViewModel
+        {
+            get { return (this.DataContext as UserInfoSubmitionMessageBoxViewModel); }
+        }
+
+        /// <summary>
+        /// The list is filled once on load from the view model's units; DataContext must already be
+        /// a UserInfoSubmitionMessageBoxViewModel by then.
+        /// </summary>
+        void UserInfoSubmitionMessageBox_Loaded(object sender, RoutedEventArgs e)
+        {
+            foreach (IRegistrationUnitBase unit in ViewModel.ShouldSubmitUnits)
+            {
+                regUnitList.Items.Add(unit);
+            }
+        }
+
+        /// <summary>
+        /// Runs on preview so that setting Handled cancels the click before the button acts, as
+        /// long as any unit is invalid.
+        /// </summary>
+        private void OkButton_OnPreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (regUnitList.Items.Cast<IRegistrationUnitBase>().Any(unit => !unit.IsValid))
+            {
+                e.Handled = true;
+                ErrorText.Text = "你尚有信息未正确填写";
+                return;
+            }
+            // Only reached when every listed unit is valid, so the model never receives invalid
+            // data.
+            ViewModel.FillModelWithListItems(regUnitList.Items);
+        }
+
+    }
+}

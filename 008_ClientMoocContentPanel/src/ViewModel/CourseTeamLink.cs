@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Client.Infrastructure.ViewModelInterface;
+using Client.Infrastructure.ServiceInterface;
+using Microsoft.Practices.Prism.Commands;
+
+namespace Client.MoocContentPanel.ViewModel
+{
+    public class CourseTeamLink : ICourseLinkViewModel
+    {
+        public string LinkHeader
+        {
+            get { return "教师"; }
+        }
+        private readonly ILoginBusinessService _loginBusinessService;
+        private readonly ICourseInfoAttachmentService _courseInfoAttachmentService;
+        private readonly ICourseCenterBusinessService _courseCenterBusinessService;
+
+        public List<Func<bool>> Rules { get; private set; }
+
+        public DelegateCommand GotoLinkCommand { get; private set; }
+
+        public CourseTeamLink(ILoginBusinessService loginBusinessService, ICourseInfoAttachmentService courseInfoAttachmentService, ICourseCenterBusinessService courseCenterBusinessService)
+        {
+            _loginBusinessService = loginBusinessService;
+            _courseInfoAttachmentService = courseInfoAttachmentService;
+            _courseCenterBusinessService = courseCenterBusinessService;
+            GotoLinkCommand = new DelegateCommand(GotoLink);
+            
+            Rules = new List<Func<bool>> 
+            {
+                () =>
+                    _loginBusinessService.CurrentRegin.Model.CourseTabModules.Contains("CourseInfoPanel")
+                    ,GetAtt
+            }; 
+        }
+        public bool GetAtt()
+        {
+            return _courseCenterBusinessService.CurrentCourse.CourseDetail.HasTeacherIntro;
+        }
+        public void GotoLink()
+        {
+            _courseInfoAttachmentService.ViewCourseInfoAttachment(_courseCenterBusinessService.CurrentCourse.CourseDetail.Model.TeacherFileId);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using Client.Infrastructure.ServiceInterface;
+using Client.Infrastructure.ViewModelInterface;
+
+namespace Client.Service
+{
+    public class DirectoryConstantService : IDirectoryConstantService
+    {
+        public DirectoryConstantService(ShellViewModel shell)
+        {
+            // The directory is taken from the assembly's full name passed to FileInfo.
+            string str = shell.GetType().Assembly.FullName;
+            ApplicationDirectory = new FileInfo(str).DirectoryName;
+            // Downloaded files are cached under the application directory in the fileCacheFolder
+            // subfolder.
+            TempFileDirectory = ApplicationDirectory + "\\fileCacheFolder";
+        }
+
+        /// <summary>
+        /// Each call yields a fresh GUID-named path with no extension inside the cache folder.
+        /// </summary>
+        public string GenerateNewFilePath()
+        {
+            return TempFileDirectory + "\\" + Guid.NewGuid();
+        }
+
+        public string ApplicationDirectory { get; set; }
+
+        public string TempFileDirectory { get; set; }
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Client.Infrastructure;
+using Client.Infrastructure.DiskFileService;
+using Client.Infrastructure.MoocFileServiceReference;
+using Client.Infrastructure.ServiceInterface;
+using Client.Infrastructure.Utilities;
+using Client.Infrastructure.ViewModelInterface;
+using DotNetOpenAuth.OAuth2;
+using MahApps.Metro.Controls.Dialogs;
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.ViewModel;
+using PublishLogger;
+
+namespace Client.Service
+{
+    public class FileDownloadService : NotificationObject, IFileDownloadService
+    {
+        private readonly IFileRepositoryService _fileRepositoryService;
+
+        public FileDownloadService(IFileRepositoryService fileRepositoryService)
+        {
+            _fileRepositoryService = fileRepositoryService;
+        }
+
+        public double Progress { get; set; }
+
+        public DownloadState State { get; set; }
+
+        public async Task<FileInfo> DownloadResource(DownloadTaskModel downloadTaskModel)
+        {
+            State = DownloadState.Waiting;
+            Progress = 0;
+            var url = downloadTaskModel.DownloadUrl;
+            var extension = "";
+
+            try
+            {
+                // Preview mode uses ".xps" when the preview type mentions xps; otherwise the
+                // extension comes from the item title, lowercased.
+                if (downloadTaskModel.Mode == DownloadMode.Preview)
+                {
+                    if (downloadTaskModel.File.Model.TypePreview.Contains(@"xps"))
+                    {
+                        extension = ".xps";
+                    }
+                    else
+                    {
+                        extension = new FileInfo(downloadTaskModel.File.ContextMenuTitle).Extension.ToLower();
+                    }
+                }
+                else
+                {
+                    extension = new FileInfo(downloadTaskModel.File.ContextMenuTitle).Extension.ToLower();
+                }
+
+                // The extension is appended only when the url does not already contain it, e.g.
+                // "abc" with ".pdf" becomes "abc.pdf".
+                if (!url.Contains(extension))
+                {
+                    url = url + extension;
+                }
+            }
+            catch (Exception e)
+            {
+                // A failure while working out the extension is only logged; the download goes
+                // ahead with the url as built so far.
+                LogCls.WriteLog(LogCls.LogPath,@"<FileDownloadService.DownloadResource>__________" + e.Message.ToString());
+            }
+
+
+            // Cache lookup uses the url with the extension appended, while the record added below
+            // is keyed by the original DownloadUrl.
+            var fileState = _fileRepositoryService.CheckFileExist(url);
+            if (fileState.Exsited)
+            {
+                return fileState.FileInfo;
+            }
+
+            try
+            {
+                await Task.Factory.StartNew(() =>
+                {
+                    try
+                    {
+                        // Data goes to a ".tp" file first and is renamed only after the streams
+                        // close, so a partial download never takes the final name.
+                        var destinationFileInfo = new FileInfo(downloadTaskModel.Destination + ".tp");
+                        var client = new MoocFileServiceClient();
+                        State = DownloadState.Downloading;
+                        using (var downloadStream = client.Download(url))
+                        {
+                            using (var fileStream = new FileStream(destinationFileInfo.FullName, FileMode.Create))
+                            {
+
+
+                                var buffer = new byte[4096];
+                                var bytesRead = downloadStream.Read(buffer, 0, 4096);
+
+                                while (bytesRead > 0)
+                                {
+                                    fileStream.Write(buffer, 0, bytesRead);
+                                    // Later reads ask for at most the previous count of bytes, not
+                                    // the full buffer size.
+                                    bytesRead = downloadStream.Read(buffer, 0, bytesRead);
+                                    // The file stream's position and length are both the bytes
+                                    // written so far.
+                                    Progress = (double) fileStream.Position/(double) fileStream.Length;
+                                }
+                            }
+
+                        }
+                        File.Move(destinationFileInfo.FullName, downloadTaskModel.Destination);
+
+                    }
+                    catch (Exception e)
+                    {
+                        // Errors inside the worker are logged and set State to Error; the method
+                        // still continues below.
+                        LogCls.WriteLog(LogCls.LogPath,@"<FileDownloadService.DownloadResource>__________" + e.Message.ToString());
+                        State = DownloadState.Error;
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                State = DownloadState.Error;
+            }
+
+
+            // The record is added and State set to Done after the task whichever way it ended, and
+            // the destination is returned whether or not it exists.
+            _fileRepositoryService.EnqueueNewRecord(downloadTaskModel.DownloadUrl, downloadTaskModel.Destination);
+            State = DownloadState.Done;
+            var fileInfo = new FileInfo(downloadTaskModel.Destination);
+
+            return fileInfo;
+        }
+    }
+}
