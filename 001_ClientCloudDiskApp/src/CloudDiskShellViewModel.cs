@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModelInterface;
 

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Client.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Model.WebApi;
 using System.Windows.Input;
 

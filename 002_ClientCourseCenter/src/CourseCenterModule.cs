@@ -4,10 +4,10 @@ using Client.CourseCenter.Panel;
 using Client.CourseCenter.Service;
 using Client.Infrastructure;
 using Client.Infrastructure.Configurations;
-using Client.Infrastructure.WeiXinAnnoucement;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace Client.CourseCenter
 {

@@ -1,16 +1,14 @@
 using Client.Infrastructure.ViewModel.File;
 using Model.WebApi;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ServiceInterface;
-using Client.Infrastructure.Helper;
 using Client.CourseCenter.Interface;
 using Client.Infrastructure;
 using Client.CourseCenter.Panel;
 using Client.Infrastructure.ContextMenuOperationBase;
-using Microsoft.Practices.ServiceLocation;
-using Client.Infrastructure.LoginEvent;
+using CommonServiceLocator;
 using Microsoft.Practices.Prism.Events;
 
 namespace Client.CourseCenter

@@ -8,7 +8,7 @@ using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModel.File;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using MahApps.Metro.Controls.Dialogs;
 using Model;
 using Model.WebApi;

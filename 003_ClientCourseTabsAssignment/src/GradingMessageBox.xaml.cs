@@ -5,7 +5,7 @@ using Client.CourseTabs.Assignment.ViewModel;
 using Client.Infrastructure;
 using Client.Infrastructure.ServiceInterface;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Client.CourseTabs.Assignment
 {

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Client.CourseTabs.Assignment.Panel;
-using Client.Infrastructure.Panel;
 using MahApps.Metro.Controls.Dialogs;
 
 namespace Client.CourseTabs.Assignment

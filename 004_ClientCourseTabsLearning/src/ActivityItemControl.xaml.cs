@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Client.Infrastructure;
 using Client.Infrastructure.ServiceInterface;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.Behavior;
 using Model.WebApi;
 

@@ -2,8 +2,6 @@ using System;
 using Client.Infrastructure;
 using Client.Infrastructure.ServiceInterface;
 using System.Threading.Tasks;
-using Microsoft.Threading.Tasks;
-using ThreadingTaskExtension = Microsoft.Threading.Tasks;
 
 namespace Client.CourseTabs.Learning
 {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel.File;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PublishLogger;
 
 namespace Client.Infrastructure

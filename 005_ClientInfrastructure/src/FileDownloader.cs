@@ -6,7 +6,7 @@ using Client.Infrastructure.MoocFileServiceReference;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.Utilities;
 using Client.Infrastructure.ViewModel.File;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PublishLogger;
 
 namespace Client.Infrastructure

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using Client.Infrastructure.ServiceInterface;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Model.WebApi;

@@ -5,8 +5,9 @@ using Client.LoginPanel.Interface;
 using Client.LoginPanel.Service;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
+using Unity.Lifetime;
 
 namespace Client.LoginPanel
 {

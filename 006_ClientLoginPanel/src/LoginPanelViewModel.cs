@@ -3,12 +3,9 @@ using System.Windows;
 using Client.Infrastructure;
 using Client.Infrastructure.Configurations;
 using Client.Infrastructure.GlobalEvent;
-using Client.Infrastructure.Helpers;
-using Client.Infrastructure.Model;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewInterface;
 using Client.Infrastructure.ViewModel;
-using Client.LoginPanel.Constant;
 using Client.LoginPanel.Interface;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
@@ -17,10 +14,9 @@ using Microsoft.Practices.Prism.ViewModel;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Model.WebApi;
-using Client.LoginPanel.View;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Linq;
 namespace Client.LoginPanel
 {

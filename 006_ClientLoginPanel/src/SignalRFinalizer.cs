@@ -1,10 +1,12 @@
+using System;
+using System.Threading.Tasks;
 using Client.Infrastructure.ServiceInterface;
 using PublishLogger;
 
 namespace Client.LoginPanel
 {
     /// <summary>
-    /// Holds the client token service; it has no members of its own beyond the constructor.
+    /// Stops the hub connection of the client token service when the client exits.
     /// </summary>
     public class SignalRFinalizer:IFinalizer
     {
@@ -14,6 +16,24 @@ namespace Client.LoginPanel
         public SignalRFinalizer(IClientTokenService clientTokenService)
         {
             _clientTokenService = clientTokenService;
+        }
+
+        /// <summary>
+        /// Runs on a worker thread; a failure is logged, so the finalizers after this one still run.
+        /// </summary>
+        public Task TaskToFinalize()
+        {
+            return Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    _clientTokenService.StopConnection();
+                }
+                catch (Exception ex)
+                {
+                    LogCls.WriteLog(LogCls.LogPath, "<SignalRFinalizer.TaskToFinalize>__________" + ex.Message.ToString());
+                }
+            });
         }
     }
 }

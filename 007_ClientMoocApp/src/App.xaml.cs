@@ -5,20 +5,16 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows;
 using System.Windows.Threading;
-using Client.CourseTabs.Learning.Tab.TestPaper;
 using Client.Infrastructure;
-using Client.Infrastructure.CommonServices;
 using Client.Infrastructure.Configurations;
-using Client.Infrastructure.DiagnosisReportInfrastructure;
-using Client.Infrastructure.Execeptions;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.Utilities;
 using Client.MoocApp.Properties;
 using MahApps.Metro.Controls;
 using Client.Service;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using PublishLogger;
 
 namespace Client.MoocApp

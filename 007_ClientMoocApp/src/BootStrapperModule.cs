@@ -8,7 +8,8 @@ using Client.Service;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.UnityExtensions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using System.ComponentModel.Composition;
 using System.Windows;
 

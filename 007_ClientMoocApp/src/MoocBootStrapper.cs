@@ -8,9 +8,6 @@ using Client.BehaviorReporter;
 using Client.CourseTabs.Learning;
 using Client.Infrastructure;
 using Client.Infrastructure.Configurations;
-using Client.Infrastructure.DiagnosisReportInfrastructure;
-using Client.Infrastructure.Execeptions;
-using Client.Infrastructure.Managers;
 using Client.Infrastructure.Utilities;
 using Client.LoginPanel;
 using Client.MoocContentPanel;
@@ -21,8 +18,8 @@ using Client.CourseCenter;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.UnityExtensions;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using PublishLogger;
 
 namespace Client.MoocApp

@@ -1,18 +1,15 @@
 using System.Collections.ObjectModel;
-using Client.CourseTabs.Learning.Tab.TestPaper;
 using Client.Infrastructure;
 using Client.Infrastructure.Configurations;
 using Client.Infrastructure.GlobalEvent;
-using Client.Infrastructure.ManagerInterface;
 using Client.Infrastructure.ServiceInterface;
-using Client.Infrastructure.Services;
 using Client.Infrastructure.Utilities;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModelInterface;
 using Client.MoocApp.Properties;
 using Microsoft.Practices.Prism.Events;
 using System.Linq;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Client.MoocApp
 {

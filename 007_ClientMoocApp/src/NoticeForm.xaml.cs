@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using Client.CourseCenter.Panel;
-using Client.Infrastructure.Interface.VM;
 using Microsoft.Practices.Prism.Regions;
 using Model;
 using PublishLogger;

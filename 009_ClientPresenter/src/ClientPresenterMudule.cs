@@ -3,7 +3,8 @@ using Client.Infrastructure.ViewInterface;
 using Client.Infrastructure.ViewModelInterface;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace Client.Presenter
 {

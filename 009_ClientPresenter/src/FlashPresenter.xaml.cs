@@ -7,7 +7,6 @@ using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism;
 
 using PublishLogger;
-using Client.Infrastructure.Event;
 using Client.Infrastructure.ServiceInterface;
 
 namespace Client.Presenter

@@ -3,9 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using Xceed.Wpf.Toolkit.Zoombox;
+using Microsoft.Practices.Prism;
 
 using PublishLogger;
-using Client.Infrastructure.Event;
 using Client.Infrastructure.ServiceInterface;
 
 namespace Client.Presenter

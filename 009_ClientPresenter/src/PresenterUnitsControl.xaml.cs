@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Controls;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Client.Infrastructure.ViewModel.File;
 using Client.Infrastructure.ServiceInterface;
 using Model;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Client.Infrastructure;
-using Client.Infrastructure.Events;
 using Client.Infrastructure.MoocFileServiceReference;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.Utilities;

@@ -6,7 +6,7 @@ namespace Client.Service
     using Client.Infrastructure;
     using Client.Infrastructure.ServiceInterface;
     using Client.Infrastructure.Utilities;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     public class ClientReportingService : IClientReportingService
     {

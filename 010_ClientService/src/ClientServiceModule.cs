@@ -6,7 +6,8 @@ namespace Client.Service
 
     using Microsoft.Practices.Prism.Modularity;
     using Microsoft.Practices.Prism.Regions;
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Lifetime;
 
     public class ClientServiceModule : IModule
     {

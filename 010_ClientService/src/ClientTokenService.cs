@@ -17,7 +17,6 @@ namespace Client.Service
     using DotNetOpenAuth.OAuth2;
 
     using Microsoft.AspNet.SignalR.Client;
-    using Microsoft.Threading.Tasks;
 
     using Model;
     using Model.WebApi;

@@ -7,7 +7,7 @@ using Client.Infrastructure.ContextMenuOperationBase;
 using Client.Infrastructure.ViewModelInterface;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using Client.Infrastructure;
-using Client.Infrastructure.DiskFileService;
 using Client.Infrastructure.MoocFileServiceReference;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.Utilities;

@@ -1,6 +1,5 @@
 using Client.Infrastructure;
 using Client.Infrastructure.ServiceInterface;
-using Client.Infrastructure.ViewModels;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Regions;
@@ -8,7 +7,7 @@ using Model.WebApi;
 using System;
 using System.Diagnostics;
 using System.Windows;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Practices.Prism.Regions.Behaviors;
 using PublishLogger;
 

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Client.Infrastructure.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Client.Infrastructure.ServiceInterface;
 using Client.CourseCenter.Panel;
 

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Client.CourseCenter.Interface;
 using Client.Infrastructure;
-using Client.Infrastructure.RequestNavigateCommand;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewInterface;
 using Client.Infrastructure.ViewModel;

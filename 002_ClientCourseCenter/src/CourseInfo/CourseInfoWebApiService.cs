@@ -1,11 +1,10 @@
 using System;
 using System.Threading.Tasks;
-using Client.Infrastructure.Json;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Collections.Generic;
 using Client.Infrastructure.ServiceInterface;
-using Microsoft.Practices.Unity;
+using Unity;
 using Newtonsoft.Json;
 using Model;
 

@@ -9,11 +9,9 @@ using Client.CourseCenter.Interface;
 using Client.Infrastructure;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
-using Client.Infrastructure.Helper;
 using PublishLogger;
 using Model.WebApi;
-using Client.Infrastructure.LoginEvent;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Practices.Prism.Events;
 
 namespace Client.CourseCenter.CourseInfo

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Client.CourseCenter.Interface;
 using MahApps.Metro.Controls;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.WebApi;
 using System.ComponentModel;
 using Client.Infrastructure.ServiceInterface;

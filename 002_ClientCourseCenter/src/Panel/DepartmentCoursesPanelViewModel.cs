@@ -8,7 +8,7 @@ using Client.CourseCenter.ViewModel;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PublishLogger;
 
 namespace Client.CourseCenter.Panel

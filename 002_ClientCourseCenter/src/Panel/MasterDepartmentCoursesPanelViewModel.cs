@@ -8,7 +8,7 @@ using Client.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.WebApi;
 using PublishLogger;
 using System;

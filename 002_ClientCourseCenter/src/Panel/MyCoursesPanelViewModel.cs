@@ -8,7 +8,7 @@ using Client.Infrastructure.ViewModelInterface;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using Model;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.WebApi;
 using Client.Infrastructure.ServiceInterface;
 

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using System.Windows;
-using Client.CourseTabs.Learning.ViewModel;
 using PublishLogger;
 using Model;
 

@@ -8,7 +8,7 @@ using Client.CourseCenter.Interface;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Client.CourseCenter.ViewModel;
 using Microsoft.Practices.Prism.ViewModel;
 using System.IO;

@@ -15,7 +15,7 @@ using System.Windows;
 using Client.CourseCenter.Panel;
 using MahApps.Metro.Controls.Dialogs;
 using MahApps.Metro.Controls;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Client.Infrastructure.Extensions;
 using PublishLogger;
 

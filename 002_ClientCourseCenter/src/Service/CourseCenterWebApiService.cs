@@ -13,7 +13,7 @@ using Model;
 using System.Net.Http;
 using Model.WebApi;
 using Newtonsoft.Json;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Client.CourseCenter.Service
 {

@@ -9,7 +9,7 @@ using Client.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.WebApi;
 
 namespace Client.CourseTabs.Assignment.Panel

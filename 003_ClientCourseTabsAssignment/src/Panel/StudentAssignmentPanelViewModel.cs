@@ -3,7 +3,6 @@ using Client.CourseTabs.Assignment.Interface;
 using Client.CourseTabs.Assignment.ViewModel;
 using Client.Infrastructure.Exceptions;
 using Client.Infrastructure.GlobalEvent;
-using Client.Infrastructure.GlobalStaticVariable;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModel.File;
@@ -11,7 +10,7 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.WebApi;
 using PublishLogger;
 

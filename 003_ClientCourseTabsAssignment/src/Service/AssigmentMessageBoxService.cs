@@ -5,7 +5,7 @@ using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel.File;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.WebApi;
 using PublishLogger;
 using System;

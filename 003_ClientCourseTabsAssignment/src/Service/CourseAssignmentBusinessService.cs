@@ -1,7 +1,7 @@
 using Client.Infrastructure.ServiceInterface;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model;
 using Model.WebApi;
 using System;

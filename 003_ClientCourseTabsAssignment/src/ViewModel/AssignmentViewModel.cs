@@ -12,7 +12,7 @@ namespace Client.CourseTabs.Assignment.ViewModel
     /// <summary>
     /// A homework item of the current course, with its due state and a context menu entry.
     /// </summary>
-    public class AssignmentViewModel : ContextMenuOperationBase.ContextMenuItem
+    public class AssignmentViewModel : Client.Infrastructure.ContextMenuOperationBase.ContextMenuItem
     {
         #region Field
 

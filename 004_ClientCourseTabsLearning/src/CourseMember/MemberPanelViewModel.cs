@@ -5,13 +5,10 @@ using Client.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.ViewModel;
 using Client.Infrastructure.ViewModelInterface;
 using Model.Behavior;
-using Client.CourseTabs.Learning.Core;
 using Client.CourseTabs.Learning.Service;
 using System.Collections.ObjectModel;
-using org.service.client.core.utils;
 using Client.Infrastructure.GlobalEvent;
 using Microsoft.Practices.Prism.Events;
-using ThreadingTaskExtension = Microsoft.Threading.Tasks;
 
 namespace Client.CourseTabs.Learning.CourseMember
 {

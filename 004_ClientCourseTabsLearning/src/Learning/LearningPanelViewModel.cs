@@ -1,4 +1,3 @@
-using Client.Infrastructure.Behavior;
 using Client.Infrastructure.ViewModelInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ServiceInterface;
@@ -9,9 +8,6 @@ using Microsoft.Practices.Prism.ViewModel;
 using Model;
 using Microsoft.Practices.Prism.Commands;
 using Client.Infrastructure.ViewModel.File;
-using Model.Reporting;
-using Client.Infrastructure.Commands;
-using Client.Infrastructure.AppStatus;
 using Client.Infrastructure;
 using Client.Infrastructure.ViewModel.Folder;
 using Client.Infrastructure.Exceptions;

@@ -8,7 +8,7 @@ using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModel.File;
 using Client.Infrastructure.ViewModel.Folder;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.WebApi;
 
 namespace Client.CourseTabs.Learning.Learning

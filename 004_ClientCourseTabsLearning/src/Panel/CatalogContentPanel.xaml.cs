@@ -2,14 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Client.Infrastructure;
-using Client.Infrastructure.Enumeration;
-using Client.Infrastructure.File;
-using Client.Infrastructure.GlobalData;
-using Client.Infrastructure.ServiceInterface.Base;
 using Client.Infrastructure.Utilities;
 using Client.Infrastructure.ViewModel.File;
-using Client.Infrastructure.WebService;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.Behavior;
 using Model.WebApi;
 

@@ -1,10 +1,8 @@
 using System.Windows;
-using Client.Infrastructure.ViewModel.WebApiModel;
 using MahApps.Metro.Controls;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Client.Infrastructure;
-using Client.Infrastructure.AppStatus;
 using Client.Infrastructure.Exceptions;
 using Client.Infrastructure.Utilities;
 using Client.Infrastructure.ViewModelInterface;

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Client.Infrastructure.RegionNavigation;
 using Microsoft.Practices.Prism.Regions;
 using MahApps.Metro.Controls;
 

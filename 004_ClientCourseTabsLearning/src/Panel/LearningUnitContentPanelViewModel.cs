@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Client.Infrastructure.GlobalEvent;
-using Client.Infrastructure.RegionNavigation;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModelInterface;
@@ -10,7 +9,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using Client.Infrastructure.ViewModel.Folder;
-using Microsoft.Threading.Tasks;
 using Model.WebApi;
 using PublishLogger;
 

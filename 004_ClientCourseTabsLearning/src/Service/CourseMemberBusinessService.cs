@@ -1,9 +1,8 @@
 using Model.WebApi;
 using Client.CourseTabs.Member;
-using Client.CourseTabs.Member.Interface;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Client.CourseTabs.Member.Interface;
 using Client.Infrastructure.ServiceInterface;
 using Model.WebApi;
 using Newtonsoft.Json;

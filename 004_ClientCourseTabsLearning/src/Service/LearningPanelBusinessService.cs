@@ -1,25 +1,20 @@
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
-using Microsoft.Threading.Tasks;
+using CommonServiceLocator;
+using Unity;
 using PublishLogger;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using Client.CourseTabs.Learning.Event;
 using Client.CourseTabs.Learning.Interface;
-using Client.CourseTabs.Learning.ViewModel;
 using Client.Infrastructure;
-using Client.Infrastructure.Event;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModel.File;
 using Client.Infrastructure.ViewModel.Folder;
 using Model;
-using Model.Enum;
 using Model.WebApi;
 
 namespace Client.CourseTabs.Learning.Service

@@ -5,7 +5,7 @@ using Client.CourseTabs.Learning.Learning;
 using Client.Infrastructure.ServiceInterface;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Client.Infrastructure.ViewModel.Folder;
 using Client.Infrastructure.ViewModel.File;
 using System.Threading.Tasks;

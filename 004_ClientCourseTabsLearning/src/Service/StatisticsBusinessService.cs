@@ -4,7 +4,6 @@ using Client.CourseTabs.Learning.Interface;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Logging;
-using Model.Entity;
 using Model.WebApi;
 using PublishLogger;
 using System.Collections.ObjectModel;

@@ -7,13 +7,11 @@ using Client.CourseTabs.Learning.Interface;
 using Client.Infrastructure;
 using Client.Infrastructure.GlobalEvent;
 using Client.Infrastructure.ServiceInterface;
-using Client.Infrastructure.ServiceInterface.Base;
-using Client.Infrastructure.UtilityInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModelInterface;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.Behavior;
 using Model.WebApi;
 

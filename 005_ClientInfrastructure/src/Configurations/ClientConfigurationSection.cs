@@ -12,7 +12,7 @@ namespace Client.Infrastructure.Configurations
         /// Each attribute is marked required. The defaults DESIGN, "Dark" and "Blue" are what the
         /// properties report on a section whose values were never loaded or set.
         /// </summary>
-        private static readonly ConfigurationProperty _ClientMode = new ConfigurationProperty("ClientMode", typeof(ClientModeEnum), ClientModeEnum.DESIGN, ConfigurationPropertyOptions.IsRequired);
+        private static readonly ConfigurationProperty _ClientMode = new ConfigurationProperty("ClientMode", typeof(ClientMode), ClientMode.DESIGN, ConfigurationPropertyOptions.IsRequired);
         private static readonly ConfigurationProperty _Theme = new ConfigurationProperty("Theme", typeof(string), "Dark", ConfigurationPropertyOptions.IsRequired);
         private static readonly ConfigurationProperty _Accent = new ConfigurationProperty("Accent", typeof(string), "Blue", ConfigurationPropertyOptions.IsRequired);
         private static ConfigurationPropertyCollection _properties;
@@ -25,7 +25,7 @@ namespace Client.Infrastructure.Configurations
             };
         }
 
-        public ClientModeEnum ClientMode { get { return (ClientModeEnum)this["ClientMode"]; } set { this["ClientMode"] = value; } }
+        public ClientMode ClientMode { get { return (ClientMode)this["ClientMode"]; } set { this["ClientMode"] = value; } }
         public string Theme { get { return (string)this["Theme"]; } set { this["Theme"] = value; } }
         public string Accent { get { return (string)this["Accent"]; } set { this["Accent"] = value; } }
 

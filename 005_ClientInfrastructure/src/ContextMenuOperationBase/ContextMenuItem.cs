@@ -3,7 +3,7 @@ namespace Client.Infrastructure.ContextMenuOperationBase
     using Client.Infrastructure.ViewModelInterface;
     using Microsoft.Practices.Prism.Commands;
     using Microsoft.Practices.Prism.ViewModel;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using System.Collections.Generic;
 
     /// <summary>

@@ -1,5 +1,5 @@
 using Client.Infrastructure.ServiceInterface;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.IO;
 using System.Windows;

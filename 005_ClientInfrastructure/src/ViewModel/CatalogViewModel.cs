@@ -4,7 +4,7 @@ using System.Linq;
 using Client.Infrastructure.ServiceInterface;
 using Microsoft.Practices.Prism.ViewModel;
 using Model.WebApi;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Collections.ObjectModel;
 
 namespace Client.Infrastructure.ViewModel

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using Microsoft.Practices.Prism.ViewModel;
 using Model.WebApi;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model;
 using Client.Infrastructure.ViewModel.File;
 

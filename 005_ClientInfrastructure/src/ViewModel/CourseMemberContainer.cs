@@ -6,7 +6,7 @@ using Client.Infrastructure.ServiceInterface;
 using Microsoft.Practices.Prism.ViewModel;
 using Model;
 using Model.WebApi;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Client.Infrastructure.ViewModel
 {

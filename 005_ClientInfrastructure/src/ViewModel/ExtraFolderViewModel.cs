@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel.File;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model.WebApi;
 using Client.Infrastructure.ViewModel.Folder;
 

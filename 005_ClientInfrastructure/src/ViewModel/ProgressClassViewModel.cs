@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Client.Infrastructure.ServiceInterface;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Client.Infrastructure.ViewModel
 {

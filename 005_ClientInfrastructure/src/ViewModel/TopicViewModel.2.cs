@@ -5,8 +5,7 @@ using System.Collections.ObjectModel;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ContextMenuOperationBase;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.ServiceLocation;
-using Client.Infrastructure.ViewModelLocation;
+using CommonServiceLocator;
 using PublishLogger;
 
 namespace Client.Infrastructure.ViewModel
@@ -16,7 +15,7 @@ namespace Client.Infrastructure.ViewModel
     /// CurrentCourse.IsAboveAssistant, and CurrentCourse must be set before any of these members
     /// are read.
     /// </summary>
-    public class TopicViewModel : ContextMenuItem
+    public partial class TopicViewModel : ContextMenuItem
     {
         private readonly ICourseCenterBusinessService _courseCenterBusinessService;
         private readonly IExceptionCollectingService _exceptionCollectingService;

@@ -9,16 +9,15 @@ using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using Model.WebApi;
 using Model;
-using Client.Infrastructure.Utils;
 using System.Windows.Threading;
 using System.Collections.ObjectModel;
 using Client.Infrastructure.Configurations;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModel.File;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Win32;
-using Microsoft.Practices.Unity;
+using Unity;
 using Client.Infrastructure.ViewInterface;
 using PublishLogger;
 

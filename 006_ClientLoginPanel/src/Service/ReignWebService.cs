@@ -4,7 +4,7 @@ using MahApps.Metro.Controls;
 using Model.WebApi;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Client.LoginPanel.Interface;
 
 namespace Client.LoginPanel.Service

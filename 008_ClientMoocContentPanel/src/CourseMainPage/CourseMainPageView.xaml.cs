@@ -8,7 +8,6 @@ using Client.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Regions;
 using Client.CourseCenter;
 using Client.CourseCenter.Interface;
-using Client.Infrastructure.StaticHelper;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Model.WebApi;

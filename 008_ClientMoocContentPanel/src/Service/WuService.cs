@@ -10,7 +10,7 @@ using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.MoocContentPanel.Interface;
 using MahApps.Metro.Controls.Dialogs;
-using Microsoft.Practices.Unity;
+using Unity;
 using Model;
 using PublishLogger;
 

@@ -1,7 +1,7 @@
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel.Folder;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Model;
 using Model.WebApi;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using Client.Infrastructure.ServiceInterface;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Win32;
 using Model;
 using Model.WebApi;

@@ -5,7 +5,7 @@ using Microsoft.Practices.Prism.Commands;
 using System.Collections.ObjectModel;
 using Client.Infrastructure.ViewModel.File;
 using Client.Infrastructure.ContextMenuOperationBase;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Client.Infrastructure.ViewModel.Folder
 {

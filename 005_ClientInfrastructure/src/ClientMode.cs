@@ -3,7 +3,7 @@ namespace Client.Infrastructure
     /// <summary>
     /// DESIGN has the value zero, so it is the default mode.
     /// </summary>
-    public enum ClientModeEnum
+    public enum ClientMode
     {
         DESIGN,
         QUATAZA,

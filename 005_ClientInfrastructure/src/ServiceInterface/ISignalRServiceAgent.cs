@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+
+namespace Client.Infrastructure.ServiceInterface
+{
+    /// <summary>
+    /// 通过 SignalR 修改和删除教务处公告
+    /// </summary>
+    public interface ISignalRServiceAgent
+    {
+        Task EditAnnouncement(Model.WeiXinAnnouncement announcement);
+        Task DeleteAnnouncement(string announcementId);
+    }
+}

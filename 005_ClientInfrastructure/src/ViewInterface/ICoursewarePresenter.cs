@@ -1,0 +1,9 @@
+namespace Client.Infrastructure.ViewInterface
+{
+    /// <summary>
+    /// 课件窗口（一个 Window）
+    /// </summary>
+    public interface ICoursewarePresenter
+    {
+    }
+}
