@@ -14,6 +14,7 @@ using Microsoft.Practices.Prism.ViewModel;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Model.WebApi;
+using Client.LoginPanel.View;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using CommonServiceLocator;
@@ -166,15 +167,15 @@ namespace Client.LoginPanel
                 return false;
             }
            
+            // A login already running holds the lock, so a second click returns at once.
+            if (_loginlock)
+            {
+                return false;
+            }
+            _loginlock = true;
             String step = "";
             try
             {
-                if (_loginlock)
-                {
-                    _loginlock = true;
-                    return false;
-                    
-                }
                 await _metroMessageBoxService.ShowProgressDialog("正在登陆……");
                 step = "Step1";
                 var authState = await _clientTokenService.GetToken(InputUserName, InputPassword);

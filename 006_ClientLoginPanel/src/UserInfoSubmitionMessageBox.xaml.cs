@@ -27,6 +27,8 @@ namespace Client.LoginPanel
         /// </summary>
         void UserInfoSubmitionMessageBox_Loaded(object sender, RoutedEventArgs e)
         {
+            // The view model builds the units the selected reign asks for when the view loads.
+            ((Microsoft.Practices.Prism.Commands.DelegateCommand)ViewModel.OnLoadedCommand).Execute();
             foreach (IRegistrationUnitBase unit in ViewModel.ShouldSubmitUnits)
             {
                 regUnitList.Items.Add(unit);

@@ -15,6 +15,7 @@ namespace Client.LoginPanel
         {
             InitializeComponent();
             DataContext = viewModel;
+            Loaded += (sender, e) => viewModel.LoadedCommand.Execute();
         }
     }
 }

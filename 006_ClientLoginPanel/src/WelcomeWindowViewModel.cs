@@ -73,6 +73,12 @@ namespace Client.LoginPanel
             try
             {
                 await _clientTokenService.WebApiServiceWorkingCheck();
+                // A remembered login signs in again with the saved token, once the check has
+                // created the HTTP client.
+                if (_clientUserNameTokenLoader.IsRememberLoginInfo)
+                {
+                    await InitializeFromSavedToken();
+                }
                 // Runs only after the check completed without throwing.
                 Enter();
             }

@@ -101,7 +101,7 @@ namespace Client.Presenter
 
         public bool IsCloudDisk
         {
-            get { return AppConfigurationManager.App == AppEnum.Mooc; }
+            get { return AppConfigurationManager.App == AppEnum.CloudDisk; }
         }
     }
 }

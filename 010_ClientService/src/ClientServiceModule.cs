@@ -28,6 +28,8 @@ namespace Client.Service
 
             _container.RegisterType<IClientReportingService, ClientReportingService>(
                 new ContainerControlledLifetimeManager());
+            // The error reporter shown in ErrorReportRegion is the one ClientReportingService reports to.
+            _container.RegisterType<ClientErrorReporter>(new ContainerControlledLifetimeManager());
             _container.RegisterType<IContextMenuViewModel, ContextMenuViewModel>(
                 new ContainerControlledLifetimeManager());
 

@@ -125,6 +125,8 @@ namespace Client.Service
 
         public void StopConnection()
         {
+            // A connection stopped on purpose is not a lost one, so the handler reporting that goes first.
+            _hubConnection.Closed -= ConnectionClosed;
             if(this._hubConnection.State != ConnectionState.Disconnected)
             {
                 this._hubConnection.Stop();

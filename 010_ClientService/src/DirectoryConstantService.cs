@@ -9,8 +9,8 @@ namespace Client.Service
     {
         public DirectoryConstantService(ShellViewModel shell)
         {
-            // The directory is taken from the assembly's full name passed to FileInfo.
-            string str = shell.GetType().Assembly.FullName;
+            // The directory is the one the shell's assembly was loaded from.
+            string str = shell.GetType().Assembly.Location;
             ApplicationDirectory = new FileInfo(str).DirectoryName;
             // Downloaded files are cached under the application directory in the fileCacheFolder
             // subfolder.

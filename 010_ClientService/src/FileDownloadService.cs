@@ -29,7 +29,7 @@ namespace Client.Service
 
         public async Task<FileInfo> DownloadResource(DownloadTaskModel downloadTaskModel)
         {
-            State = DownloadState.Waiting;
+            State = DownloadState.Ready;
             Progress = 0;
             var url = downloadTaskModel.DownloadUrl;
             var extension = "";
@@ -38,7 +38,7 @@ namespace Client.Service
             {
                 // Preview mode uses ".xps" when the preview type mentions xps; otherwise the
                 // extension comes from the item title, lowercased.
-                if (downloadTaskModel.Mode == DownloadMode.Preview)
+                if (downloadTaskModel.Mode == DownloadMode.ForClientPreview)
                 {
                     if (downloadTaskModel.File.Model.TypePreview.Contains(@"xps"))
                     {
@@ -69,8 +69,7 @@ namespace Client.Service
             }
 
 
-            // Cache lookup uses the url with the extension appended, while the record added below
-            // is keyed by the original DownloadUrl.
+            // The cache is looked up and recorded under the url with the extension appended.
             var fileState = _fileRepositoryService.CheckFileExist(url);
             if (fileState.Exsited)
             {
@@ -115,23 +114,23 @@ namespace Client.Service
                     }
                     catch (Exception e)
                     {
-                        // Errors inside the worker are logged and set State to Error; the method
+                        // Errors inside the worker are logged and set State to Failed; the method
                         // still continues below.
                         LogCls.WriteLog(LogCls.LogPath,@"<FileDownloadService.DownloadResource>__________" + e.Message.ToString());
-                        State = DownloadState.Error;
+                        State = DownloadState.Failed;
                     }
                 });
             }
             catch (Exception ex)
             {
-                State = DownloadState.Error;
+                State = DownloadState.Failed;
             }
 
 
-            // The record is added and State set to Done after the task whichever way it ended, and
+            // The record is added and State set to Downloaded after the task whichever way it ended, and
             // the destination is returned whether or not it exists.
-            _fileRepositoryService.EnqueueNewRecord(downloadTaskModel.DownloadUrl, downloadTaskModel.Destination);
-            State = DownloadState.Done;
+            _fileRepositoryService.EnqueueNewRecord(url, downloadTaskModel.Destination);
+            State = DownloadState.Downloaded;
             var fileInfo = new FileInfo(downloadTaskModel.Destination);
 
             return fileInfo;

@@ -30,7 +30,7 @@ namespace Client.Service
         {
             Repository = new FileRepository();
             Assembly assembly = Assembly.GetExecutingAssembly();
-            var fileInfo = new FileInfo(assembly.FullName);
+            var fileInfo = new FileInfo(assembly.Location);
             DirectoryInfo directory = fileInfo.Directory;
             // The XML record is kept in "filerepo.dll" beside the assembly despite being XML.
             _repositoryXmlPath = directory.FullName+"/filerepo.dll";

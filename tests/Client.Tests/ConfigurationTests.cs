@@ -11,7 +11,7 @@ namespace Client.Tests
         {
             AppConfigurationManager.InitAppConfiguration("design");
 
-            Assert.Equal("http://127.0.0.1:5000/", AppConfigurationManager.HostConfigurationSection.MoocWebApiHostIpPort);
+            Assert.Equal("http://127.0.0.1:5079/", AppConfigurationManager.HostConfigurationSection.MoocWebApiHostIpPort);
             Assert.Equal("Blue", AppConfigurationManager.ClientConfigurationSection.Accent);
             // The sections of the other modes are added to the exe configuration with defaults.
             var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);

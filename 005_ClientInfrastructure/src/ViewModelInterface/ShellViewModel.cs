@@ -72,7 +72,7 @@ namespace Client.Infrastructure.ViewModelInterface
         {
             get
             {
-                return AppConfigurationManager.App == AppEnum.MOOC;
+                return AppConfigurationManager.App == AppEnum.CloudDisk;
             }
         }
 
@@ -82,9 +82,8 @@ namespace Client.Infrastructure.ViewModelInterface
 
         public void ShowFilePresenter()
         {
-            // The owner is set only when one is already present, so a presenter with no owner is
-            // shown unowned.
-            if (((Window)FilePresenter).Owner != null)
+            // A presenter with no owner yet gets the main window as owner.
+            if (((Window)FilePresenter).Owner == null)
             {
                 ((Window)FilePresenter).Owner = Application.Current.MainWindow;
             }
@@ -103,10 +102,8 @@ namespace Client.Infrastructure.ViewModelInterface
 
         public void ShowLearningRegion()
         {
-            // This tests the FilePresenter's owner, not the CoursewarePresenter's, so the
-            // courseware window gets the main window as owner only when the file window already
-            // has one.
-            if (((Window)FilePresenter).Owner != null)
+            // The courseware window with no owner yet gets the main window as owner.
+            if (((Window)CoursewarePresenter).Owner == null)
             {
                 ((Window)CoursewarePresenter).Owner = Application.Current.MainWindow;
             }

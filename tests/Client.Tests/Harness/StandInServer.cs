@@ -1,0 +1,82 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Http;
+using System.Threading;
+using Xunit;
+
+namespace Client.Tests.Harness
+{
+    /// <summary>
+    /// Starts stubs/MoocServer on the port the tests' App.config names; the tests that use it
+    /// form one collection, whose end stops it.
+    /// </summary>
+    public class StandInServer : IDisposable
+    {
+        public const string Collection = "stand-in server";
+        public const string BaseAddress = "http://127.0.0.1:5079/";
+
+        private static readonly Lazy<Process> Server = new Lazy<Process>(Start);
+
+        public static void EnsureStarted()
+        {
+            var unused = Server.Value;
+        }
+
+        public void Dispose()
+        {
+            if (Server.IsValueCreated && !Server.Value.HasExited)
+            {
+                Server.Value.Kill();
+            }
+        }
+
+        private static Process Start()
+        {
+            var root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Client.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+            }
+            var dll = Path.Combine(root, "stubs", "MoocServer", "bin", "Debug", "net10.0", "MoocServer.dll");
+            var process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --urls " + BaseAddress)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            });
+            process.OutputDataReceived += (s, e) => { };
+            process.ErrorDataReceived += (s, e) => { };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+
+            using (var client = new HttpClient())
+            {
+                for (var i = 0; i < 150; i++)
+                {
+                    try
+                    {
+                        client.GetStringAsync(BaseAddress + "MOOC/Status/ServerTime").Wait();
+                        // A server left over from another run would answer too, while this one
+                        // could not take the port and has stopped.
+                        if (process.HasExited)
+                        {
+                            break;
+                        }
+                        return process;
+                    }
+                    catch
+                    {
+                        Thread.Sleep(200);
+                    }
+                }
+            }
+            throw new InvalidOperationException("The stand-in server did not start: " + dll);
+        }
+    }
+
+    [CollectionDefinition(StandInServer.Collection)]
+    public class StandInServerCollection : ICollectionFixture<StandInServer>
+    {
+    }
+}

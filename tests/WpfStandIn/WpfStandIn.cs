@@ -1,0 +1,53 @@
+// Test-only stand-in for WPF (PresentationCore and PresentationFramework), which Mono on Linux
+// does not have. Mono must load every type a loaded class or a compiled method names, so the
+// clients' non-UI code (view models and services that mention a window, the clipboard or a
+// control on paths the tests do not take) can only run if these types exist. They only carry the
+// names and members the tested code refers to: no rendering, no input, no real window. The test
+// project copies the two assemblies into its output; the clients on Windows use real WPF.
+#if CORE
+namespace System.Windows.Media
+{
+    public class Visual : DependencyObject { }
+}
+
+namespace System.Windows
+{
+    public class UIElement : Media.Visual { }
+
+    public static class Clipboard
+    {
+        private static string _text = "";
+        public static void SetText(string text) { _text = text; }
+        public static string GetText() { return _text; }
+    }
+}
+#else
+namespace System.Windows
+{
+    public class FrameworkElement : UIElement
+    {
+        public object DataContext { get; set; }
+    }
+
+    public class Window : Controls.ContentControl { }
+
+    public class Application : Threading.DispatcherObject
+    {
+        public static Application Current { get { return null; } }
+        public Window MainWindow { get; set; }
+        public void Shutdown() { }
+    }
+}
+
+namespace System.Windows.Controls
+{
+    public class Control : FrameworkElement { }
+
+    public class ContentControl : Control
+    {
+        public object Content { get; set; }
+    }
+
+    public class UserControl : ContentControl { }
+}
+#endif
