@@ -94,7 +94,8 @@ namespace Client.Tests
                 await finalizer.TaskToFinalize();
             }
 
-            await Assert.ThrowsAsync<InvalidOperationException>(() => hub.Invoke("Ping"));
+            var error = await Assert.ThrowsAsync<InvalidOperationException>(() => hub.Invoke("Ping"));
+            Assert.Contains("disconnected", error.Message);
             var recordFile = Path.Combine(Path.GetDirectoryName(typeof(Client.Service.FileRepositoryService).Assembly.Location), "filerepo.dll");
             Assert.Contains(cached, File.ReadAllText(recordFile));
         }

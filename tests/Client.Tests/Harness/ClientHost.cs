@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows;
 using Client.Agent.QUATAZA;
@@ -90,30 +88,22 @@ namespace Client.Tests.Harness
         }
 
         /// <summary>
-        /// What the welcome view's startup check does before a login: it creates the token
-        /// service's HTTP client (the check itself also shuts a WPF application down on a
-        /// version mismatch, so it cannot run here).
+        /// Logs in as the MOOC client does at start: the welcome view's startup check (server
+        /// version, HTTP client), the shell's loading of the remembered credentials, then the
+        /// login panel's login with the typed user name and password.
         /// </summary>
-        public void CreateHttpClientAsTheStartupCheckDoes()
+        public async Task<LoginPanelViewModel> LogIn(string userName, string password)
         {
-            typeof(ClientTokenService).GetField("_client", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(Resolve<IClientTokenService>(), new HttpClient());
-        }
-
-        /// <summary>
-        /// The steps of LoginPanelViewModel.TryLogin below its message boxes: token, hub
-        /// connection, user info, current user.
-        /// </summary>
-        public async Task<UserInfoViewModel> LogIn(string userName, string password)
-        {
-            CreateHttpClientAsTheStartupCheckDoes();
-            var tokenService = Resolve<IClientTokenService>();
-            var authState = await tokenService.GetToken(userName, password);
-            await tokenService.SetTokenAndStartHubConnection(authState.AccessToken);
-            var user = Resolve<UserInfoViewModel>();
-            user.FillWithModel(await Resolve<ILoginWebApiService>().GetUserInfo());
-            Resolve<ILoginBusinessService>().SetCurrentUser(user);
-            return user;
+            await Resolve<IClientTokenService>().WebApiServiceWorkingCheck();
+            Resolve<IClientUserNameTokenLoader>().InitAppConfiguration();
+            var loginPanel = Resolve<LoginPanelViewModel>();
+            loginPanel.PanelUserName = userName;
+            loginPanel.PanelPassword = password;
+            if (!await loginPanel.TryLogin())
+            {
+                throw new System.InvalidOperationException("Login refused: " + string.Join(" / ", MessageBox.Shown));
+            }
+            return loginPanel;
         }
     }
 
