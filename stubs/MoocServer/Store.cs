@@ -1,9 +1,10 @@
 // Stand-in server data: all the stand-in servers keep, in memory, loaded straight from seed.json (camelCase names).
-// A new area adds a list property here (with its class below) and its entries to seed.json; take Lock around every use.
+// A new area adds its lists in a file of its own (Store.<Area>.cs: `public partial class Store`, with its classes) and
+// its entries to seed.json; take Lock around every use.
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
-public class Store
+public partial class Store
 {
     public static readonly JsonSerializerOptions Json = new(JsonSerializerDefaults.Web);
 

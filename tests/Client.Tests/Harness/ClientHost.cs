@@ -26,7 +26,7 @@ namespace Client.Tests.Harness
     /// load where WPF is absent, so the modules whose Initialize names views are mirrored here
     /// registration by registration; the message boxes are recorded instead of shown.
     /// </summary>
-    public class ClientHost : UnityBootstrapper
+    public partial class ClientHost : UnityBootstrapper
     {
         public ClientHost()
         {
@@ -67,7 +67,22 @@ namespace Client.Tests.Harness
             c.RegisterType<UserInfoSubmitionMessageBoxViewModel>(new ContainerControlledLifetimeManager());
             c.RegisterType<UserRegisterationMessageBoxViewModel>(new ContainerControlledLifetimeManager());
             c.RegisterType<IFinalizer, SignalRFinalizer>("SignalRFinalizer", new ContainerControlledLifetimeManager());
+
+            // The other parts' modules, each mirrored in a file of its own (ClientHost.<Part>.cs).
+            RegisterCourseCenter(c);
+            RegisterLearning(c);
+            RegisterAssignment(c);
+            RegisterContentPanel(c);
+            RegisterMoocApp(c);
+            RegisterCloudDisk(c);
         }
+
+        partial void RegisterCourseCenter(IUnityContainer c);
+        partial void RegisterLearning(IUnityContainer c);
+        partial void RegisterAssignment(IUnityContainer c);
+        partial void RegisterContentPanel(IUnityContainer c);
+        partial void RegisterMoocApp(IUnityContainer c);
+        partial void RegisterCloudDisk(IUnityContainer c);
 
         public RecordingMessageBox MessageBox { get; } = new RecordingMessageBox();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
@@ -8,13 +9,13 @@ using Xunit;
 namespace Client.Tests.Harness
 {
     /// <summary>
-    /// Starts stubs/MoocServer on the port the tests' App.config names; the tests that use it
+    /// Starts stubs/MoocServer at the address the tests' App.config names; the tests that use it
     /// form one collection, whose end stops it.
     /// </summary>
     public class StandInServer : IDisposable
     {
         public const string Collection = "stand-in server";
-        public const string BaseAddress = "http://127.0.0.1:5079/";
+        public static readonly string BaseAddress = ConfigurationManager.AppSettings["AuthorizationServerBaseAddress"];
 
         private static readonly Lazy<Process> Server = new Lazy<Process>(Start);
 
