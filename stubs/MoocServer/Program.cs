@@ -22,5 +22,6 @@ AttachmentRoutes.Map(app, store);
 UserRoutes.Map(app, store);
 FileServiceRoutes.Map(app, store);
 SignalRRoutes.Map(app, store);
+OnlineRoutes.Map(app, store);
 
 app.Run();

@@ -1,6 +1,7 @@
 using System.Net.Http;
 using System.Threading.Tasks;
 using DotNetOpenAuth.OAuth2;
+using Microsoft.AspNet.SignalR.Client;
 
 namespace Client.Infrastructure.ServiceInterface
 {
@@ -14,5 +15,6 @@ namespace Client.Infrastructure.ServiceInterface
         Task SetTokenAndStartHubConnection(string token);
         Task<bool> WebApiServiceWorkingCheck();
         void StopConnection();
+        IHubProxy GetMoocHubProxy();
     }
 }
