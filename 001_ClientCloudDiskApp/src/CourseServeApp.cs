@@ -74,25 +74,25 @@ namespace Client.CloudDiskApp
         protected override void ConfigureModuleCatalog()
         {
             base.ConfigureModuleCatalog();
-            // Parsing ignores case. A null, empty or unknown Mode falls back to LOCAL. A numeric
+            // Parsing ignores case. A null, empty or unknown Mode falls back to DESIGN. A numeric
             // string still parses even when it matches no member, and then no agent module is
             // added.
             if (!Enum.TryParse<ClientMode>(Mode, true, out AppConfigurationManager.Mode))
             {
-                AppConfigurationManager.Mode = ClientMode.LOCAL;
+                AppConfigurationManager.Mode = ClientMode.DESIGN;
             }
 
-            // Exactly one agent module is added per named mode. LOCAL loads the same agent module
+            // Exactly one agent module is added per named mode. DESIGN loads the same agent module
             // as QUATAZA.
             switch (AppConfigurationManager.Mode)
             {
-                case ClientMode.ALMEVIA:
+                case ClientMode.CYSARIO:
                     InjectModule(typeof(Agent.CYSARIO.CYSARIOAgentModule));
                     break;
                 case ClientMode.QUATAZA:
                     InjectModule(typeof(Agent.QUATAZA.QUATAZAAgentModule));
                     break;
-                case ClientMode.LOCAL:
+                case ClientMode.DESIGN:
                     InjectModule(typeof(Agent.QUATAZA.QUATAZAAgentModule));
                     break;
             }

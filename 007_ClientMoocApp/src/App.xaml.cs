@@ -28,7 +28,10 @@ namespace Client.MoocApp
             ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ServerCertificateValidationCallback);
             base.OnStartup(e);
 
-            IsAppAlreadyRunning();
+            if (IsAppAlreadyRunning())
+            {
+                return;
+            }
 
             // Expects at least two arguments, mode then version; fewer throw
             // IndexOutOfRangeException outside the try.
@@ -55,7 +58,10 @@ namespace Client.MoocApp
             return sslPolicyErrors == SslPolicyErrors.None;
         }
 
-        private static void IsAppAlreadyRunning()
+        /// <summary>
+        /// True when another copy is running and the user chose to keep it, so this start stops.
+        /// </summary>
+        private static bool IsAppAlreadyRunning()
         {
             var currentProcess = Process.GetCurrentProcess();
 
@@ -73,7 +79,7 @@ namespace Client.MoocApp
                 if (result == System.Windows.MessageBoxResult.Cancel)
                 {
                     System.Windows.Application.Current.Shutdown();
-                    return;
+                    return true;
                 }
                 var previousProcesses =
                     processes.Where(p => p.Id != currentProcess.Id);
@@ -93,6 +99,7 @@ namespace Client.MoocApp
                     }
                 }
             }
+            return false;
         }
     }
 }

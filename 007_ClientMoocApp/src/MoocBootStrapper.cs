@@ -80,12 +80,12 @@ namespace Client.MoocApp
             // Only these three values add an agent module; any other parsed value adds none.
             switch (AppConfigurationManager.Mode)
             {
-                case ClientMode.Cysario:
+                case ClientMode.CYSARIO:
 
                     InjectModule(typeof(CYSARIOAgentModule));
                     break;
 
-                case ClientMode.Quataza:
+                case ClientMode.QUATAZA:
 
                     InjectModule(typeof(QUATAZAAgentModule));
                     break;
