@@ -22,5 +22,7 @@ AttachmentRoutes.Map(app, store);
 UserRoutes.Map(app, store);
 FileServiceRoutes.Map(app, store);
 SignalRRoutes.Map(app, store);
+CourseCenterRoutes.Map(app, store);
+NoticeRoutes.Map(app, store);
 
 app.Run();
