@@ -34,7 +34,7 @@ namespace Client.CourseCenter
             // The course model travels with a type flag and is converted to text, so a drop target
             // has to read the flag before it uses Data.
             var dragP = new DragDropContainer{ Data = courseVM.Model,
-                                               DragDropDataType = (DragDropType)DragDropTypeFlag.CloudDiskeCourse
+                                               DragDropDataType = (DragDropType)DragDropType.CloudDiskeCourse
             };
 
             var text = dragP.ToText();

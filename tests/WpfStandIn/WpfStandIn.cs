@@ -49,5 +49,12 @@ namespace System.Windows.Controls
     }
 
     public class UserControl : ContentControl { }
+
+    public class ItemsControl : Control { }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public class Selector : ItemsControl { }
 }
 #endif

@@ -76,12 +76,12 @@ namespace Client.CourseCenter.CourseInfo
         public override async void OnMessageBoxOk()
         {
             await HideDialog();
+            // A press that arrives while an earlier save is still awaiting the service returns
+            // here without calling it again.
+            if (_locked) return;
+            _locked = true;
             try
             {
-                // A press that arrives while an earlier save is still awaiting the service returns
-                // here without calling it again.
-                if (_locked) return;
-                _locked = true;
                 await
                     _courseInfoWebApiService.ModifyCourseDescription(CurrentCourse.Model.Id, Description);
                 // The course is reloaded after saving, so CourseDetail shows what the server

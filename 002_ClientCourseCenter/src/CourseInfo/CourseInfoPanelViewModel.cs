@@ -117,12 +117,12 @@ namespace Client.CourseCenter.CourseInfo
 
         private async void EditCourseTeacher()
         {
+            // Return before touching the flag, so the finally of this call does not clear a
+            // lock held by another action.
+            if (_locked) return;
+            _locked = true;
             try
             {
-                // Return before touching the flag, so the finally of this call does not clear a
-                // lock held by another action.
-                if (_locked) return;
-                _locked = true;
                 var view = ServiceLocator.Current.GetInstance<CourseTeacherModifyMessageBox>();
                 var vm = ServiceLocator.Current.GetInstance<CourseTeacherModifyMessageBoxViewModel>();
                 var messageBox = _metroMessageBoxService.WireUpDialogMessgaBox(view, vm);
@@ -163,11 +163,11 @@ namespace Client.CourseCenter.CourseInfo
 
         private async void LogoUploaded(JsonFilePostModel obj)
         {
+            // A logo upload that arrives while another action holds the lock is dropped.
+            if (_locked) return;
+            _locked = true;
             try
             {
-                // A logo upload that arrives while another action holds the lock is dropped.
-                if (_locked) return;
-                _locked = true;
                 // The icon is set from the uploaded file's URL, not from a file id.
                 await _courseInfoWebApiService.ModifyCourseIcon(CurrentCourse.Model.Id, obj.UrlOrg);
                 // Fire-and-forget: the lock clears before the refresh finishes, and refresh errors
@@ -250,11 +250,11 @@ namespace Client.CourseCenter.CourseInfo
         /// </summary>
         public async Task ModifyInfo(Func<string, string, Task> action, FileModel fileModel)
         {
+            // When locked, the action is never invoked and no message is shown.
+            if (_locked) return;
+            _locked = true;
             try
             {
-                // When locked, the action is never invoked and no message is shown.
-                if (_locked) return;
-                _locked = true;
                 await action(CurrentCourse.Model.Id, fileModel.Id);
                 // The success message is awaited inside the try, so the lock stays held until it
                 // is dismissed.
@@ -278,10 +278,10 @@ namespace Client.CourseCenter.CourseInfo
 
         private async void EditCourseDescrition()
         {
+            if (_locked) return;
+            _locked = true;
             try
             {
-                if (_locked) return;
-                _locked = true;
                 var view = ServiceLocator.Current.GetInstance<CourseDescriptionModifyMessageBox>();
                 var vm = ServiceLocator.Current.GetInstance<CourseDescriptionModifyMessageBoxViewModel>();
                 var messageBox = _metroMessageBoxService.WireUpDialogMessgaBox(view, vm);

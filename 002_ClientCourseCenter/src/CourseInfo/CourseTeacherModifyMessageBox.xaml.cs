@@ -9,11 +9,9 @@ namespace Client.CourseCenter.CourseInfo
     /// </summary>
     public partial class CourseTeacherModifyMessageBox : UserControl
     {
-        public CourseTeacherModifyMessageBox(CourseDescriptionModifyMessageBoxViewModel viewModel)
+        public CourseTeacherModifyMessageBox(CourseTeacherModifyMessageBoxViewModel viewModel)
         {
             InitializeComponent();
-            // Bindings resolve against the description view model; its InitializeCourseInfo copies
-            // the current course's description into Description.
             DataContext = viewModel;
         }
     }

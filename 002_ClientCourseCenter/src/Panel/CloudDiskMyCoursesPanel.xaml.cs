@@ -15,6 +15,7 @@ namespace Client.CourseCenter.Panel
         {
             InitializeComponent();
             DataContext = cloudDiskMyCoursesPanelViewModel;
+            Loaded += (sender, e) => cloudDiskMyCoursesPanelViewModel.LoadedCommand.Execute();
         }
 
         /// <summary>

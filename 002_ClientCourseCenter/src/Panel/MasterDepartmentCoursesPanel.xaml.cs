@@ -25,6 +25,7 @@ namespace Client.CourseCenter.Panel
                 () =>loginBusinessService.SelectedReign.Model.CourseCenterModules.Contains("MasterDepartmentCoursesPanel"),
                 () => AppConfigurationManager.App == AppEnum.Teacher
             };
+            Loaded += (sender, e) => masterDepartmentCoursesPanelViewModel.LoadedCommand.Execute();
         }
 
         public List<Func<bool>> Rules { get; set; }

@@ -92,12 +92,10 @@ namespace Client.CourseCenter.Panel
         private bool _locked;
         public async Task UpdateDepartmentCourses()
         {
+            if (_locked) return;
+            _locked = true;
             try
             {
-                // The check sits inside the try, so the early return still runs the finally and
-                // clears the flag set by the running load.
-                if (_locked) return;
-                _locked = true;
                 // Reign comes from CurrentRegin here but from SelectedReign in UpdateDepartments.
                 var reighoId = this._loginBusinessService.CurrentRegin.Model.ReignId;
                 var departmentCourses = await _courseCenterWebApiService.GetDepartmentCourses(reighoId, _courseCenterBusinessService.CurrentTerm.TermId,
@@ -133,10 +131,10 @@ namespace Client.CourseCenter.Panel
         /// </summary>
         public async void UpdateDepartments()
         {
+            if (_locked) return;
+            _locked = true;
             try
             {
-                if (_locked) return;
-                _locked = true;
                 var departments =
                     await _courseCenterWebApiService.GetDepartments(_loginBusinessService.SelectedReign.Model.ReignId);
                 // Cleared only after a successful fetch; the list keeps its earlier entries on

@@ -10,6 +10,7 @@ using MahApps.Metro.Controls.Dialogs;
 using System.Windows;
 using PublishLogger;
 using Model;
+using Client.CourseCenter.ViewModel;
 
 namespace Client.CourseCenter.Panel
 {
@@ -36,6 +37,7 @@ namespace Client.CourseCenter.Panel
                 () =>loginBusinessService.SelectedReign.Model.CourseCenterModules.Contains("NoticePanel"),
             };
             KeyDown += NoticeControl_KeyDown;
+            Loaded += (sender, e) => myNoticePanelViewModel.LoadedCommand.Execute();
         }
 
         
@@ -48,10 +50,8 @@ namespace Client.CourseCenter.Panel
             {
                 currentItem = this.itemsList.SelectedItem;
 
-                // A selection that is not a NoticeModel throws here and is only logged, leaving
-                // currentItem set but currentTemp unchanged; a cleared selection sets both to
-                // null.
-                currentTemp = (NoticeModel)currentItem;
+                // The list holds notice view models; a cleared selection sets both to null.
+                currentTemp = currentItem == null ? null : ((NoticeViewModel)currentItem).noticeModel;
             }
             catch (Exception ex)
             {

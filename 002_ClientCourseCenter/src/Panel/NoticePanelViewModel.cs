@@ -47,7 +47,7 @@ namespace Client.CourseCenter.Panel
         }
 
         public ObservableCollection<CurriculumViewModel> DepartmentCurricula { get; set; }
-        public ObservableCollection<NoticeModel> noticesList { get; set; }
+        public ObservableCollection<NoticeViewModel> noticesList { get; set; }
         public ObservableCollection<CourseViewModel> CurriculumCourses { get; set; }
         public DelegateCommand LoadedCommand { get; set; }
 
@@ -59,7 +59,7 @@ namespace Client.CourseCenter.Panel
             _loginBusinessService = loginBusinessService;
             _courseCenterInnerBusinessService = courseCenterInnerBusinessService;
             _courseCenterBusinessService = courseCenterBusinessService;
-            noticesList = new ObservableCollection<NoticeModel>();
+            noticesList = new ObservableCollection<NoticeViewModel>();
             DepartmentCurricula = new ObservableCollection<CurriculumViewModel>();
             CurriculumCourses = new ObservableCollection<CourseViewModel>();
             LoadedCommand = new DelegateCommand(OnLoaded);
@@ -85,7 +85,7 @@ namespace Client.CourseCenter.Panel
                     {
                         var noticeViewModel = ServiceLocator.Current.GetInstance<NoticeViewModel>();
                         noticeViewModel.FileWithModel(item);
-                        noticesList.Add(item);
+                        noticesList.Add(noticeViewModel);
                     }
                 }
                 if (list != null)
@@ -94,7 +94,7 @@ namespace Client.CourseCenter.Panel
                     {
                         var noticeViewModel = ServiceLocator.Current.GetInstance<NoticeViewModel>();
                         noticeViewModel.FileWithModel(item);
-                        noticesList.Add(item);
+                        noticesList.Add(noticeViewModel);
                     }
                 }
                 GetLoginInfo();
@@ -139,9 +139,17 @@ namespace Client.CourseCenter.Panel
                 return false;
         }
 
+        /// <summary>
+        /// 公告服务器的地址，取自 appSettings 的 NoticeServerBaseAddress
+        /// </summary>
+        private static string NoticeServerBaseAddress
+        {
+            get { return System.Configuration.ConfigurationManager.AppSettings["NoticeServerBaseAddress"]; }
+        }
+
         public static ObservableCollection<NoticeModel> GetNotices()
         {
-            string url = @"http://messages.example/getSystemMessage.json?start=0&type=1";
+            string url = NoticeServerBaseAddress + @"getSystemMessage.json?start=0&type=1";
             HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(new Uri(url));
             request.Timeout = 500000;
             request.Method = @"POST";
@@ -171,7 +179,7 @@ namespace Client.CourseCenter.Panel
 
         public static ObservableCollection<NoticeModel> GetImportantNotices()
         {
-            string url = @"http://messages.example/getSystemMessage.json?start=0&type=11";
+            string url = NoticeServerBaseAddress + @"getSystemMessage.json?start=0&type=11";
             HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(new Uri(url));
             request.Timeout = 500000;
             request.Method = @"POST";
@@ -207,7 +215,7 @@ namespace Client.CourseCenter.Panel
             string content = Uri.EscapeDataString(NoticePanel.currentTemp.MessageContent ?? string.Empty);
             string messageType = type;
 
-            String url = @"http://messages.example/updateSysMessage.json?id=" + id + "&content=" + content + "&type=" + messageType;
+            String url = NoticeServerBaseAddress + @"updateSysMessage.json?id=" + id + "&content=" + content + "&type=" + messageType;
             HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(new Uri(url));
             request.Timeout = 500000;
             request.Method = @"POST";
@@ -229,7 +237,7 @@ namespace Client.CourseCenter.Panel
             string messageType = type;
             string messageSource = type;
             string messageContent = Uri.EscapeDataString(content ?? string.Empty);
-            string url = @"http://messages.example/addMessage.json?messageId=" + readId + "&messageSender=" + sendder + "&messageReceiver=" + readder + "&messageType=" + messageType + "&messageSource=" + messageSource + "&messageContent=" + messageContent;
+            string url = NoticeServerBaseAddress + @"addMessage.json?messageId=" + readId + "&messageSender=" + sendder + "&messageReceiver=" + readder + "&messageType=" + messageType + "&messageSource=" + messageSource + "&messageContent=" + messageContent;
 
             HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(new Uri(url));
             request.Timeout = 500000;

@@ -22,9 +22,9 @@ namespace Client.CourseCenter.Service
                 {
                     TermId = "201302",
                     TermTitle = "2013年秋",
-                    ForumUrl = "http://203.0.113.163:8080/",
-                    ForumServiceUrl = "http://203.0.113.163:8080/jsprunWS/",
-                    QuizUrl = "http://203.0.113.158/",
+                    ForumUrl = _forumHost,
+                    ForumServiceUrl = _forumHost + "jsprunWS/",
+                    QuizUrl = _quizHost,
                     TermLinks = new List<string>()
                     {"BbsLink","QuizLink"},
                     ForumIdGenerator = Get201302201401ForumId
@@ -33,9 +33,9 @@ namespace Client.CourseCenter.Service
                 {
                     TermId = "201401",
                     TermTitle = "2014年春",
-                    ForumUrl = "http://203.0.113.163:8080/",
-                    ForumServiceUrl = "http://203.0.113.163:8080/jsprunWS/",
-                    QuizUrl = "http://203.0.113.158/",
+                    ForumUrl = _forumHost,
+                    ForumServiceUrl = _forumHost + "jsprunWS/",
+                    QuizUrl = _quizHost,
                      TermLinks = new List<string>()
                     {"BbsLink","QuizLink"},
                     ForumIdGenerator = Get201302201401ForumId
@@ -44,9 +44,9 @@ namespace Client.CourseCenter.Service
                 {
                     TermId = "201403",
                     TermTitle = "2014年夏",
-                    ForumUrl = "http://203.0.113.163:8080/201402/",
-                    ForumServiceUrl = "http://203.0.113.163:8080/jsprunWS201402/",
-                    QuizUrl = "http://203.0.113.158/",
+                    ForumUrl = _forumHost + "201402/",
+                    ForumServiceUrl = _forumHost + "jsprunWS201402/",
+                    QuizUrl = _quizHost,
                      TermLinks = new List<string>()
                     {"BbsLink","QuizLink"},
                     ForumIdGenerator = GetForumId
@@ -56,9 +56,9 @@ namespace Client.CourseCenter.Service
                 {
                     TermId = "201402",
                     TermTitle = "2014年秋",
-                    ForumUrl = "http://203.0.113.163:8080/201402/",
-                    ForumServiceUrl = "http://203.0.113.163:8080/jsprunWS201402/",
-                    QuizUrl = "http://203.0.113.158/",
+                    ForumUrl = _forumHost + "201402/",
+                    ForumServiceUrl = _forumHost + "jsprunWS201402/",
+                    QuizUrl = _quizHost,
                      TermLinks = new List<string>()
                     {"BbsLink","QuizLink"},
                     ForumIdGenerator = GetForumId
@@ -72,6 +72,12 @@ namespace Client.CourseCenter.Service
 
         public string CurrentTermId { get; private set; }
 
+        /// <summary>
+        /// 论坛和测验服务器的地址，取自 appSettings 的 TermForumBaseAddress 和 TermQuizBaseAddress
+        /// </summary>
+        private string _forumHost;
+        private string _quizHost;
+
         public TermService()
         {
 
@@ -83,6 +89,8 @@ namespace Client.CourseCenter.Service
             // Null when the CurrentTermId key is absent from appSettings; nothing here checks that
             // it matches a listed TermId.
             CurrentTermId = System.Configuration.ConfigurationManager.AppSettings.Get("CurrentTermId");
+            _forumHost = System.Configuration.ConfigurationManager.AppSettings.Get("TermForumBaseAddress");
+            _quizHost = System.Configuration.ConfigurationManager.AppSettings.Get("TermQuizBaseAddress");
         }
 
 

@@ -8,12 +8,9 @@ namespace Client.CourseCenter.ViewModel
     {
         public NoticeModel noticeModel { get; set; }
         public ObservableCollection<CurriculumViewModel> CurriculumList { get; set; }
-        /// <summary>
-        /// Leaves noticeModel untouched; the title reads from noticeModel, so it must be assigned
-        /// directly.
-        /// </summary>
         public void FileWithModel(NoticeModel model)
         {
+            noticeModel = model;
         }
         public NoticeViewModel()
         {

@@ -62,9 +62,9 @@ namespace Client.Infrastructure.ViewModel
                 Model.Description = "尚未添加课堂信息";
             }
             RaisePropertyChanged(()=>Description);
-            // Teachers are appended, not replaced, so calling this again adds the same teachers
-            // twice. Each teacher's Role is overwritten with Teacher before the member view model
-            // is filled.
+            // Teachers are replaced on every refill. Each teacher's Role is overwritten with
+            // Teacher before the member view model is filled.
+            Teachers.Clear();
             foreach (var teacher in model.MyTeacherList)
             {
                 teacher.Role = UserSakaiRoleEnum.Teacher;
