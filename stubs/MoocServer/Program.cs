@@ -23,5 +23,7 @@ UserRoutes.Map(app, store);
 FileServiceRoutes.Map(app, store);
 SignalRRoutes.Map(app, store);
 OnlineRoutes.Map(app, store);
+CourseCenterRoutes.Map(app, store);
+NoticeRoutes.Map(app, store);
 
 app.Run();
