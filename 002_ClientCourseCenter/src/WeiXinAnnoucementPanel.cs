@@ -16,6 +16,7 @@ namespace Client.CourseCenter
         {
             InitializeComponent();
             DataContext = weiXinAnnoucementPanelViewModel;
+            Loaded += (sender, e) => weiXinAnnoucementPanelViewModel.OnLoadedCommand.Execute();
             // The tab is shown only when this rule returns true, i.e. the selected reign's
             // course-centre modules include this panel's name. The lambda reads SelectedReign each
             // time it runs, so it follows later login changes.

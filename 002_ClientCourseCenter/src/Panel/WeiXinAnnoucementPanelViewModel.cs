@@ -1,9 +1,12 @@
+using System;
 using System.Collections.ObjectModel;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModelInterface;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
+using CommonServiceLocator;
+using PublishLogger;
 
 namespace Client.CourseCenter.Panel
 {
@@ -11,6 +14,12 @@ namespace Client.CourseCenter.Panel
     {
         private readonly ILoginBusinessService _loginBusinessService;
         private readonly IExceptionCollectingService _exceptionCollectingService;
+        private readonly ISignalRServiceAgent _signalRServiceAgent;
+
+        /// <summary>
+        /// The hub sends ten announcements a page; a shorter page is the last one.
+        /// </summary>
+        private const int PageSize = 10;
 
 
         /// <summary>
@@ -61,14 +70,48 @@ namespace Client.CourseCenter.Panel
         public bool IsTheFirstPage { get; set; }
 
         /// <summary>
-        /// The commands are not created here and stay null until they are assigned elsewhere.
+        /// Loading shows the first page; refresh reloads the current one.
         /// </summary>
         public WeiXinAnnoucementPanelViewModel(ILoginBusinessService loginBusinessService,
-            IExceptionCollectingService exceptionCollectingService)
+            IExceptionCollectingService exceptionCollectingService, ISignalRServiceAgent signalRServiceAgent)
         {
             _loginBusinessService = loginBusinessService;
             _exceptionCollectingService = exceptionCollectingService;
+            _signalRServiceAgent = signalRServiceAgent;
             Annoucments = new ObservableCollection<WeiXinAnnouncementViewModel>();
+            OnLoadedCommand = new DelegateCommand(() => LoadPage(1));
+            RefreshCommand = new DelegateCommand(() => LoadPage(CurrentPage));
+            PreviousPageCommand = new DelegateCommand(() => LoadPage(CurrentPage - 1), () => !IsTheFirstPage);
+            NextPageCommand = new DelegateCommand(() => LoadPage(CurrentPage + 1), () => !IsTheEndPage);
+        }
+
+        /// <summary>
+        /// A failure is collected and logged, and the page shown stays as it was.
+        /// </summary>
+        private async void LoadPage(int page)
+        {
+            try
+            {
+                var announcements = await _signalRServiceAgent.GetAnnouncements(page);
+                Annoucments.Clear();
+                foreach (var announcement in announcements)
+                {
+                    var viewModel = ServiceLocator.Current.GetInstance<WeiXinAnnouncementViewModel>();
+                    viewModel.FillWithModel(announcement);
+                    Annoucments.Add(viewModel);
+                }
+                CurrentPage = page;
+                CurrentPageString = "第" + page + "页";
+                IsTheFirstPage = page <= 1;
+                IsTheEndPage = Annoucments.Count < PageSize;
+                PreviousPageCommand.RaiseCanExecuteChanged();
+                NextPageCommand.RaiseCanExecuteChanged();
+            }
+            catch (Exception ex)
+            {
+                _exceptionCollectingService.Collect(ex);
+                LogCls.WriteLog(LogCls.LogPath, "<WeiXinAnnoucementPanelViewModel.LoadPage>__________" + ex.Message.ToString());
+            }
         }
 
         public string Header

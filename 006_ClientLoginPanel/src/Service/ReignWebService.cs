@@ -27,7 +27,7 @@ namespace Client.LoginPanel.Service
             // Every entry keeps these rules: each name in UserSubmitProperties also appears in
             // UserShowingProperties, and field names use the same names as the registration units
             // report, such as "Qq" and "Email". Entries "1", "6" and "7" differ only in id and
-            // name. Entry "2" adds "Wechat" to the shown and submitted fields and uses
+            // name, but for the academic-office announcements entry "1" shows. Entry "2" adds "Wechat" to the shown and submitted fields and uses
             // MasterDepartmentCoursesPanel. Entry "3" drops DepartmentCoursesPanel,
             // TotalScorePanel and QuizLink, lists its tabs in a different order, and submits only
             // "Email". Entry "4" drops DepartmentCoursesPanel and QuizLink, and shows and submits
@@ -41,7 +41,7 @@ namespace Client.LoginPanel.Service
                     AllowRegister = false,
                     ReignId="1",
                     ReignName="本科生教学",
-                    CourseCenterModules = new List<string>(){"MyCoursesPanel","NoticePanel","DepartmentCoursesPanel"},
+                    CourseCenterModules = new List<string>(){"MyCoursesPanel","NoticePanel","DepartmentCoursesPanel","WeiXinAnnoucementPanel"},
                     CourseTabModules =
                         new List<string>
                             ()
