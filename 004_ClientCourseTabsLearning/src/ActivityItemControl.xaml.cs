@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Client.Infrastructure;
 using Client.Infrastructure.ServiceInterface;
+using Client.Infrastructure.ViewModel.Folder;
 using CommonServiceLocator;
 using Model.Behavior;
 using Model.WebApi;
@@ -14,11 +15,16 @@ namespace Client.CourseTabs.Learning
     public partial class ActivityItemControl : UserControl
     {
         /// <summary>
-        /// Code-behind only loads the XAML; this class declares no members of its own.
+        /// Code-behind loads the XAML and starts the upload of a file into this activity.
         /// </summary>
         public ActivityItemControl()
         {
             InitializeComponent();
+        }
+
+        private void AddFileButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            FolderFileUpload.Show(((ActivityFolderViewModel)DataContext).AddFileToThisFolder);
         }
     }
 }

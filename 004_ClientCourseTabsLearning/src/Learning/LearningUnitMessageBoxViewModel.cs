@@ -93,11 +93,13 @@ namespace Client.CourseTabs.Learning.Learning
             TempLearningUnit.LearningTime = CurrentLearningUnit.Model.LearningTime;
             TempLearningUnit.Id = CurrentLearningUnit.Model.Id;
             TempLearningUnit.Title = CurrentLearningUnit.Model.Title;
+            TempLearningUnit.ParentId = CurrentLearningUnit.Model.ParentId;
+            TempLearningUnit.Order = CurrentLearningUnit.Model.Order;
         }
 
         /// <summary>
-        /// Builds the payload from the edited model. The attachment field carries the unit's
-        /// Model.Id when any attachment view model is set, and null otherwise.
+        /// Builds the payload from the edited model. The attachment field carries the attachment
+        /// file's Id when an attachment view model is set, and null otherwise.
         /// </summary>
         public void EndEdit()
         {
@@ -105,7 +107,7 @@ namespace Client.CourseTabs.Learning.Learning
             SubmitionModel.Title = CurrentLearningUnit.Model.Title;
             SubmitionModel.Guidance = CurrentLearningUnit.Model.Guidance;
             SubmitionModel.LearningTime = CurrentLearningUnit.Model.LearningTime;
-            SubmitionModel.GuidanceAttachment = CurrentLearningUnit.GuidanceAttachment == null ? null : CurrentLearningUnit.Model.Id;
+            SubmitionModel.GuidanceAttachment = CurrentLearningUnit.GuidanceAttachment == null ? null : CurrentLearningUnit.GuidanceAttachment.Model.Id;
         }
 
         public void CancelEdit()

@@ -262,16 +262,17 @@ namespace Client.CourseTabs.Learning.Panel
 			}
 			var subExtraFolders = folders.Single(fd => fd.FolderType == FolderTypeEnum.ExtendFolder);
 			// Two instances are filled from the same model. One is browsed; the root keeps the
-			// header count and the Id for the root check.
+			// header count and the Id for the root check. The unit is set before filling, so the
+			// sub-folders and files copy it.
 			var courseFolder = ServiceLocator.Current.GetInstance<ExtraFolderViewModel>();
-			courseFolder.FillWithModel(subExtraFolders);
 			courseFolder.ParentLearningUnit = learningUnit;
+			courseFolder.FillWithModel(subExtraFolders);
 
 			var extraFolderRoot = ServiceLocator.Current.GetInstance<ExtraFolderViewModel>();
+			extraFolderRoot.ParentLearningUnit = learningUnit;
 			extraFolderRoot.FillWithModel(subExtraFolders);
 			CurrentExtraFolder = courseFolder;
 			ExtraFolderRoot = extraFolderRoot;
-			courseFolder.ParentLearningUnit = learningUnit;
 			// Raised after ExtraFolderRoot is set, so the handler's root check and Upward state
 			// see the new root.
 			_learningPanelBusinessService.InvokeExtraFolderUpdated(CurrentExtraFolder);

@@ -81,6 +81,8 @@ namespace Client.CourseTabs.Learning.Service
         {
             try
             {
+                // Paging starts afresh for each course.
+                InitPages();
                 studentsTemp = new ObservableCollection<MemberViewModel>();
 
                 // All three lists are cleared before the awaits, so a failed request leaves them
@@ -192,7 +194,7 @@ namespace Client.CourseTabs.Learning.Service
 
         /// <summary>
         /// Static, so paging state is shared by every instance, and ResetStudents can overwrite
-        /// size until InitPages sets it back to 100.
+        /// size until InitPages (on each course's member load) sets it back to 100.
         /// </summary>
         public static int size = 100;
 
@@ -214,6 +216,8 @@ namespace Client.CourseTabs.Learning.Service
 
             currentPage = 0;
 
+            CourseClassesCountNum = 0;
+
             Students = new ObservableCollection<MemberViewModel>();
 
             studentsTemp = new ObservableCollection<MemberViewModel>();
@@ -230,9 +234,6 @@ namespace Client.CourseTabs.Learning.Service
 
                 totalNum = studentsTemp.Count;
 
-                // Integer division, e.g. 250 students with size 100 gives 2.
-                pageNum = studentsTemp.Count / size;
-                
                 var r = new Random();
                 
                 currentPage = thePage;
@@ -245,6 +246,9 @@ namespace Client.CourseTabs.Learning.Service
                     currentPage = 0;
                 }
 
+                // The last zero-based page index, e.g. 250 students with size 100 give 2 and 200
+                // give 1.
+                pageNum = (studentsTemp.Count - 1) / size;
                 
 
                 // The start index is size * currentPage, e.g. page 2 with size 100 reads entries
@@ -269,7 +273,7 @@ namespace Client.CourseTabs.Learning.Service
                 var me = studentsTemp.SingleOrDefault(member => member.Model.Id == _loginBusinessService.CurrentUser.Model.UserName);
                 // Looked up in all of studentsTemp, not just the current page; SingleOrDefault
                 // throws if the user appears twice, which the catch logs.
-                if (me != null)
+                if (me != null && !CourseMemberContainer.Me.Any(m => m.Model.Id == me.Model.Id))
                 {
                     CourseMemberContainer.Me.Add(me);
                 }
@@ -384,10 +388,10 @@ namespace Client.CourseTabs.Learning.Service
                 {
                     foreach (var kv in dictNewClassToStuSum)
                     {
-                        // Only the part before the first '-' is compared with the student's
+                        // The key without its last "-number" is compared with the student's
                         // original ClassCode.
-                        var nb = kv.Key.Split(new char[]{'-'});
-                        if (stu.ClassCode == nb[0])
+                        var nb = kv.Key.Substring(0, kv.Key.LastIndexOf('-'));
+                        if (stu.ClassCode == nb)
                         {
                             //如果当前班级还有名额
                             if (kv.Value != 0)

@@ -7,8 +7,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading.Tasks;
-using Client.CourseTabs.Learning.Interface;
 using Client.Infrastructure;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
@@ -119,6 +119,16 @@ namespace Client.CourseTabs.Learning.Service
         {
             if (UserTrySetCurrentLearningUnitEvent != null && learningUnit != null)
                 UserTrySetCurrentLearningUnitEvent(learningUnit, new EventArgs());
+        }
+
+        /// <summary>
+        /// Opening a topic opens its first learning unit, as selecting that unit does. A null topic
+        /// or a topic without units is dropped silently.
+        /// </summary>
+        public void UserTryLoadLearningUnit(TopicViewModel topicViewModel)
+        {
+            if (topicViewModel != null)
+                UserTrySetCurrentLearningUnit(topicViewModel.LearningUnitList.FirstOrDefault());
         }
 
         public async Task<IEnumerable<FolderModel>> GetLearningUnitStruct(string learningUnitId)
@@ -364,9 +374,7 @@ namespace Client.CourseTabs.Learning.Service
         }
 
         /// <summary>
-        /// Special topics use the same CourseTopics count as course topics to compute their order.
-        /// Both kinds therefore draw from one sequence: with 3 topics of either kind, the next one
-        /// gets 4.
+        /// The new special topic's order is one past the current number of special topics.
         /// </summary>
         public async void NewSpecialTopic()
         {
@@ -376,7 +384,7 @@ namespace Client.CourseTabs.Learning.Service
                 await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新专题");
             if (!string.IsNullOrWhiteSpace(newTitle))
             {
-                await _courseCatalogWebApiService.NewSpecialTopic(_courseCenterBusinessService.CurrentCourse.Model.Id, Catalog.CourseTopics.Count + 1, newTitle);
+                await _courseCatalogWebApiService.NewSpecialTopic(_courseCenterBusinessService.CurrentCourse.Model.Id, Catalog.SpecialTopics.Count + 1, newTitle);
                 await UpdateCatalog();
             }
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Client.CourseTabs.Learning.Interface;
 using Client.CourseTabs.Learning.Learning;
 using Client.Infrastructure.ServiceInterface;
 using MahApps.Metro.Controls;
@@ -114,6 +113,7 @@ namespace Client.CourseTabs.Learning.Service
 
             try
             {
+                leraningUnitViewModel.GuidanceAttachment = null;
                 // A unit without a guidance attachment skips the web request entirely.
                 if (leraningUnitViewModel.Model.GuidanceAttachment != null)
                 {
@@ -132,7 +132,6 @@ namespace Client.CourseTabs.Learning.Service
             }
             finally
             {
-                leraningUnitViewModel.GuidanceAttachment = null;
                 _attachmentLocked = false;
             }
 

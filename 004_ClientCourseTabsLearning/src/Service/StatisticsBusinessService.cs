@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Client.CourseTabs.Learning.Interface;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Logging;

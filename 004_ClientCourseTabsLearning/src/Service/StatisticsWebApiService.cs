@@ -6,7 +6,6 @@ namespace Client.CourseTabs.Learning.Service
     using Client.Infrastructure.ServiceInterface;
     using Newtonsoft.Json;
     using Model.WebApi;
-    using Interface;
 
     /// <summary>
     /// Client for the course-progress web API. Each call sends its arguments as a query string on a

@@ -3,7 +3,6 @@ namespace Client.CourseTabs.Learning.Statistics
     using System;
     using Microsoft.Practices.Prism.Commands;
     using Microsoft.Practices.Prism.ViewModel;
-    using Client.CourseTabs.Learning.Interface;
     using Client.Infrastructure.ViewModel;
     using Client.Infrastructure.ViewModelInterface;
     using Client.Infrastructure.ServiceInterface;
@@ -60,17 +59,17 @@ namespace Client.CourseTabs.Learning.Statistics
         /// </summary>
         public async void UpdateCurrentStudent()
         {
+            // A new selection made while a load is running is dropped, not queued, so the
+            // shown progress can belong to an earlier student until the selection changes
+            // again.
+            if (this.IsBusy)
+            {
+                return;
+            }
+
+            this.IsBusy = true;
             try
             {
-                // A new selection made while a load is running is dropped, not queued, so the
-                // shown progress can belong to an earlier student until the selection changes
-                // again.
-                if (this.IsBusy)
-                {
-                    return;
-                }
-
-                this.IsBusy = true;
 
                 await this._statisticsBusinessService.UpdateCurrentStudentLearningUnitProgress(this.SelectedStudent);
             }
@@ -82,8 +81,6 @@ namespace Client.CourseTabs.Learning.Statistics
             }
             finally
             {
-                // Runs after the early return too, so a rejected second call also clears IsBusy
-                // while the first load may still be running.
                 this.IsBusy = false;
             }
         }

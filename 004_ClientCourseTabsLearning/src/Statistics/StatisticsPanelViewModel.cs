@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Client.CourseTabs.Learning.Interface;
 using Client.Infrastructure;
 using Client.Infrastructure.GlobalEvent;
 using Client.Infrastructure.ServiceInterface;
