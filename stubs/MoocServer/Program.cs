@@ -22,5 +22,7 @@ AttachmentRoutes.Map(app, store);
 UserRoutes.Map(app, store);
 FileServiceRoutes.Map(app, store);
 SignalRRoutes.Map(app, store);
+LearningRoutes.Map(app, store);
+CourseMemberRoutes.Map(app, store);
 
 app.Run();
