@@ -24,5 +24,7 @@ FileServiceRoutes.Map(app, store);
 SignalRRoutes.Map(app, store);
 LearningRoutes.Map(app, store);
 CourseMemberRoutes.Map(app, store);
+CourseCenterRoutes.Map(app, store);
+NoticeRoutes.Map(app, store);
 
 app.Run();
