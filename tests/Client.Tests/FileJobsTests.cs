@@ -21,7 +21,7 @@ namespace Client.Tests
     [Collection(StandInServer.Collection)]
     public class FileJobsTests
     {
-        private static string NewLocalFile(string name, string text)
+        internal static string NewLocalFile(string name, string text)
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(folder);
@@ -33,7 +33,7 @@ namespace Client.Tests
         /// <summary>
         /// The steps of ClientFileUploadMessageBoxViewModel.UploadAttachment below its dialogs.
         /// </summary>
-        private static async Task<FileModel> UploadAttachment(ClientHost host, string path)
+        internal static async Task<FileModel> UploadAttachment(ClientHost host, string path)
         {
             var progress = new List<double>();
             var cloud = await Task.Factory.StartNew(() => FileTransferUtilities.UploadFile(path, progress.Add));

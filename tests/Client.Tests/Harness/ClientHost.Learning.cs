@@ -1,3 +1,4 @@
+using System.Windows.Controls;
 using Client.CourseTabs.Learning;
 using Client.CourseTabs.Learning.CourseMember;
 using Client.CourseTabs.Learning.Learning;
@@ -6,6 +7,7 @@ using Client.CourseTabs.Learning.Service;
 using Client.CourseTabs.Learning.Statistics;
 using Client.Infrastructure;
 using Client.Infrastructure.ServiceInterface;
+using Microsoft.Practices.Prism.Regions;
 using Unity;
 using Unity.Lifetime;
 
@@ -39,6 +41,9 @@ namespace Client.Tests.Harness
             // this in RegisterMoocApp) without using them on the paths tested here.
             c.RegisterFactory<IPresenterService>(x => null);
             c.RegisterFactory<IOnlineServiceAgent>(x => null);
+
+            // The region the learning unit content panel (a view) names in its constructor.
+            RegionManager.SetRegionName(new ContentControl(), "LearningUnitContentTabRegion");
         }
     }
 }
