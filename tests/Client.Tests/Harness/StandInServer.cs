@@ -40,6 +40,10 @@ namespace Client.Tests.Harness
                 root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             }
             var dll = Path.Combine(root, "stubs", "MoocServer", "bin", "Debug", "net10.0", "MoocServer.dll");
+            if (Answers())
+            {
+                throw new InvalidOperationException("Another server already listens at " + BaseAddress);
+            }
             var process = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --urls " + BaseAddress)
             {
                 UseShellExecute = false,
@@ -51,28 +55,31 @@ namespace Client.Tests.Harness
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
 
-            using (var client = new HttpClient())
+            for (var i = 0; i < 150 && !process.HasExited; i++)
             {
-                for (var i = 0; i < 150; i++)
+                if (Answers())
                 {
-                    try
-                    {
-                        client.GetStringAsync(BaseAddress + "MOOC/Status/ServerTime").Wait();
-                        // A server left over from another run would answer too, while this one
-                        // could not take the port and has stopped.
-                        if (process.HasExited)
-                        {
-                            break;
-                        }
-                        return process;
-                    }
-                    catch
-                    {
-                        Thread.Sleep(200);
-                    }
+                    return process;
                 }
+                Thread.Sleep(200);
             }
             throw new InvalidOperationException("The stand-in server did not start: " + dll);
+        }
+
+        private static bool Answers()
+        {
+            using (var client = new HttpClient())
+            {
+                try
+                {
+                    client.GetStringAsync(BaseAddress + "MOOC/Status/ServerTime").Wait();
+                    return true;
+                }
+                catch
+                {
+                    return false;
+                }
+            }
         }
     }
 
