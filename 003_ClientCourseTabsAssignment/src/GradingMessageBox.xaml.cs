@@ -29,10 +29,10 @@ namespace Client.CourseTabs.Assignment
 
         /// <summary>
         /// The order matters. The hint needs a non-null StudentAssignment, then a submitted grade
-        /// is parsed, then anything below 0.1 becomes 80. TryParse writes the field directly,
-        /// raising no GradePoint notification, and stores 0 when parsing fails. For unsubmitted
-        /// work the previous value stays. For example, "92.5" gives 92.5, while "0" or "abc" gives
-        /// 80.
+        /// is parsed, then anything below 0.1 becomes 80. TryParse writes the field directly and
+        /// stores 0 when parsing fails, so GradePoint is raised afterwards. For unsubmitted work
+        /// the previous value stays. For example, "92.5" gives 92.5, while "0" or "abc" gives 80.
+        /// The clear-grade tick of the previous student is dropped.
         /// </summary>
         public StudentAssignmentViewModel StudentAssignment
         {
@@ -49,6 +49,8 @@ namespace Client.CourseTabs.Assignment
                 {
                     GradePoint = 80;
                 }
+                RaisePropertyChanged(() => GradePoint);
+                IsClearGradePoint = false;
                 RaisePropertyChanged(() => StudentAssignment);
             }
         }

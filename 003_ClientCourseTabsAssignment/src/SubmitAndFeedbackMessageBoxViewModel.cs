@@ -64,10 +64,11 @@ namespace Client.CourseTabs.Assignment
             get { return _studentAssignmentPanel; }
             set
             {
-                // A null value throws at the IsSubmited check. If the assignment was never
-                // submitted, AttachmentFiles and AssignmentDescription keep whatever they already
-                // held.
+                // A null value throws at the IsSubmited check. The previous dialog's text and files
+                // are dropped first, so a first submission starts empty.
                 _studentAssignmentPanel = value;
+                AttachmentFiles.Clear();
+                AssignmentDescription = string.Empty;
                 Hint = IsFeedback
                            ? string.Format("为{0}同学的作业反馈信息", StudentAssignment.Student.Model.Name)
                            : string.Format("提交完成作业信息");
@@ -266,6 +267,10 @@ namespace Client.CourseTabs.Assignment
                         await _assignmentWebApiService.SubmitAssignment(assignmentToSave,
                                                                         StudentAssignment.Assignment.Model.Id,
                                                                         _loginBusinessService.CurrentUser.Model.UserName);
+                        // 取回提交编号，再次提交时走重新提交
+                        var submited = (await _assignmentWebApiService.GetAssignments(_courseCenterBusinessService.CurrentCourse.Model.Id)).First(a => a.Id == StudentAssignment.Assignment.Model.Id);
+                        StudentAssignment.Assignment.FillWithModel(submited);
+                        StudentAssignment.FillWithAssignment(StudentAssignment.Assignment);
                     }
                     else
                     {

@@ -19,6 +19,7 @@ app.Use(async (ctx, next) =>
 
 AuthRoutes.Map(app, store);
 AttachmentRoutes.Map(app, store);
+AssignmentRoutes.Map(app, store);
 UserRoutes.Map(app, store);
 FileServiceRoutes.Map(app, store);
 SignalRRoutes.Map(app, store);

@@ -98,7 +98,7 @@ namespace Client.CourseTabs.Assignment.Panel
             await FillWithAssigmnetDetail();
 
             // Only a handed-in assignment has a SubmitionModel with an Id to request details for.
-            if (CurrentStudentAssignment.Status != SubmitionStatusEnum.NoYetSubmit)
+            if (CurrentStudentAssignment.Status != SubmitionStatusEnum.UnSubmit)
             {
                 var submitid = CurrentStudentAssignment.SubmitionModel.Id;
                 await FillCurrentStudentAssignmentWithSubmitionInfo(submitid);

@@ -153,7 +153,7 @@ namespace Client.CourseTabs.Assignment.ViewModel
 
         private async void OnSubmitAssignment()
         {
-            if (!CurrentCourse.IsAboveStudent)
+            if (!CurrentCourse.IsStudent)
             {
                 await DialogManager.ShowMessageAsync((MetroWindow)System.Windows.Application.Current.MainWindow, "错误", "您不是学生不能提交作业。");
                 return;

@@ -49,19 +49,19 @@ namespace Client.Infrastructure.ViewModel
                     // runs again.
                     OnShowingStudents =
                         new ObservableCollection<StudentAssignmentViewModel>(
-                            Students.Where(s => s.Status == SubmitionStatusEnum.Unsubmited));
+                            Students.Where(s => s.Status == SubmitionStatusEnum.UnSubmit));
                 });
             ShowUngratedStudentCommand = new DelegateCommand(() =>
             {
                 OnShowingStudents =
                     new ObservableCollection<StudentAssignmentViewModel>(
-                        Students.Where(s =>s.Status==SubmitionStatusEnum.Unchecked));
+                        Students.Where(s =>s.Status==SubmitionStatusEnum.NotGraded));
             });
             ShowGratedStudentCommand = new DelegateCommand(() =>
             {
                 OnShowingStudents =
                     new ObservableCollection<StudentAssignmentViewModel>(
-                        Students.Where(s => s.Status== SubmitionStatusEnum.Checked));
+                        Students.Where(s => s.Status== SubmitionStatusEnum.Graded));
             });
             ShowAllStudentCommand=new DelegateCommand(() =>
                 {
