@@ -267,10 +267,6 @@ namespace Client.CourseTabs.Assignment
                         await _assignmentWebApiService.SubmitAssignment(assignmentToSave,
                                                                         StudentAssignment.Assignment.Model.Id,
                                                                         _loginBusinessService.CurrentUser.Model.UserName);
-                        // 取回提交编号，再次提交时走重新提交
-                        var submited = (await _assignmentWebApiService.GetAssignments(_courseCenterBusinessService.CurrentCourse.Model.Id)).First(a => a.Id == StudentAssignment.Assignment.Model.Id);
-                        StudentAssignment.Assignment.FillWithModel(submited);
-                        StudentAssignment.FillWithAssignment(StudentAssignment.Assignment);
                     }
                     else
                     {

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using Client.CourseTabs.Assignment.Interface;
 using Client.CourseTabs.Assignment.ViewModel;
@@ -96,6 +97,14 @@ namespace Client.CourseTabs.Assignment.Panel
             // Details load first, because the submission check below reads state from the same
             // current student assignment.
             await FillWithAssigmnetDetail();
+
+            // A student's first submission is not yet in his list item: its state and submit id
+            // are read again from the course's assignments, so a second submission resubmits.
+            if (CurrentCourse.IsStudent && CurrentStudentAssignment.Status == SubmitionStatusEnum.UnSubmit)
+            {
+                CurrentAssignment.FillWithModel((await _courseAssignmentBusinessService.GetAssignments()).First(a => a.Id == CurrentAssignment.Model.Id));
+                CurrentStudentAssignment.FillWithAssignment(CurrentAssignment);
+            }
 
             // Only a handed-in assignment has a SubmitionModel with an Id to request details for.
             if (CurrentStudentAssignment.Status != SubmitionStatusEnum.UnSubmit)
