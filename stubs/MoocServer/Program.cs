@@ -23,6 +23,8 @@ AssignmentRoutes.Map(app, store);
 UserRoutes.Map(app, store);
 FileServiceRoutes.Map(app, store);
 SignalRRoutes.Map(app, store);
+LearningRoutes.Map(app, store);
+CourseMemberRoutes.Map(app, store);
 CourseCenterRoutes.Map(app, store);
 NoticeRoutes.Map(app, store);
 
