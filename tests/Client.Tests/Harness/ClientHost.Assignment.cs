@@ -1,6 +1,8 @@
 using Client.CourseTabs.Assignment;
 using Client.CourseTabs.Assignment.Interface;
 using Client.CourseTabs.Assignment.Service;
+using Microsoft.Practices.Prism.Regions;
+using System.Windows.Controls;
 using Unity;
 using Unity.Lifetime;
 
@@ -21,6 +23,10 @@ namespace Client.Tests.Harness
             c.RegisterType<GradingMessageBoxViewModel>(new ContainerControlledLifetimeManager());
             c.RegisterType<SubmitAndFeedbackMessageBoxViewModel>(new ContainerControlledLifetimeManager());
             c.RegisterType<AssignmentPublishMessageBoxViewModel>(new ContainerControlledLifetimeManager());
+
+            // The tab's region, named in the AssignmentPanel's constructor; its panels cannot be
+            // created here, so the tests call a panel's OnNavigatedTo where the client navigates.
+            RegionManager.SetRegionName(new ContentControl(), Constants.AssignmentMainRegion);
         }
     }
 }
