@@ -64,10 +64,11 @@ namespace Client.CourseTabs.Assignment
             get { return _studentAssignmentPanel; }
             set
             {
-                // A null value throws at the IsSubmited check. If the assignment was never
-                // submitted, AttachmentFiles and AssignmentDescription keep whatever they already
-                // held.
+                // A null value throws at the IsSubmited check. The previous dialog's text and files
+                // are dropped first, so a first submission starts empty.
                 _studentAssignmentPanel = value;
+                AttachmentFiles.Clear();
+                AssignmentDescription = string.Empty;
                 Hint = IsFeedback
                            ? string.Format("为{0}同学的作业反馈信息", StudentAssignment.Student.Model.Name)
                            : string.Format("提交完成作业信息");
