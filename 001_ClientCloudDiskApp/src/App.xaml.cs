@@ -7,7 +7,6 @@ using System.Security.Cryptography.X509Certificates;
 using Client.Infrastructure.Configurations;
 using PublishLogger;
 using System;
-using Client.Infrastructure.CommandArgumentParser;
 
 namespace Client.CloudDiskApp
 {

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using CommonServiceLocator;
+using Client.Infrastructure.Configurations;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModelInterface;
 
@@ -16,6 +17,9 @@ namespace Client.CloudDiskApp
             // This runs when the shell is resolved, before the bootstrapper sets CurrentVersion.
             clientUserNameTokenLoader.InitAppConfiguration();
             _outerBrowserUtility = outerBrowserUtility;
+            // The bootstrapper sets the version before it resolves the shell; Title raises no
+            // change, so the window's title binding reads the version from here.
+            CurrentVersion = AppConfigurationManager.ClientVersion;
         }
 
         public string Title

@@ -16,7 +16,7 @@ namespace Client.CloudDiskApp
     /// </summary>
     public partial class CloudDiskShell : MetroWindow
     {
-        public CloudDiskShell(CloudDiskShellViewModel cloudDiskShellViewModel, IMetroMessageBoxService metroMessageBoxService, IRegionManager regionManager)
+        public CloudDiskShell(ShellViewModel cloudDiskShellViewModel, IMetroMessageBoxService metroMessageBoxService, IRegionManager regionManager)
         {
             InitializeComponent();
             // Message boxes from the service are parented to this window.

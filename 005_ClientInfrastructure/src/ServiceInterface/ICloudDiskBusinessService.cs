@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using Client.Infrastructure.ViewModel.File;
 using Client.Infrastructure.ViewModel.Folder;
 
@@ -9,6 +11,9 @@ namespace Client.Infrastructure.ServiceInterface
     public interface ICloudDiskBusinessService
     {
         DirectoryViewModel CloudDiskRoot { get; }
+        DirectoryViewModel CurrentDirectory { get; }
+        event EventHandler CurrentDirectoryChanged;
+        Task UpdateCloudDisk();
         void SetCurrentDirectory(DirectoryViewModel directory);
         void MoveFileToDirectory(DirectoryViewModel destination, DirectoryFileViewModel file);
         void MoveDirectoryToAnotherDirectory(DirectoryViewModel source, DirectoryViewModel destination);

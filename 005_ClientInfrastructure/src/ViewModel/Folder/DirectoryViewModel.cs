@@ -158,7 +158,7 @@ namespace Client.Infrastructure.ViewModel.Folder
         }
         public override bool CanMoveUp()
         {
-            return !IsRootDirectory;
+            return !IsRootDirectory && !ParentDirectory.IsRootDirectory;
         }
 
         /// <summary>
