@@ -11,6 +11,8 @@ using Client.CourseCenter.Interface;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using Model.WebApi;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Client.MoocContentPanel.CourseMainPage
 {
@@ -48,7 +50,6 @@ namespace Client.MoocContentPanel.CourseMainPage
 
         private async void CourseTitle_OnDrop(object sender, DragEventArgs e)
         {
-            CourseViewModel sourcevm = null;
             CourseModel sourcecourse = null;
             DragDropContainer dataContext = null;
             // Marks how far the try block got, so the log line shows which step threw.
@@ -56,18 +57,19 @@ namespace Client.MoocContentPanel.CourseMainPage
             try
             {
                 debug = "002";
-                // GetData returns null when the drop carries no DragDropContainer. The next line
-                // then throws, and the catch below reports it as a foreign or unknown drag.
-                dataContext = e.Data.GetData(typeof(DragDropContainer)) as DragDropContainer;
-                sourcevm = dataContext.ViewModelObject as CourseViewModel;
-                // Both the type name and the cast must match. Any other dragged view model is
-                // ignored silently, with no message.
-                if (dataContext.ViewModelTypeName != "CourseViewModel" || sourcevm == null)
+                // The cloud-disk client drags the container as JSON text (DragDropContainer.ToText).
+                // GetData returns null when the drop carries no text, and text that is no container
+                // cannot be read: both throw here, and the catch below reports a foreign or unknown
+                // drag.
+                dataContext = JsonConvert.DeserializeObject<DragDropContainer>(e.Data.GetData(DataFormats.UnicodeText) as string);
+                // Any other dragged data type is ignored silently, with no message.
+                if (dataContext.DragDropDataType != DragDropType.CloudDiskeCourse)
                 {                    //非法的拖拽对象，直接返回。
                     return;
                 }
                 debug = "003";
-                sourcecourse = sourcevm.CourseModel;
+                // Read back from text, Data is a JObject holding the course model.
+                sourcecourse = ((JObject)dataContext.Data).ToObject<CourseModel>();
             }
             catch (Exception diss)
             {
@@ -79,7 +81,7 @@ namespace Client.MoocContentPanel.CourseMainPage
                 // Runs only when the try block resolved a source course. After an invalid drop,
                 // sourcecourse stays null, and after a caught exception the hint has already been
                 // shown, so no clone starts.
-                await this.Clone(sourcecourse, (DataContext as CourseMainPageViewModel).CourseViewModel.CourseModel);
+                await this.Clone(sourcecourse, (DataContext as CourseMainPageViewModel).CurrentCourse.Model);
             }
         }
 

@@ -21,8 +21,11 @@ namespace Client.MoocContentPanel.Service
     {
         #region Fields
 
-        public static string ForumHost = "http://203.0.113.166:8080/";
-        public static string QuizHost = "http://203.0.113.158/";
+        /// <summary>
+        /// 论坛和测验服务器的地址，取自 appSettings 的 ForumBaseAddress 和 TermQuizBaseAddress
+        /// </summary>
+        public static string ForumHost = System.Configuration.ConfigurationManager.AppSettings.Get("ForumBaseAddress");
+        public static string QuizHost = System.Configuration.ConfigurationManager.AppSettings.Get("TermQuizBaseAddress");
         public static string FaqFid = "315";
         protected string WarningText
         {

@@ -178,18 +178,20 @@ namespace Client.MoocContentPanel.ViewModel
         public string GetQuizSiteName(string userId)
         {
             string result = string.Empty;
+            // 测验服务器，取自 appSettings 的 QuizServerHosts（逗号分隔的五个主机）
+            string[] quizServers = System.Configuration.ConfigurationManager.AppSettings.Get("QuizServerHosts").Split(',');
             switch (Convert.ToInt32(userId) % 5)
             {
                 case 0:
-                    return "203.0.113.10";
+                    return quizServers[0];
                 case 1:
-                    return "203.0.113.11";
+                    return quizServers[1];
                 case 2:
-                    return "203.0.113.12";
+                    return quizServers[2];
                 case 3:
-                    return "203.0.113.13";
+                    return quizServers[3];
                 case 4:
-                    return "203.0.113.14";
+                    return quizServers[4];
                 default:
                     return result;
             }
