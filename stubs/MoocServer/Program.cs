@@ -28,5 +28,6 @@ LearningRoutes.Map(app, store);
 CourseMemberRoutes.Map(app, store);
 CourseCenterRoutes.Map(app, store);
 NoticeRoutes.Map(app, store);
+QuizRoutes.Map(app, store);
 
 app.Run();

@@ -1,5 +1,6 @@
 // Stand-in for the MOOC web API's learning routes: a course's catalog (topics, special topics, learning units), the
-// folders of a learning unit (courseware, activities, extra resources) and their files; every edit changes the Store.
+// folders of a learning unit (courseware, activities, extra resources) and their files, and the course centre's clone of
+// one course's topics into another; every edit changes the Store.
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
@@ -64,6 +65,15 @@ public static class LearningRoutes
             for (var n = 0; n < siblings.Count; n++) siblings[n].Order = n + 1;
         }
         return Results.Ok();
+    }
+
+    /// <summary>Copies the folder with everything below it (new ids) under the parent.</summary>
+    static void Copy(Store store, Folder f, string parentId, int order)
+    {
+        var copy = JsonSerializer.Deserialize<Folder>(JsonSerializer.Serialize(f));
+        (copy.Id, copy.ParentId, copy.Order) = (Store.NewId(), parentId, order);
+        store.Folders.Add(copy);
+        foreach (var child in store.ChildrenOf(f.Id)) Copy(store, child, copy.Id, child.Order);
     }
 
     public static void Map(WebApplication app, Store store)
@@ -175,6 +185,21 @@ public static class LearningRoutes
                 folder.Files.RemoveAll(x => x.Id == fileid);
             }
             return Results.Ok();
+        });
+
+        // The course page's clone (a course dropped onto it): the source's topics and special topics, with their
+        // learning units and folders, are appended to the target's; the answer counts the copies of each kind.
+        app.MapPost("/MOOC/CourseCenter/CloneCourse", (string source, string target) =>
+        {
+            if (source == target) return Results.BadRequest("不能把课堂克隆到同一课堂");
+            lock (store.Lock)
+            {
+                if (store.Courses.All(c => c.Id != source) || store.Courses.All(c => c.Id != target)) return Results.NotFound();
+                var topics = store.ChildrenOf(source).Where(t => t.Kind == "Topic").ToList();
+                foreach (var t in topics)
+                    Copy(store, t, target, store.ChildrenOf(target).Count(x => x.Kind == "Topic" && x.TopicType == t.TopicType) + 1);
+                return Results.Json(new { chapterCount = topics.Count(t => t.TopicType == "Course"), specialCount = topics.Count(t => t.TopicType == "Special") });
+            }
         });
     }
 }
