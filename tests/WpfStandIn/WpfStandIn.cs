@@ -50,11 +50,36 @@ namespace System.Windows.Controls
 
     public class UserControl : ContentControl { }
 
+    public class HeaderedContentControl : ContentControl { }
+
+    public class TabItem : HeaderedContentControl { }
+
+    public class ScrollViewer : ContentControl { }
+
+    public class Button : ContentControl { }
+
+    public class TextBlock : FrameworkElement { }
+
+    public class StackPanel : FrameworkElement { }
+
     public class ItemsControl : Control { }
 }
 
 namespace System.Windows.Controls.Primitives
 {
     public class Selector : ItemsControl { }
+}
+
+namespace System.Windows.Controls
+{
+    public class TabControl : Primitives.Selector { }
+}
+
+namespace System.Windows.Markup
+{
+    public interface IStyleConnector
+    {
+        void Connect(int connectionId, object target);
+    }
 }
 #endif
