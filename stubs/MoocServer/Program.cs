@@ -29,5 +29,6 @@ CourseMemberRoutes.Map(app, store);
 CourseCenterRoutes.Map(app, store);
 NoticeRoutes.Map(app, store);
 CloudDiskRoutes.Map(app, store);
+QuizRoutes.Map(app, store);
 
 app.Run();
