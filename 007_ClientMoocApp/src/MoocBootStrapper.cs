@@ -9,6 +9,7 @@ using Client.CourseTabs.Learning;
 using Client.Infrastructure;
 using Client.Infrastructure.Configurations;
 using Client.Infrastructure.Utilities;
+using Client.Infrastructure.ViewModelInterface;
 using Client.LoginPanel;
 using Client.MoocContentPanel;
 using Client.OnlineService;

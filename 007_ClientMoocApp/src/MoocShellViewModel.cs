@@ -65,6 +65,9 @@ namespace Client.MoocApp
             _outerBrowserUtility = outerBrowserUtility;
             _contextMenuViewModel = contextMenuViewModel;
             clientUserNameTokenLoader.InitAppConfiguration();
+            // The bootstrapper sets the version before it resolves the shell; Title raises no
+            // change, so the window's title binding reads the version from here.
+            CurrentVersion = AppConfigurationManager.ClientVersion;
             // A copy taken at construction; later changes to the container's Links do not show up
             // here.
             Links = new ObservableCollection<LinkViewModel>(_clientConfigurationContainer.Links);

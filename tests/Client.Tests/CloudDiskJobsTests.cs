@@ -25,7 +25,7 @@ using Xunit;
 namespace Client.Tests
 {
     /// <summary>
-    /// The cloud-disk client: J26 start in a mode (its configuration and modules), J27 my courses
+    /// The cloud-disk client: J26 start in a mode (its configuration, as the MOOC client's, and modules), J27 my courses
     /// dragged out to the MOOC client, J28 cloud-disk folders and files; then the rules they rest on.
     /// </summary>
     [Collection(StandInServer.Collection)]
@@ -40,12 +40,15 @@ namespace Client.Tests
         }
 
         [Theory]
-        [InlineData("DESIGN")]
-        [InlineData("QUATAZA")]
-        [InlineData("CYSARIO")]
-        public void ShippedConfiguration_HasTheSectionsOfEachMode_OnTheStandIn(string mode)
+        [InlineData(typeof(CloudDiskBootStrapper), "DESIGN")]
+        [InlineData(typeof(CloudDiskBootStrapper), "QUATAZA")]
+        [InlineData(typeof(CloudDiskBootStrapper), "CYSARIO")]
+        [InlineData(typeof(Client.MoocApp.MoocBootStrapper), "DESIGN")]
+        [InlineData(typeof(Client.MoocApp.MoocBootStrapper), "QUATAZA")]
+        [InlineData(typeof(Client.MoocApp.MoocBootStrapper), "CYSARIO")]
+        public void ShippedConfiguration_HasTheSectionsOfEachMode_OnTheStandIn(Type bootstrapper, string mode)
         {
-            var config = ConfigurationManager.OpenExeConfiguration(typeof(CloudDiskBootStrapper).Assembly.Location);
+            var config = ConfigurationManager.OpenExeConfiguration(bootstrapper.Assembly.Location);
 
             var host = (HostConfigurationSection)config.GetSection("HostConfigurationSection_" + mode);
             var client = (ClientConfigurationSection)config.GetSection("ClientConfigurationSection_" + mode);

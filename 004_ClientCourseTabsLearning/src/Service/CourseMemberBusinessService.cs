@@ -174,17 +174,13 @@ namespace Client.CourseTabs.Learning.Service
         }
 
         /// <summary>
-        /// Only sets IsOnline to true; members absent from ids keep whatever state they already
-        /// had.
+        /// Members in ids are online, all others offline.
         /// </summary>
         private void UpdateOnlineState(IEnumerable<MemberViewModel> members, IEnumerable<string> ids)
         {
             foreach (var std in members)
             {
-                if (ids.Any(stu => stu == std.Model.Id))
-                {
-                    std.IsOnline = true;
-                }
+                std.IsOnline = ids.Any(stu => stu == std.Model.Id);
             }
         }
 

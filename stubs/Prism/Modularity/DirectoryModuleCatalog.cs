@@ -48,7 +48,7 @@ namespace Microsoft.Practices.Prism.Modularity
                 }
                 foreach (var type in ExportedTypes(assembly))
                 {
-                    if (type.IsClass && !type.IsAbstract && typeof(IModule).IsAssignableFrom(type))
+                    if (IsModule(type))
                         AddModule(new ModuleInfo(type.Name, type.AssemblyQualifiedName) { LoadedType = type });
                 }
             }
@@ -64,6 +64,18 @@ namespace Microsoft.Practices.Prism.Modularity
             if (!Directory.Exists(path))
                 throw new InvalidOperationException("The module folder '" + ModulePath + "' does not exist (looked for '" + Path.GetFullPath(path) + "').");
             return path;
+        }
+
+        private static bool IsModule(Type type)
+        {
+            try
+            {
+                return type.IsClass && !type.IsAbstract && typeof(IModule).IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false; // a type naming what cannot load here is no module of this folder
+            }
         }
 
         private static IEnumerable<Type> ExportedTypes(Assembly assembly)
