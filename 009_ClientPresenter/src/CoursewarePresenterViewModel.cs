@@ -104,8 +104,8 @@ namespace Client.Presenter
         }
 
         /// <summary>
-        /// Selecting an activity fires PreCurrentAtivityChanged with the outgoing activity as
-        /// sender, then CurrentAtivityChanged and ActivityEnterEvent with the new one. A null value
+        /// Selecting an activity fires PreCurrentAtivityChanged and ActivityLeftEvent with the
+        /// outgoing activity, then CurrentAtivityChanged and ActivityEnterEvent with the new one. A null value
         /// still fires both events and the publish, but leaves the presenters untouched.
         /// </summary>
         public ActivityFolderViewModel CurrentAtivity
@@ -120,6 +120,10 @@ namespace Client.Presenter
                 if (PreCurrentAtivityChanged != null)
                 {
                     PreCurrentAtivityChanged.Invoke(_currentAtivity, new System.EventArgs());
+                }
+                if (_currentAtivity != null)
+                {
+                    _eventAggregator.GetEvent<ActivityLeftEvent>().Publish(_currentAtivity);
                 }
                 _currentAtivity = value;
                 //当前活动改变后
