@@ -37,16 +37,6 @@ namespace Client.Tests
         /// Without a UI thread the list fills on a pool thread: a check that meets it being filled
         /// is made again.
         /// </summary>
-        private static async Task Until(Func<bool> condition)
-        {
-            Func<bool> holds = () => { try { return condition(); } catch (InvalidOperationException) { return false; } };
-            for (var i = 0; i < 200 && !holds(); i++)
-            {
-                await Task.Delay(25);
-            }
-            Assert.True(holds());
-        }
-
         /// <summary>Runs an async void OnNavigatedTo and waits for the property it raises last.</summary>
         private static async Task Navigated(INotifyPropertyChanged panel, string lastRaised, Action onNavigatedTo)
         {
@@ -60,7 +50,7 @@ namespace Client.Tests
 
         private static async Task<StudentAssignmentViewModel> Listed(AssignmentListPanlViewModel list, Func<StudentAssignmentViewModel, bool> which)
         {
-            await Until(() => !list.IsBusy && list.Assignments.Any(which));
+            await Wait.Until(() => !list.IsBusy && list.Assignments.Any(which));
             return list.Assignments.Single(which);
         }
 
@@ -101,7 +91,7 @@ namespace Client.Tests
 
             // 删除, confirmed.
             assignments.DeleteAssignment(edited.Assignment);
-            await Until(() => !list.IsBusy && list.Assignments.All(a => a.Assignment.Model.Id != edited.Assignment.Model.Id));
+            await Wait.Until(() => !list.IsBusy && list.Assignments.All(a => a.Assignment.Model.Id != edited.Assignment.Model.Id));
             Assert.Contains("作业：第三次作业（修订）", host.MessageBox.Shown);
             Assert.Contains(list.Assignments, a => a.Assignment.Model.Id == "a1");
         }

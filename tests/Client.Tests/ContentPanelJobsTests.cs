@@ -38,11 +38,7 @@ namespace Client.Tests
         /// </summary>
         private static async Task<ClientHost> LogIn(string userName, string reignId)
         {
-            var host = new ClientHost();
-            var loginPanel = host.Resolve<LoginPanelViewModel>();
-            loginPanel.OnLoadedCommand.Execute();
-            loginPanel.Reigns.Single(r => r.Model.ReignId == reignId).SetCurrentReignCommand.Execute();
-            await host.LogIn(userName, "123456");
+            var host = await ClientHost.LogInToDomain(userName, reignId);
             host.Resolve<CourseMainPageViewModel>();
             var myCourses = host.Resolve<MyCoursesPanelViewModel>();
             myCourses.LoadedCommand.Execute();

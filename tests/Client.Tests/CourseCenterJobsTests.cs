@@ -27,31 +27,11 @@ namespace Client.Tests
     [Collection(StandInServer.Collection)]
     public class CourseCenterJobsTests
     {
-        /// <summary>Chooses the teaching domain on the welcome screen, then logs in.</summary>
-        private static async Task<ClientHost> LogIn(string userName, string reignId)
-        {
-            var host = new ClientHost();
-            var loginPanel = host.Resolve<LoginPanelViewModel>();
-            loginPanel.OnLoadedCommand.Execute();
-            loginPanel.Reigns.Single(r => r.Model.ReignId == reignId).SetCurrentReignCommand.Execute();
-            await host.LogIn(userName, "123456");
-            return host;
-        }
-
-        private static async Task Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 200 && !condition(); i++)
-            {
-                await Task.Delay(25);
-            }
-            Assert.True(condition());
-        }
-
         private static async Task<MyCoursesPanelViewModel> LoadedMyCourses(ClientHost host)
         {
             var myCourses = host.Resolve<MyCoursesPanelViewModel>();
             myCourses.LoadedCommand.Execute();
-            await Until(() => !myCourses.IsBusy);
+            await Wait.Until(() => !myCourses.IsBusy);
             return myCourses;
         }
 
@@ -63,7 +43,7 @@ namespace Client.Tests
         [Fact]
         public async Task MyCourses_OfTheCurrentTermAndDomain_AreGroupedByRole_AndFollowTheChosenTerm()
         {
-            var host = await LogIn("teacher1", "1");
+            var host = await ClientHost.LogInToDomain("teacher1", "1");
 
             var myCourses = await LoadedMyCourses(host);
 
@@ -72,7 +52,7 @@ namespace Client.Tests
             Assert.Equal("1", myCourses.CurrentReign.Model.ReignId);
 
             myCourses.CurrentTerm = myCourses.Terms.Single(t => t.TermId == "201403");
-            await Until(() => !myCourses.IsBusy);
+            await Wait.Until(() => !myCourses.IsBusy);
 
             Assert.Equal(new[] { "我主讲的课堂(1):c3" }, Titles(myCourses));
         }
@@ -80,15 +60,15 @@ namespace Client.Tests
         [Fact]
         public async Task DepartmentsCurriculaAndTheirCourses_AreListedForTheDomainAndTerm()
         {
-            var host = await LogIn("student1", "1");
+            var host = await ClientHost.LogInToDomain("student1", "1");
             var departments = host.Resolve<DepartmentCoursesPanelViewModel>();
 
             departments.LoadedCommand.Execute();
-            await Until(() => departments.DepartmentList.Count == 2);
+            await Wait.Until(() => departments.DepartmentList.Count == 2);
             departments.CurrentDepartment = departments.DepartmentList.Single(d => d.Model.Code == "CS");
-            await Until(() => departments.DepartmentCurricula.Count == 2);
+            await Wait.Until(() => departments.DepartmentCurricula.Count == 2);
             departments.CurrentCurriculum = departments.DepartmentCurricula.Single(c => c.Model.CurriculumName == "数据结构");
-            await Until(() => departments.CurriculumCourses.Count == 2);
+            await Wait.Until(() => departments.CurriculumCourses.Count == 2);
 
             Assert.Equal(new[] { "计算机学院", "数学学院" }, departments.DepartmentList.Select(d => d.Model.Name));
             Assert.Equal(new[] { "c1:Student", "c5:COURSE_INVISIABLE" }, departments.CurriculumCourses.Select(c => c.Model.Id + ":" + c.Role));
@@ -97,14 +77,14 @@ namespace Client.Tests
         [Fact]
         public async Task MasterDepartmentCourses_AreTheDepartmentsCoursesOfTheDomainAndTerm()
         {
-            var host = await LogIn("teacher1", "5");
+            var host = await ClientHost.LogInToDomain("teacher1", "5");
             await LoadedMyCourses(host);
             var master = host.Resolve<MasterDepartmentCoursesPanelViewModel>();
 
             master.LoadedCommand.Execute();
-            await Until(() => master.DepartmentList.Count == 1);
+            await Wait.Until(() => master.DepartmentList.Count == 1);
             master.CurrentDepartment = master.DepartmentList.Single();
-            await Until(() => master.DepartmentCourses.Count == 1);
+            await Wait.Until(() => master.DepartmentCourses.Count == 1);
 
             Assert.Equal("继续教育学院", master.DepartmentList.Single().Model.Name);
             Assert.Equal("Python 入门", master.DepartmentCourses.Single().Model.Title);
@@ -113,7 +93,7 @@ namespace Client.Tests
         [Fact]
         public async Task JoinedCourse_ShowsInMyCourses_AndLeavesThemOnExit()
         {
-            var host = await LogIn("student2", "1");
+            var host = await ClientHost.LogInToDomain("student2", "1");
             var webApi = host.Resolve<ICourseCenterWebApiService>();
             var myCourses = await LoadedMyCourses(host);
             Assert.DoesNotContain(myCourses.MyAllCourses, c => c.Model.Id == "c5");
@@ -130,7 +110,7 @@ namespace Client.Tests
         [Fact]
         public async Task ManagerJoin_MakesTheAdministratorAMember_UntilExit()
         {
-            var host = await LogIn("uradmin", "1");
+            var host = await ClientHost.LogInToDomain("uradmin", "1");
             var webApi = host.Resolve<ICourseCenterWebApiService>();
 
             await webApi.ManagerJoinCourse("c2");
@@ -144,7 +124,7 @@ namespace Client.Tests
         [Fact]
         public async Task AddedNotice_IsListed_UrgentOnesFirst()
         {
-            var host = await LogIn("admin", "1");
+            var host = await ClientHost.LogInToDomain("admin", "1");
             var notices = host.Resolve<NoticePanelViewModel>();
             notices.LoadedCommand.Execute();
             Assert.True(NoticePanelViewModel.IsLoginAdmin());
@@ -170,7 +150,7 @@ namespace Client.Tests
 
         private static async Task<ClientHost> EnterC5AsTeacher()
         {
-            var host = await LogIn("teacher1", "1");
+            var host = await ClientHost.LogInToDomain("teacher1", "1");
             var container = host.Resolve<IUnityContainer>();
             if (!container.IsRegistered<ICourseEnterInitializer>())
             {
@@ -200,9 +180,9 @@ namespace Client.Tests
             var refreshed = 0;
             courseInfo.PropertyChanged += (s, e) => refreshed++;
             courseInfo.UpdateDetail();
-            await Until(() => refreshed == 1);
+            await Wait.Until(() => refreshed == 1);
             courseInfo.UpdateDetail();
-            await Until(() => refreshed == 2);
+            await Wait.Until(() => refreshed == 2);
             teacherDialog.InitializeCourseInfo();
             await edits.ModifyCourseTeacher("c5", teacherDialog.Teachers.Single(t => t.Model.Id == "teacher2").Model.Id);
             var chiefTeacher = (await host.Resolve<ICourseCenterWebApiService>().GetMyCourses("201402")).Single(c => c.Id == "c5").ChiefTeacherName;
@@ -240,7 +220,7 @@ namespace Client.Tests
         [InlineData("assistant1", new[] { "其他课堂:", "我担任助教的课堂(1):c1" })]
         public async Task MyCourses_AreGroupedByTheUsersRoleInEach_WithTheEmptyGroupOfItsCasRole(string userName, string[] groups)
         {
-            var host = await LogIn(userName, "1");
+            var host = await ClientHost.LogInToDomain(userName, "1");
 
             var myCourses = await LoadedMyCourses(host);
 
@@ -256,7 +236,7 @@ namespace Client.Tests
             AppConfigurationManager.App = app;
             try
             {
-                var host = await LogIn(userName, "1");
+                var host = await ClientHost.LogInToDomain(userName, "1");
                 var myCourses = await LoadedMyCourses(host);
 
                 Assert.Equal(count, myCourses.MyAllCourses.Count);

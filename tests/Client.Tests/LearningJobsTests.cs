@@ -49,27 +49,6 @@ namespace Client.Tests
         }
 
         /// <summary>Waits for the condition; lists being refilled meanwhile make it false.</summary>
-        private static async Task Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 200 && !Holds(condition); i++)
-            {
-                await Task.Delay(25);
-            }
-            Assert.True(Holds(condition));
-        }
-
-        private static bool Holds(Func<bool> condition)
-        {
-            try
-            {
-                return condition();
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
-
         private static TopicViewModel Topic(ObservableCollection<TopicViewModel> topics, string title)
         {
             return topics.SingleOrDefault(t => t.Model.Title == title);
@@ -107,21 +86,21 @@ namespace Client.Tests
             {
                 host.MessageBox.NextInput = titles.Split(',').Last();
                 panel.NewCourseTopicCommand.Execute();
-                await Until(() => Titles(catalog.CourseTopics) == titles);
+                await Wait.Until(() => Titles(catalog.CourseTopics) == titles);
             }
             host.MessageBox.NextInput = "动态规划";
             panel.NewSpecialTopicCommand.Execute();
-            await Until(() => catalog.SpecialTopics.Count == 1);
+            await Wait.Until(() => catalog.SpecialTopics.Count == 1);
 
             host.MessageBox.NextInput = "排序算法";
             learning.RenameTopic(Topic(catalog.CourseTopics, "排序"));
-            await Until(() => Titles(catalog.CourseTopics) == "绪论,排序算法");
+            await Wait.Until(() => Titles(catalog.CourseTopics) == "绪论,排序算法");
             learning.MoveTopicUp(Topic(catalog.CourseTopics, "排序算法"));
-            await Until(() => Titles(catalog.CourseTopics) == "排序算法,绪论");
+            await Wait.Until(() => Titles(catalog.CourseTopics) == "排序算法,绪论");
             learning.SetTopic(Topic(catalog.CourseTopics, "绪论"), false);
-            await Until(() => Titles(catalog.CourseTopics) == "排序算法,绪论" && Topic(catalog.CourseTopics, "绪论").Model.Hidden);
+            await Wait.Until(() => Titles(catalog.CourseTopics) == "排序算法,绪论" && Topic(catalog.CourseTopics, "绪论").Model.Hidden);
             learning.DeleteTopic(Topic(catalog.CourseTopics, "绪论"));
-            await Until(() => Titles(catalog.CourseTopics) == "排序算法");
+            await Wait.Until(() => Titles(catalog.CourseTopics) == "排序算法");
 
             // The special topic is the first of its kind, whatever the number of course topics.
             Assert.Equal(1, catalog.SpecialTopics.Single().Model.Order);
@@ -181,31 +160,31 @@ namespace Client.Tests
 
             // Opening the topic opens its first unit.
             Topic(learning.Catalog.CourseTopics, "第一章 进程").ViewCommand.Execute();
-            await Until(() => entered != null && !content.IsBusy);
+            await Wait.Until(() => entered != null && !content.IsBusy);
             Assert.Equal("1.1 进程与线程", content.CurrentLearningUnitTitle);
             Assert.Same(entered, extra.ExtraFolderRoot.ParentLearningUnit);
             Assert.Same(entered, ((ExtraFolderFileViewModel)extra.CurrentExtraFolder.FileList.Single()).ParentLearningUnit);
 
             host.MessageBox.NextInput = "进程状态";
             coursewares.NewCoursewareCommand.Execute();
-            await Until(() => coursewares.CoursewareList.Any(c => c.Model.Title == "进程状态"));
+            await Wait.Until(() => coursewares.CoursewareList.Any(c => c.Model.Title == "进程状态"));
             coursewares.CoursewareList.Single(c => c.Model.Title == "进程状态").EnterCoursewareCommand.Execute();
-            await Until(() => !coursewares.IsCoursewareListMode);
+            await Wait.Until(() => !coursewares.IsCoursewareListMode);
             host.MessageBox.NextInput = "阅读讲义";
             coursewares.NewActivityCommand.Execute();
-            await Until(() => coursewares.ActivityList.Count == 1);
+            await Wait.Until(() => coursewares.ActivityList.Count == 1);
             coursewares.ActivityList[0].AddFileToThisFolder(file);
-            await Until(() => coursewares.ActivityList.Any(a => a.ActivityFiles.Count == 1));
+            await Wait.Until(() => coursewares.ActivityList.Any(a => a.ActivityFiles.Count == 1));
             learning.DeleteActivityFolderFile((ActivityFileViewModel)coursewares.ActivityList[0].ActivityFiles[0]);
-            await Until(() => coursewares.ActivityList.Count == 1 && coursewares.ActivityList[0].ActivityFiles.Count == 0);
+            await Wait.Until(() => coursewares.ActivityList.Count == 1 && coursewares.ActivityList[0].ActivityFiles.Count == 0);
 
             host.MessageBox.NextInput = "参考资料";
             extra.NewExtendFolderCommand.Execute();
-            await Until(() => extra.CurrentExtraFolder.SubFolderList.Any(f => f.Model.Title == "参考资料"));
+            await Wait.Until(() => extra.CurrentExtraFolder.SubFolderList.Any(f => f.Model.Title == "参考资料"));
             extra.CurrentExtraFolder.AddFileToThisFolder(file);
-            await Until(() => extra.CurrentExtraFolder.FileList.Count == 2);
+            await Wait.Until(() => extra.CurrentExtraFolder.FileList.Count == 2);
             learning.DeleteExtraFolderFile((ExtraFolderFileViewModel)extra.CurrentExtraFolder.FileList.Single(f => f.Model.Name == "讲义.xps"));
-            await Until(() => extra.CurrentExtraFolder.FileList.Count == 1);
+            await Wait.Until(() => extra.CurrentExtraFolder.FileList.Count == 1);
             Assert.Equal("阅读讲义", coursewares.ActivityList[0].Model.Title);
         }
 
@@ -218,7 +197,7 @@ namespace Client.Tests
             await host.EnterCourse("c1");
 
             memberPanel.OnTabNavigated();
-            await Until(() => memberPanel.PagesNum == "1");
+            await Wait.Until(() => memberPanel.PagesNum == "1");
             Assert.Equal("1", memberPanel.CurrentPagesNum);
             Assert.Equal(2, CourseMemberBusinessService.CourseClassesCountNum);
             Assert.Equal(new[] { "student1", "student2" }, memberPanel.CourseClasses.SelectMany(c => c.Students).Select(s => s.Model.Id));
@@ -238,7 +217,7 @@ namespace Client.Tests
             await host.EnterCourse("c1");
 
             statistics.OnTabNavigated();
-            await Until(() => !statistics.IsBusy);
+            await Wait.Until(() => !statistics.IsBusy);
             Assert.Equal(new[] { "CS01-1:student1=2100", "CS02-1:student2=1800" },
                 statistics.Classes.Select(c => c.ClassCode + ":" + string.Join(",", c.Students.Select(s => s.Student.Model.Id + "=" + s.Progress))));
             statistics.Classes[1].ExportCommand.Execute();
@@ -254,7 +233,7 @@ namespace Client.Tests
             var catalog = host.Resolve<ILearningPanelBusinessService>().Catalog;
 
             statistics.CurrentStudentProgress.SelectedStudent = statistics.Classes[0].Students[0];
-            await Until(() => !statistics.CurrentStudentProgress.IsBusy);
+            await Wait.Until(() => !statistics.CurrentStudentProgress.IsBusy);
             Assert.Equal(2100, statistics.CurrentStudentProgress.SelectedStudent.Progress);
             Assert.Equal(new long[] { 900, 1200, 0, 0 }, catalog.CourseTopics.Concat(catalog.SpecialTopics)
                 .SelectMany(t => t.LearningUnitList).Select(u => u.CoursewareProgress));
@@ -263,7 +242,7 @@ namespace Client.Tests
             var own = student.Resolve<StatisticsPanelViewModel>();
             await student.EnterCourse("c1");
             own.OnTabNavigated();
-            await Until(() => own.CurrentStudentProgress.SelectedStudent != null && !own.CurrentStudentProgress.IsBusy);
+            await Wait.Until(() => own.CurrentStudentProgress.SelectedStudent != null && !own.CurrentStudentProgress.IsBusy);
             Assert.Equal(1800, own.CurrentStudentProgress.SelectedStudent.Progress);
             Assert.Equal("student2", own.CurrentStudentProgress.SelectedStudent.Student.Model.Id);
         }
@@ -346,7 +325,7 @@ namespace Client.Tests
             one.SelectedStudent = both.Students[0];
             one.SelectedStudent = both.Students[1];
             Assert.True(one.IsBusy);
-            await Until(() => !one.IsBusy);
+            await Wait.Until(() => !one.IsBusy);
         }
 
         [Fact]

@@ -36,15 +36,6 @@ namespace Client.Tests
             protected override void ConfigureServiceLocator() { }
         }
 
-        private static async Task Until(Func<bool> condition)
-        {
-            for (var i = 0; i < 200 && !condition(); i++)
-            {
-                await Task.Delay(25);
-            }
-            Assert.True(condition());
-        }
-
         [Theory]
         [InlineData("DESIGN", "QUATAZAAgentModule")]
         [InlineData("cysario", "CYSARIOAgentModule")]
@@ -84,10 +75,10 @@ namespace Client.Tests
             try
             {
                 members.UpdateMemberOnlineStatus();
-                await Until(() => members.GetMemberById(userName).IsOnline);
+                await Wait.Until(() => members.GetMemberById(userName).IsOnline);
                 await learner.Resolve<IUnityContainer>().Resolve<IFinalizer>("SignalRFinalizer").TaskToFinalize();
                 members.UpdateMemberOnlineStatus();
-                await Until(() => !members.GetMemberById(userName).IsOnline);
+                await Wait.Until(() => !members.GetMemberById(userName).IsOnline);
             }
             finally
             {
@@ -104,12 +95,12 @@ namespace Client.Tests
             var agent = host.Resolve<ISignalRServiceAgent>();
 
             panel.OnLoadedCommand.Execute();
-            await Until(() => panel.Annoucments.Count == 10);
+            await Wait.Until(() => panel.Annoucments.Count == 10);
             Assert.False(panel.PreviousPageCommand.CanExecute());
             var newest = panel.Annoucments[0];
             Assert.True(newest.CanEdit() && newest.CanDelete());
             panel.NextPageCommand.Execute();
-            await Until(() => panel.CurrentPageString == "第2页");
+            await Wait.Until(() => panel.CurrentPageString == "第2页");
             Assert.False(panel.NextPageCommand.CanExecute());
 
             // What the announcement's edit and delete send once the user has answered their dialogs.

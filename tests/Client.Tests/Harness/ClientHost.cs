@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Client.Agent.QUATAZA;
@@ -100,6 +101,19 @@ namespace Client.Tests.Harness
         {
             base.ConfigureModuleCatalog();
             ModuleCatalog.AddModule(new ModuleInfo(typeof(QUATAZAAgentModule).Name, typeof(QUATAZAAgentModule).AssemblyQualifiedName));
+        }
+
+        /// <summary>
+        /// Chooses the teaching domain on the welcome screen, then logs in, in a new client.
+        /// </summary>
+        public static async Task<ClientHost> LogInToDomain(string userName, string reignId)
+        {
+            var host = new ClientHost();
+            var loginPanel = host.Resolve<LoginPanelViewModel>();
+            loginPanel.OnLoadedCommand.Execute();
+            loginPanel.Reigns.Single(r => r.Model.ReignId == reignId).SetCurrentReignCommand.Execute();
+            await host.LogIn(userName, "123456");
+            return host;
         }
 
         /// <summary>
