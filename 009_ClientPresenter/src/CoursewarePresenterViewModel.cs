@@ -268,14 +268,19 @@ namespace Client.Presenter
         }
         public CoursewarePresenter View { get; set; }
         /// <summary>
-        /// Both presenters are released before the region is hidden. CoursewareLeftEvent carries
-        /// the courseware before it is cleared.
+        /// Both presenters are released before the region is hidden. ActivityLeftEvent carries
+        /// the open activity and CoursewareLeftEvent the courseware, each before it is cleared.
         /// </summary>
         private void CloseCoursewarePresenter()
         {
             PresenterRight.Release();
             PresenterLeft.Release();
             ServiceLocator.Current.GetInstance<ShellViewModel>().HideLearningRegion();
+            if (_currentAtivity != null)
+            {
+                _eventAggregator.GetEvent<ActivityLeftEvent>().Publish(_currentAtivity);
+                _currentAtivity = null;
+            }
             _eventAggregator.GetEvent<CoursewareLeftEvent>().Publish(CurrentCourseware);
             CurrentCourseware = null;
         }

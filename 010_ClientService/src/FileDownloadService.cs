@@ -69,9 +69,10 @@ namespace Client.Service
             }
 
 
-            // The cache is looked up and recorded under the url with the extension appended.
+            // The cache is looked up and recorded under the url with the extension appended; a copy
+            // is always downloaded to the destination the user chose.
             var fileState = _fileRepositoryService.CheckFileExist(url);
-            if (fileState.Exsited)
+            if (fileState.Exsited && downloadTaskModel.Mode == DownloadMode.ForClientPreview)
             {
                 return fileState.FileInfo;
             }

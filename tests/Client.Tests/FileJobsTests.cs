@@ -61,7 +61,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public async Task FileOpenedTwiceForPreview_IsDownloadedOnce_ThenTakenFromTheCache()
+        public async Task FileOpenedTwiceForPreview_IsDownloadedOnce_ThenTakenFromTheCache_ButACopyLandsWhereChosen()
         {
             var host = new ClientHost();
             await host.LogIn("teacher1", "123456");
@@ -77,6 +77,10 @@ namespace Client.Tests
             Assert.Equal("preview me", File.ReadAllText(first.FullName));
             Assert.Equal(first.FullName, second.FullName);
             Assert.False(File.Exists(secondDestination));
+            var chosen = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            var copy = await downloads.DownloadResource(DownloaderBuilder.DefaultDownloader().BuildForDownloading(file, chosen));
+            Assert.Equal(chosen, copy.FullName);
+            Assert.Equal("preview me", File.ReadAllText(chosen));
         }
 
         [Fact]
