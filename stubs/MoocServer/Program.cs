@@ -5,6 +5,14 @@ builder.WebHost.ConfigureKestrel(k => k.Limits.MaxRequestBodySize = null); // up
 var app = builder.Build();
 var store = Store.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
 
+// As the servers stood in for do, repeated slashes in a path count as one (the forum link opens its host + "/login.jsp").
+app.Use((ctx, next) =>
+{
+    ctx.Request.Path = new PathString(System.Text.RegularExpressions.Regex.Replace(ctx.Request.Path.Value ?? "", "//+", "/"));
+    return next(ctx);
+});
+app.UseRouting();
+
 app.Use(async (ctx, next) =>
 {
     var path = ctx.Request.Path;
@@ -30,5 +38,6 @@ CourseCenterRoutes.Map(app, store);
 NoticeRoutes.Map(app, store);
 CloudDiskRoutes.Map(app, store);
 QuizRoutes.Map(app, store);
+ForumRoutes.Map(app, store);
 
 app.Run();

@@ -49,6 +49,8 @@ public class User
     public string RealName { get; set; }
     public string CasRoleId { get; set; }
     public List<string> DomainParts { get; set; } = new();
+    /// <summary>A student's own class, which a course joined gives him (null for most users).</summary>
+    public string ClassCode { get; set; }
     public UserInfo AdditionalInfo { get; set; } = new();
 }
 

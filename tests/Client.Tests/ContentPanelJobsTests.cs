@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Client.CourseCenter.Interface;
 using Client.CourseCenter.Panel;
@@ -34,11 +35,16 @@ namespace Client.Tests
     {
         /// <summary>
         /// Logs in to the domain; the content panel it opens makes the course page and shows the
-        /// course centre, whose my-courses panel sets the current domain.
+        /// course centre, whose my-courses panel sets the current domain. The links (made with the
+        /// page) open their pages in the given browser.
         /// </summary>
-        private static async Task<ClientHost> LogIn(string userName, string reignId)
+        private static async Task<ClientHost> LogIn(string userName, string reignId, IOuterBrowserUtility browser = null)
         {
             var host = await ClientHost.LogInToDomain(userName, reignId);
+            if (browser != null)
+            {
+                host.Resolve<IUnityContainer>().RegisterInstance(browser);
+            }
             host.Resolve<CourseMainPageViewModel>();
             var myCourses = host.Resolve<MyCoursesPanelViewModel>();
             myCourses.LoadedCommand.Execute();
@@ -55,9 +61,10 @@ namespace Client.Tests
         }
 
         [Fact]
-        public async Task EnteringACourse_ShowsItsLinks_TabsAreLeftAndEntered_AndBackLeavesTheCourse()
+        public async Task EnteringACourse_ShowsItsLinks_TheForumOneOpensTheCoursesForum_TabsAreLeftAndEntered_AndBackLeavesTheCourse()
         {
-            var host = await LogIn("teacher1", "1");
+            var pages = new List<string>();
+            var host = await LogIn("teacher1", "1", new RecordingBrowser(pages));
             var page = host.Resolve<CourseMainPageViewModel>();
             var tabEvents = new List<string>();
             var events = host.Resolve<IEventAggregator>();
@@ -70,6 +77,13 @@ namespace Client.Tests
             Assert.Equal(new[] { "测验", "论坛", "云盘" }, Links(host));
             // The statistics tab was made with the page, so it has the classes of the first course entered.
             Assert.Equal(new[] { "CS01-1", "CS02-1" }, host.Resolve<StatisticsPanelViewModel>().Classes.Select(c => c.ClassCode));
+
+            // The forum link logs the teacher in to the forum server, then opens the course's forum, which he moderates.
+            page.OnShowingLinks.Single(l => l.LinkHeader == "论坛").GotoLinkCommand.Execute();
+            await Wait.Until(() => pages.Count == 2);
+            Assert.Equal(StandInServer.BaseAddress + "/login.jsp?teacher1", pages[0]);
+            Assert.Equal("数据结构[王老师] 版主：王老师", await new HttpClient().GetStringAsync(pages[1]));
+            Assert.StartsWith("使用公共计算机浏览论坛时", Assert.Single(host.MessageBox.Shown)); // the warning, no error
 
             // The tab control's selection, as its binding sets it; the announcement tab names no tab.
             page.SelectedPanel = host.Resolve<LearningPanel>();

@@ -91,7 +91,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public async Task JoinedCourse_ShowsInMyCourses_AndLeavesThemOnExit()
+        public async Task JoinedCourse_ShowsInMyCourses_ItsMembersListTheStudentInHisClass_AndLeavesThemOnExit()
         {
             var host = await ClientHost.LogInToDomain("student2", "1");
             var webApi = host.Resolve<ICourseCenterWebApiService>();
@@ -101,6 +101,9 @@ namespace Client.Tests
             await webApi.JoinCourse("c5");
             await LoadedMyCourses(host);
             Assert.Equal(UserSakaiRoleEnum.Student, myCourses.MyAllCourses.Single(c => c.Model.Id == "c5").Role);
+            await host.EnterCourse("c5");
+            var classes = host.Resolve<ICourseMemberBusinessService>().CourseClasses;
+            Assert.Equal(new[] { "CS02-1:student2" }, classes.Select(c => c.ClassCode + ":" + string.Join(",", c.Students.Select(s => s.Model.Id))));
 
             await webApi.ExitCourse("c5");
             await LoadedMyCourses(host);

@@ -90,11 +90,12 @@ namespace Client.Tests
         }
 
         [Fact]
-        public async Task SubmittedProfile_IsReadBackInTheUserInfo()
+        public async Task SubmittedProfile_IsReadBackInTheUserInfo_WithTheFieldsItLeavesOut()
         {
             var host = new ClientHost();
             await host.LogIn("student1", "123456");
-            var info = host.Resolve<ILoginBusinessService>().CurrentUser.Model.UserAddionalInfo;
+            // As the submission dialog sends it: only the fields the domain asks for.
+            var info = new UserSakaiInfoModel();
             info.Phone = "13912345678";
             info.Qq = "123456789";
 
@@ -103,6 +104,7 @@ namespace Client.Tests
             var readBack = await host.Resolve<ILoginWebApiService>().GetUserInfo();
             Assert.Equal("13912345678", readBack.UserAddionalInfo.Phone);
             Assert.Equal("123456789", readBack.UserAddionalInfo.Qq);
+            Assert.Equal("计算机学院", readBack.UserAddionalInfo.Institution);
         }
 
         [Fact]

@@ -40,6 +40,7 @@ namespace Client.MoocContentPanel.Service
         private readonly ICourseCenterBusinessService _courseCenterBusinessService;
         private readonly IOuterBrowserUtility _outerBrowserUtility;
         private readonly ILoginBusinessService _loginBusinessService;
+        private readonly IMetroMessageBoxService _metroMessageBoxService;
         #endregion
 
 
@@ -58,9 +59,11 @@ namespace Client.MoocContentPanel.Service
         public WuService(
             ICourseCenterBusinessService courseCenterBusinessService,
              ILoginBusinessService loginBusinessService,
-            IOuterBrowserUtility outerBrowserUtility
+            IOuterBrowserUtility outerBrowserUtility,
+            IMetroMessageBoxService metroMessageBoxService
         )
         {
+            _metroMessageBoxService = metroMessageBoxService;
             _courseCenterBusinessService = courseCenterBusinessService;
             _loginBusinessService = loginBusinessService;
             _outerBrowserUtility = outerBrowserUtility;
@@ -208,7 +211,7 @@ namespace Client.MoocContentPanel.Service
         }
         private async void BbsFailedCallBack()
         {
-            await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync((MahApps.Metro.Controls.MetroWindow)Application.Current.MainWindow, "错误", "尝试进入疑问/建议反馈区时发生错误");
+            await _metroMessageBoxService.ShowHint("尝试进入疑问/建议反馈区时发生错误");
         }
         public async void GoToBbs()
         {
@@ -219,8 +222,7 @@ namespace Client.MoocContentPanel.Service
             }
             else
             {
-                await MahApps.Metro.Controls.Dialogs.DialogManager.ShowMessageAsync((MahApps.Metro.Controls.MetroWindow)Application.Current.MainWindow, "警告",
-                    WarningText);
+                await _metroMessageBoxService.ShowHint(WarningText);
                 UserInfoViewModel user = _loginBusinessService.CurrentUser;
                 CourseViewModel course = CurrentCourse;
                 string userName = user.Model.UserName;

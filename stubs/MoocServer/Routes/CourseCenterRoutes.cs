@@ -61,7 +61,8 @@ public static class CourseCenterRoutes
             }
         });
 
-        // Join adds the user as a student, a manager's join as the course's administrator; exit removes the member.
+        // Join adds the user as a student (in the user's own class, else ""), a manager's join as the course's administrator;
+        // exit removes the member.
         IResult Membership(HttpContext ctx, string courseid, string role)
         {
             var user = store.UserOf(ctx);
@@ -70,7 +71,7 @@ public static class CourseCenterRoutes
                 var c = store.Courses.FirstOrDefault(x => x.Id == courseid);
                 if (c == null) return Results.NotFound();
                 c.Members.RemoveAll(m => m.UserId == user.UserName);
-                if (role != null) c.Members.Add(new CourseMember { UserId = user.UserName, Role = role });
+                if (role != null) c.Members.Add(new CourseMember { UserId = user.UserName, Role = role, ClassCode = role == "Student" ? user.ClassCode ?? "" : null });
                 return Results.Ok();
             }
         }

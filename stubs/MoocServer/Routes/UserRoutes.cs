@@ -34,10 +34,13 @@ public static class UserRoutes
             return Results.Ok();
         });
 
+        // A domain asks for some fields only; the ones the request leaves null stay as they are.
         app.MapPut("/MOOC/User/UpdateInformation", (HttpContext ctx, UserInfo info) =>
         {
             var user = store.UserOf(ctx);
-            lock (store.Lock) user.AdditionalInfo = info;
+            lock (store.Lock)
+                foreach (var p in typeof(UserInfo).GetProperties())
+                    p.SetValue(user.AdditionalInfo, p.GetValue(info) ?? p.GetValue(user.AdditionalInfo));
             return Results.Ok();
         });
     }
