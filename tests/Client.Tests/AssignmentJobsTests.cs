@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows;
 using Client.CourseTabs.Assignment;
 using Client.CourseTabs.Assignment.Interface;
 using Client.CourseTabs.Assignment.Panel;
@@ -9,6 +10,7 @@ using Client.CourseTabs.Assignment.ViewModel;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel.File;
 using Client.Tests.Harness;
+using Microsoft.Practices.Prism.Regions;
 using Model;
 using Model.WebApi;
 using Xunit;
@@ -24,26 +26,31 @@ namespace Client.Tests
     [Collection(StandInServer.Collection)]
     public class AssignmentJobsTests
     {
-        private static async Task<ClientHost> InCourse(string userName, Action<ClientHost> beforeEntering = null)
+        private static async Task<ClientHost> InCourse(string userName)
         {
             var host = new ClientHost();
             await host.LogIn(userName, "123456");
-            beforeEntering?.Invoke(host);
             await host.EnterCourse("c1");
             return host;
+        }
+
+        /// <summary>The view model of a panel in the assignment tab's region, whose view the module puts there.</summary>
+        private static T Panel<T>(ClientHost host)
+        {
+            return (T)host.Resolve<IRegionManager>().Regions[Constants.AssignmentMainRegion].Views.Cast<FrameworkElement>().Single(v => v.DataContext is T).DataContext;
         }
 
         /// <summary>
         /// Without a UI thread the list fills on a pool thread: a check that meets it being filled
         /// is made again.
         /// </summary>
-        /// <summary>Runs an async void OnNavigatedTo and waits for the property it raises last.</summary>
-        private static async Task Navigated(INotifyPropertyChanged panel, string lastRaised, Action onNavigatedTo)
+        /// <summary>Navigates to the panel (its OnNavigatedTo is async void) and waits for the property it raises last.</summary>
+        private static async Task Navigated(INotifyPropertyChanged panel, string lastRaised, Action navigate)
         {
             var done = new TaskCompletionSource<bool>();
             PropertyChangedEventHandler handler = (s, e) => { if (e.PropertyName == lastRaised) done.TrySetResult(true); };
             panel.PropertyChanged += handler;
-            onNavigatedTo();
+            navigate();
             Assert.Same(done.Task, await Task.WhenAny(done.Task, Task.Delay(10000)));
             panel.PropertyChanged -= handler;
         }
@@ -58,10 +65,10 @@ namespace Client.Tests
         public async Task Teacher_PublishesEditsAndDeletesAnAssignment()
         {
             var host = await InCourse("teacher1");
-            var list = host.Resolve<AssignmentListPanlViewModel>();
+            var list = Panel<AssignmentListPanlViewModel>(host);
             var assignments = host.Resolve<ICourseAssignmentBusinessService>();
             var dialog = host.Resolve<AssignmentPublishMessageBoxViewModel>();
-            list.OnNavigatedTo(null);
+            host.Resolve<AssignmentPanelViewModel>().OnTabNavigated();
             await Listed(list, a => a.Assignment.Model.Id == "a1");
 
             // 布置作业: a new assignment as CreateAssignment makes it, in the dialog, then OK.
@@ -100,14 +107,13 @@ namespace Client.Tests
         public async Task Student_SubmitsWithAnAttachment_ThenResubmits()
         {
             var host = await InCourse("student1");
-            var list = host.Resolve<AssignmentListPanlViewModel>();
-            var panel = host.Resolve<StudentAssignmentPanelViewModel>();
+            var list = Panel<AssignmentListPanlViewModel>(host);
+            var panel = Panel<StudentAssignmentPanelViewModel>(host);
             var dialog = host.Resolve<SubmitAndFeedbackMessageBoxViewModel>();
             var webApi = host.Resolve<IAssignmentWebApiService>();
-            list.OnNavigatedTo(null);
+            host.Resolve<AssignmentPanelViewModel>().OnTabNavigated();
             var mine = await Listed(list, a => a.Assignment.Model.Id == "a2");
-            host.Resolve<ICourseAssignmentBusinessService>().StudentDiveIntoStudentAssignment(mine);
-            await Navigated(panel, "CurrentStudentAssignment", () => panel.OnNavigatedTo(null));
+            await Navigated(panel, "CurrentStudentAssignment", () => host.Resolve<ICourseAssignmentBusinessService>().StudentDiveIntoStudentAssignment(mine));
             Assert.Equal("用两个栈实现一个队列。", panel.CurrentAssignment.DetailModel.Content);
             Assert.Equal("未提交", mine.MsgToShow);
 
@@ -142,14 +148,13 @@ namespace Client.Tests
         [Fact]
         public async Task Teacher_SeesSubmissionsByClassAndStatus_GradesAndGivesFeedback_StudentReadsBoth()
         {
-            AssignmentTeacherPanelViewModel teacherPanel = null;
-            // The teacher panel is there before a course is entered, as its view is.
-            var host = await InCourse("teacher1", h => teacherPanel = h.Resolve<AssignmentTeacherPanelViewModel>());
-            var list = host.Resolve<AssignmentListPanlViewModel>();
+            var host = await InCourse("teacher1");
+            var teacherPanel = Panel<AssignmentTeacherPanelViewModel>(host);
+            var list = Panel<AssignmentListPanlViewModel>(host);
             var webApi = host.Resolve<IAssignmentWebApiService>();
-            list.OnNavigatedTo(null);
-            host.Resolve<ICourseAssignmentBusinessService>().TeacherDiveIntoAssignment(await Listed(list, a => a.Assignment.Model.Id == "a1"));
-            await Navigated(teacherPanel, "CourseAssignmentClasses", () => teacherPanel.OnNavigatedTo(null));
+            host.Resolve<AssignmentPanelViewModel>().OnTabNavigated();
+            var a1 = await Listed(list, a => a.Assignment.Model.Id == "a1");
+            await Navigated(teacherPanel, "CourseAssignmentClasses", () => host.Resolve<ICourseAssignmentBusinessService>().TeacherDiveIntoAssignment(a1));
             var classes = teacherPanel.CourseAssignmentClasses;
             var cs01 = classes.Single(c => c.ClassCode.StartsWith("CS01"));
             var cs02 = classes.Single(c => c.ClassCode.StartsWith("CS02"));
@@ -160,9 +165,8 @@ namespace Client.Tests
             Assert.Equal("student2", work.Student.Model.Id);
 
             // 查看 the student's work, then 评分 and 反馈 on it.
-            var studentPanel = host.Resolve<StudentAssignmentPanelViewModel>();
-            work.DiveIntoStudentAssignmentCommand.Execute();
-            await Navigated(studentPanel, "CurrentStudentAssignment", () => studentPanel.OnNavigatedTo(null));
+            var studentPanel = Panel<StudentAssignmentPanelViewModel>(host);
+            await Navigated(studentPanel, "CurrentStudentAssignment", () => work.DiveIntoStudentAssignmentCommand.Execute());
             Assert.Equal("单链表的实现见附件。", work.SubmitionDetailModel.Content);
             var grading = host.Resolve<GradingMessageBoxViewModel>();
             grading.StudentAssignment = work;
@@ -180,13 +184,12 @@ namespace Client.Tests
 
             // The student reads his grade and the feedback.
             var student = await InCourse("student2");
-            var studentList = student.Resolve<AssignmentListPanlViewModel>();
-            var panel = student.Resolve<StudentAssignmentPanelViewModel>();
-            studentList.OnNavigatedTo(null);
+            var studentList = Panel<AssignmentListPanlViewModel>(student);
+            var panel = Panel<StudentAssignmentPanelViewModel>(student);
+            student.Resolve<AssignmentPanelViewModel>().OnTabNavigated();
             var his = await Listed(studentList, a => a.Assignment.Model.Id == "a1");
             Assert.Equal("得分：92.5", his.MsgToShow);
-            student.Resolve<ICourseAssignmentBusinessService>().StudentDiveIntoStudentAssignment(his);
-            await Navigated(panel, "CurrentStudentAssignment", () => panel.OnNavigatedTo(null));
+            await Navigated(panel, "CurrentStudentAssignment", () => student.Resolve<ICourseAssignmentBusinessService>().StudentDiveIntoStudentAssignment(his));
             Assert.Equal("删除结点时没有释放内存。", his.SubmitionDetailModel.Feedback);
         }
     }

@@ -83,7 +83,7 @@ namespace Client.Tests
 
         private static async Task<ClientHost> LogIn(string userName)
         {
-            var host = new ClientHost();
+            var host = ClientHost.CloudDiskClient();
             var loginPanel = host.Resolve<LoginPanelViewModel>();
             loginPanel.OnLoadedCommand.Execute();
             loginPanel.Reigns.Single(r => r.Model.ReignId == "1").SetCurrentReignCommand.Execute();

@@ -27,19 +27,18 @@ namespace Client.Tests
     /// <summary>
     /// J14 enter a course (its links, switching tab, back to the list; the quiz link), J15 clone a
     /// course dropped onto the course page; then the rules they rest on. The tabs are views: which
-    /// of them the page shows is read, not run, here (see ClientHost.ContentPanel).
+    /// of them the page shows is read, not run, here (see ClientHost).
     /// </summary>
     [Collection(StandInServer.Collection)]
     public class ContentPanelJobsTests
     {
         /// <summary>
-        /// Logs in to the domain; the content panel it opens makes the course page and shows the
-        /// course centre, whose my-courses panel sets the current domain.
+        /// Logs in to the domain; the content panel's region (see ClientHost) holds the course page
+        /// and shows the course centre, whose my-courses panel sets the current domain.
         /// </summary>
         private static async Task<ClientHost> LogIn(string userName, string reignId)
         {
             var host = await ClientHost.LogInToDomain(userName, reignId);
-            host.Resolve<CourseMainPageViewModel>();
             var myCourses = host.Resolve<MyCoursesPanelViewModel>();
             myCourses.LoadedCommand.Execute();
             for (var i = 0; i < 200 && myCourses.IsBusy; i++)
@@ -51,14 +50,14 @@ namespace Client.Tests
 
         private static string[] Links(ClientHost host)
         {
-            return host.Resolve<CourseMainPageViewModel>().OnShowingLinks.Select(l => l.LinkHeader).ToArray();
+            return host.ViewModel<CourseMainPageViewModel>("CourseMainPageView").OnShowingLinks.Select(l => l.LinkHeader).ToArray();
         }
 
         [Fact]
         public async Task EnteringACourse_ShowsItsLinks_TabsAreLeftAndEntered_AndBackLeavesTheCourse()
         {
             var host = await LogIn("teacher1", "1");
-            var page = host.Resolve<CourseMainPageViewModel>();
+            var page = host.ViewModel<CourseMainPageViewModel>("CourseMainPageView");
             var tabEvents = new List<string>();
             var events = host.Resolve<IEventAggregator>();
             events.GetEvent<TabLeftEvent>().Subscribe(tab => tabEvents.Add("-" + tab));

@@ -15,7 +15,6 @@ using Client.LoginPanel;
 using Client.Tests.Harness;
 using Model;
 using Model.WebApi;
-using Unity;
 using Xunit;
 
 namespace Client.Tests
@@ -142,20 +141,9 @@ namespace Client.Tests
             Assert.Equal("通告内容：" + urgent, notices.noticesList.Single(n => n.noticeModel.MessageContent == urgent).ContextMenuTitle);
         }
 
-        /// <summary>The learning tab's course-enter step, where that part is not registered: nothing to load.</summary>
-        private class NothingToLoad : ICourseEnterInitializer
-        {
-            public Task<bool> Initialize() { return Task.FromResult(true); }
-        }
-
         private static async Task<ClientHost> EnterC5AsTeacher()
         {
             var host = await ClientHost.LogInToDomain("teacher1", "1");
-            var container = host.Resolve<IUnityContainer>();
-            if (!container.IsRegistered<ICourseEnterInitializer>())
-            {
-                container.RegisterInstance<ICourseEnterInitializer>(new NothingToLoad());
-            }
             await host.EnterCourse("c5");
             return host;
         }

@@ -152,8 +152,8 @@ namespace Client.Tests
             var host = await Enter("teacher1", "c2");
             var learning = host.Resolve<ILearningPanelBusinessService>();
             var content = host.Resolve<LearningUnitContentPanelViewModel>();
-            var coursewares = host.Resolve<CoursewarePanelViewModel>();
-            var extra = host.Resolve<ExtraResourcePanelViewModel>();
+            var coursewares = host.ViewModel<CoursewarePanelViewModel>("CoursewarePanel");
+            var extra = host.ViewModel<ExtraResourcePanelViewModel>("ExtraResourcePanel");
             LearningUnitViewModel entered = null;
             host.Resolve<IEventAggregator>().GetEvent<LearningUnitEnterEvent>().Subscribe(u => entered = u);
             var file = await FileJobsTests.UploadAttachment(host, FileJobsTests.NewLocalFile("讲义.xps", "xps"));

@@ -117,7 +117,7 @@ namespace Client.Tests
         {
             var client = new ClientHost();
             await client.LogIn("teacher2", "123456");
-            var page = client.Resolve<CourseMainPageViewModel>();
+            var page = client.ViewModel<CourseMainPageViewModel>("CourseMainPageView");
 
             await client.EnterCourse("c5");
             page.SelectedPanel = client.Resolve<Client.CourseTabs.Learning.CourseMember.MemberPanel>();

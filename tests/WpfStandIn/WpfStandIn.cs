@@ -2,8 +2,9 @@
 // does not have. Mono must load every type a loaded class or a compiled method names, so the
 // clients' non-UI code (view models and services that mention a window, the clipboard or a
 // control on paths the tests do not take) can only run if these types exist. They only carry the
-// names and members the tested code refers to: no rendering, no input, no real window. The test
-// project copies the two assemblies into its output; the clients on Windows use real WPF.
+// names and members the tested code refers to: no rendering, no input, no real window, and no XAML
+// loaded (LoadComponent does nothing). The test project copies the two assemblies into its output;
+// the clients on Windows use real WPF.
 #if CORE
 namespace System.Windows.Media
 {
@@ -36,6 +37,7 @@ namespace System.Windows
         public static Application Current { get { return null; } }
         public Window MainWindow { get; set; }
         public void Shutdown() { }
+        public static void LoadComponent(object component, Uri resourceLocator) { }
     }
 }
 
@@ -62,6 +64,14 @@ namespace System.Windows.Controls
 
     public class StackPanel : FrameworkElement { }
 
+    public class Grid : FrameworkElement { }
+
+    public class DockPanel : FrameworkElement { }
+
+    public class ColumnDefinition { }
+
+    public class GridSplitter : Control { }
+
     public class ItemsControl : Control { }
 }
 
@@ -73,6 +83,8 @@ namespace System.Windows.Controls.Primitives
 namespace System.Windows.Controls
 {
     public class TabControl : Primitives.Selector { }
+
+    public class ListView : Primitives.Selector { }
 }
 
 namespace System.Windows.Markup

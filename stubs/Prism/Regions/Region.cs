@@ -60,7 +60,7 @@ namespace Microsoft.Practices.Prism.Regions
         {
             if (view == null)
                 throw new ArgumentNullException("view");
-            if (_views.Contains(view))
+            if (Holds(_views, view))
                 throw new InvalidOperationException("The view is already in the region.");
             var index = _views.FindIndex(v => CompareBySortHint(v, view) > 0);
             if (index < 0)
@@ -73,17 +73,17 @@ namespace Microsoft.Practices.Prism.Regions
 
         public void Remove(object view)
         {
-            if (!_views.Remove(view))
+            if (_views.RemoveAll(v => v == view) == 0)
                 throw new ArgumentException("The view is not in the region.", "view");
-            _activeViews.Remove(view);
+            _activeViews.RemoveAll(v => v == view);
             _host.Remove(view);
         }
 
         public void Activate(object view)
         {
-            if (!_views.Contains(view))
+            if (!Holds(_views, view))
                 throw new ArgumentException("The view is not in the region.", "view");
-            if (_activeViews.Contains(view))
+            if (Holds(_activeViews, view))
                 return;
             if (_host.SingleActive)
                 _activeViews.Clear();
@@ -94,7 +94,7 @@ namespace Microsoft.Practices.Prism.Regions
         /// <summary>The host made the view the shown one (a tab selected by the user).</summary>
         internal void OnActivatedByHost(object view)
         {
-            if (!_views.Contains(view) || _activeViews.Contains(view))
+            if (!Holds(_views, view) || Holds(_activeViews, view))
                 return;
             if (_host.SingleActive)
                 _activeViews.Clear();
@@ -140,7 +140,7 @@ namespace Microsoft.Practices.Prism.Regions
                 if (view == null)
                 {
                     view = _manager.CreateNavigationTarget(name);
-                    if (!_views.Contains(view))
+                    if (!Holds(_views, view))
                         Add(view);
                 }
                 Activate(view);
@@ -189,6 +189,12 @@ namespace Microsoft.Practices.Prism.Regions
             return property == null ? null : property.GetValue(view, null);
         }
 
+        /// <summary>Views are told apart by reference, as Prism does (WPF's DependencyObject.Equals is the same).</summary>
+        private static bool Holds(List<object> views, object view)
+        {
+            return views.Any(v => v == view);
+        }
+
         private static int CompareBySortHint(object x, object y)
         {
             var hintX = SortHintOf(x);
@@ -217,7 +223,7 @@ namespace Microsoft.Practices.Prism.Regions
 
             public bool Contains(object value)
             {
-                return _views.Contains(value);
+                return Holds(_views, value);
             }
 
             public IEnumerator<object> GetEnumerator()

@@ -1,106 +1,197 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using System.Windows;
-using Client.Agent.QUATAZA;
+using System.Windows.Controls;
+using Client.CloudDiskApp;
+using Client.CourseCenter.Interface;
 using Client.Infrastructure;
 using Client.Infrastructure.Configurations;
+using Client.Infrastructure.GlobalEvent;
 using Client.Infrastructure.ServiceInterface;
+using Client.Infrastructure.Utilities;
+using Client.Infrastructure.ViewInterface;
 using Client.Infrastructure.ViewModel;
-using Client.Infrastructure.ViewModelInterface;
 using Client.LoginPanel;
-using Client.LoginPanel.Interface;
-using Client.LoginPanel.Service;
-using Client.Presenter;
-using Client.Service;
+using Client.MoocApp;
 using MahApps.Metro.Controls.Dialogs;
-using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Prism.UnityExtensions;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Regions;
 using Unity;
-using Unity.Lifetime;
+using Unity.Builder;
+using Unity.Extension;
+using Unity.Strategies;
 
 namespace Client.Tests.Harness
 {
     /// <summary>
-    /// The MOOC client's container as its bootstrapper builds it (the Prism bootstrapper, the
-    /// agent module of the DESIGN mode), with the services the modules register. Views cannot
-    /// load where WPF is absent, so the modules whose Initialize names views are mirrored here
-    /// registration by registration; the message boxes are recorded instead of shown.
+    /// The MOOC client (or the cloud-disk client) as its program starts it: the program's
+    /// bootstrapper in the DESIGN mode, with its module catalog and each module's own Initialize.
+    /// Only what Mono cannot run is stood in for: no shell window is made, the message boxes are
+    /// recorded, and a view is made empty, holding the view model its constructor takes
+    /// (StandIns). The regions the tested paths use are named as the views holding them would.
     /// </summary>
-    public partial class ClientHost : UnityBootstrapper
+    public class ClientHost
     {
+        private IUnityContainer _container;
+
         public ClientHost()
+            : this(false)
+        {
+            // The regions the tested paths use, named as the views holding them would: the content
+            // panel (shown after login), the course page, its assignment tab, a learning unit's
+            // panel. The views registered with a region are made as it is: the content panel's
+            // holds the course centre and the course page from the start.
+            foreach (var region in new[] { RegionNames.MoocContentRegion, RegionNames.CourseMainPageTabContentRegion, "AssignmentMainRegion", "LearningUnitContentTabRegion" })
+            {
+                RegionManager.SetRegionName(new ContentControl(), region);
+            }
+        }
+
+        private ClientHost(bool cloudDisk)
         {
             StandInServer.EnsureStarted();
             MonoWcf.RegisterFileServiceContract();
             AppConfigurationManager.InitAppConfiguration("DESIGN");
-            Run();
-            var c = Container;
-            c.RegisterInstance<IMetroMessageBoxService>(MessageBox);
-
-            // ClientServiceModule
-            c.RegisterType<IClientReportingService, ClientReportingService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IContextMenuViewModel, ContextMenuViewModel>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IFileRepositoryService, FileRepositoryService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IFileDownloadService, FileDownloadService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IClientTokenService, ClientTokenService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IHostConfigurationService, HostConfigurationService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IClientUserNameTokenLoader, ClientUserNameTokenLoader>(new ContainerControlledLifetimeManager());
-            c.RegisterType<INavigationService, NavigationService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IAttachmentWebApiService, AttachmentWebApiService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IOuterBrowserUtility, OuterBrowserUtility>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IExceptionCollectingService, ExceptionCollectingService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IExporter, FileExporter>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IImageDownloadService, ImageDownloadService>();
-
-            // ClientPresenterMudule
-            c.RegisterType<IFinalizer, CatchedFileRecorder>("CatchedFileRecorder", new ContainerControlledLifetimeManager());
-            c.RegisterType<IFinalizer, P2PServiceFinalizer>("P2PServiceFinalizer", new ContainerControlledLifetimeManager());
-
-            // LoginPanelModule
-            c.RegisterType<IClientAnnouncementService, ClientAnnouncementService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<ILoginBusinessService, LoginBusinessService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<ILoginWebApiService, LoginWebApiService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IReignWebService, ReignWebService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<LoginPanelViewModel>(new ContainerControlledLifetimeManager());
-            c.RegisterType<WelcomeWindowViewModel>(new ContainerControlledLifetimeManager());
-            c.RegisterType<LoginPanelMessageBoxService>(new ContainerControlledLifetimeManager());
-            c.RegisterType<UserInfoSubmitionMessageBoxViewModel>(new ContainerControlledLifetimeManager());
-            c.RegisterType<UserRegisterationMessageBoxViewModel>(new ContainerControlledLifetimeManager());
-            c.RegisterType<IFinalizer, SignalRFinalizer>("SignalRFinalizer", new ContainerControlledLifetimeManager());
-
-            // The other parts' modules, each mirrored in a file of its own (ClientHost.<Part>.cs).
-            RegisterCourseCenter(c);
-            RegisterLearning(c);
-            RegisterAssignment(c);
-            RegisterContentPanel(c);
-            RegisterMoocApp(c);
-            RegisterCloudDisk(c);
+            if (cloudDisk)
+            {
+                new CloudDisk(this).Run();
+            }
+            else
+            {
+                new Mooc(this).Run();
+            }
+            // What the shell's InitializeShell sets on the UI thread.
+            TaskUtility.Uits = TaskScheduler.Default;
         }
 
-        partial void RegisterCourseCenter(IUnityContainer c);
-        partial void RegisterLearning(IUnityContainer c);
-        partial void RegisterAssignment(IUnityContainer c);
-        partial void RegisterContentPanel(IUnityContainer c);
-        partial void RegisterMoocApp(IUnityContainer c);
-        partial void RegisterCloudDisk(IUnityContainer c);
+        /// <summary>The cloud-disk client.</summary>
+        public static ClientHost CloudDiskClient()
+        {
+            return new ClientHost(true);
+        }
 
         public RecordingMessageBox MessageBox { get; } = new RecordingMessageBox();
 
         public T Resolve<T>()
         {
-            return Container.Resolve<T>();
+            return _container.Resolve<T>();
         }
 
-        protected override DependencyObject CreateShell()
+        /// <summary>The view model of the view the modules register under that name (a navigation target).</summary>
+        public T ViewModel<T>(string view)
         {
-            return null;
+            return (T)((FrameworkElement)_container.Resolve<object>(view)).DataContext;
         }
 
-        protected override void ConfigureModuleCatalog()
+        /// <summary>Before the modules run (in ConfigureServiceLocator).</summary>
+        private void Adopt(IUnityContainer container)
         {
-            base.ConfigureModuleCatalog();
-            ModuleCatalog.AddModule(new ModuleInfo(typeof(QUATAZAAgentModule).Name, typeof(QUATAZAAgentModule).AssemblyQualifiedName));
+            _container = container;
+            container.AddExtension(new StandIns(MessageBox));
+        }
+
+        /// <summary>The program's bootstrapper, whose shell (a window) is not made.</summary>
+        private class Mooc : MoocBootStrapper
+        {
+            private readonly ClientHost _host;
+
+            public Mooc(ClientHost host)
+            {
+                _host = host;
+                Mode = "DESIGN";
+            }
+
+            protected override void ConfigureServiceLocator()
+            {
+                _host.Adopt(Container);
+                base.ConfigureServiceLocator();
+            }
+
+            protected override DependencyObject CreateShell()
+            {
+                return null;
+            }
+        }
+
+        /// <summary>The program's bootstrapper, whose shell (a window) is not made.</summary>
+        private class CloudDisk : CloudDiskBootStrapper
+        {
+            private readonly ClientHost _host;
+
+            public CloudDisk(ClientHost host)
+            {
+                _host = host;
+                Mode = "DESIGN";
+            }
+
+            protected override void ConfigureServiceLocator()
+            {
+                _host.Adopt(Container);
+                base.ConfigureServiceLocator();
+            }
+
+            protected override DependencyObject CreateShell()
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Where the container would build what needs WPF: the message box service is the recording
+        /// one; a view (its XAML cannot load) is an empty instance whose DataContext is the view
+        /// model its constructor takes. A course page tab's rules are made by its constructor: the
+        /// empty tab has one that fails, so the page's tab region holds none.
+        /// </summary>
+        private class StandIns : UnityContainerExtension
+        {
+            private readonly RecordingMessageBox _messageBox;
+
+            public StandIns(RecordingMessageBox messageBox)
+            {
+                _messageBox = messageBox;
+            }
+
+            protected override void Initialize()
+            {
+                Context.Strategies.Add(new Builder(_messageBox), UnityBuildStage.PreCreation);
+            }
+
+            private class Builder : BuilderStrategy
+            {
+                private readonly RecordingMessageBox _messageBox;
+
+                public Builder(RecordingMessageBox messageBox)
+                {
+                    _messageBox = messageBox;
+                }
+
+                public override void PreBuildUp(ref BuilderContext context)
+                {
+                    if (context.Existing != null)
+                    {
+                        return;
+                    }
+                    if (typeof(IMetroMessageBoxService).IsAssignableFrom(context.Type))
+                    {
+                        context.Existing = _messageBox;
+                    }
+                    else if (typeof(FrameworkElement).IsAssignableFrom(context.Type))
+                    {
+                        var view = (FrameworkElement)FormatterServices.GetUninitializedObject(context.Type);
+                        var viewModel = context.Type.GetConstructors().SelectMany(c => c.GetParameters()).FirstOrDefault(p => p.ParameterType.Name.EndsWith("ViewModel"));
+                        view.DataContext = viewModel == null ? null : context.Container.Resolve(viewModel.ParameterType);
+                        var tab = view as ICourseMainPageTabItemView;
+                        if (tab != null)
+                        {
+                            tab.Rules = new List<Func<bool>> { () => false };
+                        }
+                        context.Existing = view;
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -130,13 +221,37 @@ namespace Client.Tests.Harness
             loginPanel.PanelPassword = password;
             if (!await loginPanel.TryLogin())
             {
-                throw new System.InvalidOperationException("Login refused: " + string.Join(" / ", MessageBox.Shown));
+                throw new InvalidOperationException("Login refused: " + string.Join(" / ", MessageBox.Shown));
             }
             return loginPanel;
         }
+
+        /// <summary>
+        /// Enters one of the user's courses of the current term as the course detail dialog does:
+        /// the detail is loaded (SetShowingCourse), then its enter button sets the current course,
+        /// which runs the ICourseEnterInitializer and publishes CourseEnteredEvent.
+        /// </summary>
+        public async Task<CourseViewModel> EnterCourse(string courseId)
+        {
+            var business = Resolve<ICourseCenterBusinessService>();
+            var webApi = Resolve<ICourseCenterWebApiService>();
+            var course = Resolve<CourseViewModel>();
+            course.FillWithModel((await webApi.GetMyCourses(business.CurrentTerm.TermId)).Single(m => m.Id == courseId));
+            var detail = Resolve<CourseDetailViewModel>();
+            detail.FillWithModel(await webApi.GetCourseDetail(courseId));
+            course.CourseDetail = detail;
+
+            var entered = new TaskCompletionSource<bool>();
+            Resolve<IEventAggregator>().GetEvent<CourseEnteredEvent>().Subscribe(c => entered.TrySetResult(true));
+            business.SetCurrentCourse(course);
+            if (await Task.WhenAny(entered.Task, Task.Delay(10000)) != entered.Task)
+            {
+                throw new InvalidOperationException("The course was not entered: " + string.Join(" / ", MessageBox.Shown));
+            }
+            return course;
+        }
     }
 
-    /// <summary>
     /// Message boxes of the client, recorded instead of shown. An input box answers NextInput,
     /// a confirmation NextAnswer.
     /// </summary>
