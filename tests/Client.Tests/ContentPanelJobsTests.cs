@@ -28,24 +28,18 @@ namespace Client.Tests
     /// <summary>
     /// J14 enter a course (its links, switching tab, back to the list; the quiz link), J15 clone a
     /// course dropped onto the course page; then the rules they rest on. The tabs are views: which
-    /// of them the page shows is read, not run, here (see ClientHost.ContentPanel).
+    /// of them the page shows is read, not run, here (see ClientHost).
     /// </summary>
     [Collection(StandInServer.Collection)]
     public class ContentPanelJobsTests
     {
         /// <summary>
-        /// Logs in to the domain; the content panel it opens makes the course page and shows the
-        /// course centre, whose my-courses panel sets the current domain. The links (made with the
-        /// page) open their pages in the given browser.
+        /// Logs in to the domain; the content panel's region (see ClientHost) holds the course page
+        /// and shows the course centre, whose my-courses panel sets the current domain.
         /// </summary>
-        private static async Task<ClientHost> LogIn(string userName, string reignId, IOuterBrowserUtility browser = null)
+        private static async Task<ClientHost> LogIn(string userName, string reignId)
         {
             var host = await ClientHost.LogInToDomain(userName, reignId);
-            if (browser != null)
-            {
-                host.Resolve<IUnityContainer>().RegisterInstance(browser);
-            }
-            host.Resolve<CourseMainPageViewModel>();
             var myCourses = host.Resolve<MyCoursesPanelViewModel>();
             myCourses.LoadedCommand.Execute();
             for (var i = 0; i < 200 && myCourses.IsBusy; i++)
@@ -57,15 +51,14 @@ namespace Client.Tests
 
         private static string[] Links(ClientHost host)
         {
-            return host.Resolve<CourseMainPageViewModel>().OnShowingLinks.Select(l => l.LinkHeader).ToArray();
+            return host.ViewModel<CourseMainPageViewModel>("CourseMainPageView").OnShowingLinks.Select(l => l.LinkHeader).ToArray();
         }
 
         [Fact]
         public async Task EnteringACourse_ShowsItsLinks_TheForumOneOpensTheCoursesForum_TabsAreLeftAndEntered_AndBackLeavesTheCourse()
         {
-            var pages = new List<string>();
-            var host = await LogIn("teacher1", "1", new RecordingBrowser(pages));
-            var page = host.Resolve<CourseMainPageViewModel>();
+            var host = await LogIn("teacher1", "1");
+            var page = host.ViewModel<CourseMainPageViewModel>("CourseMainPageView");
             var tabEvents = new List<string>();
             var events = host.Resolve<IEventAggregator>();
             events.GetEvent<TabLeftEvent>().Subscribe(tab => tabEvents.Add("-" + tab));
@@ -80,9 +73,9 @@ namespace Client.Tests
 
             // The forum link logs the teacher in to the forum server, then opens the course's forum, which he moderates.
             page.OnShowingLinks.Single(l => l.LinkHeader == "论坛").GotoLinkCommand.Execute();
-            await Wait.Until(() => pages.Count == 2);
-            Assert.Equal(StandInServer.BaseAddress + "/login.jsp?teacher1", pages[0]);
-            Assert.Equal("数据结构[王老师] 版主：王老师", await new HttpClient().GetStringAsync(pages[1]));
+            await Wait.Until(() => host.BrowserPages.Count == 2);
+            Assert.Equal(StandInServer.BaseAddress + "/login.jsp?teacher1", host.BrowserPages[0]);
+            Assert.Equal("数据结构[王老师] 版主：王老师", await new HttpClient().GetStringAsync(host.BrowserPages[1]));
             Assert.StartsWith("使用公共计算机浏览论坛时", Assert.Single(host.MessageBox.Shown)); // the warning, no error
 
             // The tab control's selection, as its binding sets it; the announcement tab names no tab.
@@ -99,17 +92,12 @@ namespace Client.Tests
         public async Task QuizLink_OpensTheQuizLogin_ThenTheAssessmentsPageTheQuizServerGives()
         {
             var host = await LogIn("student1", "1");
-            var pages = new List<string>();
-            host.Resolve<IUnityContainer>().RegisterInstance<IOuterBrowserUtility>(new RecordingBrowser(pages));
             await host.EnterCourse("c1");
 
             host.Resolve<IUnityContainer>().Resolve<ICourseLinkViewModel>("QuizLink").GotoLinkCommand.Execute();
 
-            for (var i = 0; i < 400 && pages.Count < 2; i++)
-            {
-                await Task.Delay(25);
-            }
-            Assert.Equal(new[] { StandInServer.BaseAddress + "samigows/user/logIntoSakai/student1", StandInServer.BaseAddress + "samigows/site/c1/student1?role=Student" }, pages);
+            await Wait.Until(() => host.BrowserPages.Count == 2);
+            Assert.Equal(new[] { StandInServer.BaseAddress + "samigows/user/logIntoSakai/student1", StandInServer.BaseAddress + "samigows/site/c1/student1?role=Student" }, host.BrowserPages);
             Assert.Empty(host.MessageBox.Shown);
         }
 
@@ -156,14 +144,6 @@ namespace Client.Tests
 
             await host.EnterCourse("c1");
             Assert.Equal(2, host.Resolve<ILearningPanelBusinessService>().Catalog.CourseTopics.Count);
-        }
-
-        private class RecordingBrowser : IOuterBrowserUtility
-        {
-            private readonly List<string> _pages;
-            public RecordingBrowser(List<string> pages) { _pages = pages; }
-            public void GotoPage(string url) { _pages.Add(url); }
-            public void LuanchQqSession(string qq) { }
         }
     }
 }
