@@ -144,9 +144,10 @@ namespace Client.Tests.Harness
 
         /// <summary>
         /// Where the container would build what needs WPF or a browser: the message box service is
-        /// the recording one, the outer browser records the pages; a view (its XAML cannot load) is an empty instance whose DataContext is the view
-        /// model its constructor takes. A course page tab's rules are made by its constructor: the
-        /// empty tab has one that fails, so the page's tab region holds none.
+        /// the recording one, the outer browser records the pages; a view (its XAML cannot load) is
+        /// an empty instance whose DataContext is the view model its constructor takes. A course
+        /// page tab's rules are made by its constructor: the empty tab has one that fails, so the
+        /// page's tab region holds none.
         /// </summary>
         private class StandIns : UnityContainerExtension
         {
