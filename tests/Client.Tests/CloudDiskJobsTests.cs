@@ -14,7 +14,6 @@ using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModel.File;
 using Client.Infrastructure.ViewModel.Folder;
-using Client.LoginPanel;
 using Client.Tests.Harness;
 using Microsoft.Practices.Prism.Modularity;
 using Model.WebApi;
@@ -81,14 +80,9 @@ namespace Client.Tests
             Assert.All(bootstrapper.Modules, m => Assert.NotNull(Type.GetType(m.ModuleType)));
         }
 
-        private static async Task<ClientHost> LogIn(string userName)
+        private static Task<ClientHost> LogIn(string userName)
         {
-            var host = ClientHost.CloudDiskClient();
-            var loginPanel = host.Resolve<LoginPanelViewModel>();
-            loginPanel.OnLoadedCommand.Execute();
-            loginPanel.Reigns.Single(r => r.Model.ReignId == "1").SetCurrentReignCommand.Execute();
-            await host.LogIn(userName, "123456");
-            return host;
+            return ClientHost.LogInToDomain(userName, "1", true);
         }
 
         /// <summary>

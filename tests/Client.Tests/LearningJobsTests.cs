@@ -15,7 +15,6 @@ using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using Client.Infrastructure.ViewModel.File;
 using Client.Infrastructure.ViewModel.Folder;
-using Client.LoginPanel;
 using Client.Tests.Harness;
 using Microsoft.Practices.Prism.Events;
 using Model.WebApi;
@@ -31,14 +30,9 @@ namespace Client.Tests
     [Collection(StandInServer.Collection)]
     public class LearningJobsTests
     {
-        private static async Task<ClientHost> LogIn(string userName)
+        private static Task<ClientHost> LogIn(string userName)
         {
-            var host = new ClientHost();
-            var loginPanel = host.Resolve<LoginPanelViewModel>();
-            loginPanel.OnLoadedCommand.Execute();
-            loginPanel.Reigns.Single(r => r.Model.ReignId == "1").SetCurrentReignCommand.Execute();
-            await host.LogIn(userName, "123456");
-            return host;
+            return ClientHost.LogInToDomain(userName, "1");
         }
 
         private static async Task<ClientHost> Enter(string userName, string courseId)

@@ -203,11 +203,12 @@ namespace Client.Tests.Harness
         }
 
         /// <summary>
-        /// Chooses the teaching domain on the welcome screen, then logs in, in a new client.
+        /// Chooses the teaching domain on the welcome screen, then logs in, in a new client (the
+        /// MOOC client, or the cloud-disk client).
         /// </summary>
-        public static async Task<ClientHost> LogInToDomain(string userName, string reignId)
+        public static async Task<ClientHost> LogInToDomain(string userName, string reignId, bool cloudDisk = false)
         {
-            var host = new ClientHost();
+            var host = cloudDisk ? CloudDiskClient() : new ClientHost();
             var loginPanel = host.Resolve<LoginPanelViewModel>();
             loginPanel.OnLoadedCommand.Execute();
             loginPanel.Reigns.Single(r => r.Model.ReignId == reignId).SetCurrentReignCommand.Execute();
