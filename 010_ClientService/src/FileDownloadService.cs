@@ -86,8 +86,8 @@ namespace Client.Service
                         // Data goes to a ".tp" file first and is renamed only after the streams
                         // close, so a partial download never takes the final name.
                         var destinationFileInfo = new FileInfo(downloadTaskModel.Destination + ".tp");
-                        var client = new MoocFileServiceClient();
                         State = DownloadState.Downloading;
+                        using (var client = new MoocFileServiceClient())
                         using (var downloadStream = client.Download(url))
                         {
                             using (var fileStream = new FileStream(destinationFileInfo.FullName, FileMode.Create))
@@ -103,9 +103,8 @@ namespace Client.Service
                                     // Later reads ask for at most the previous count of bytes, not
                                     // the full buffer size.
                                     bytesRead = downloadStream.Read(buffer, 0, bytesRead);
-                                    // The file stream's position and length are both the bytes
-                                    // written so far.
-                                    Progress = (double) fileStream.Position/(double) fileStream.Length;
+                                    // The bytes written so far over the size the job expects.
+                                    Progress = (double) fileStream.Position/(double) downloadTaskModel.TotalSize;
                                 }
                             }
 
@@ -116,7 +115,7 @@ namespace Client.Service
                     catch (Exception e)
                     {
                         // Errors inside the worker are logged and set State to Failed; the method
-                        // still continues below.
+                        // still continues below, but records nothing.
                         LogCls.WriteLog(LogCls.LogPath,@"<FileDownloadService.DownloadResource>__________" + e.Message.ToString());
                         State = DownloadState.Failed;
                     }
@@ -128,10 +127,13 @@ namespace Client.Service
             }
 
 
-            // The record is added and State set to Downloaded after the task whichever way it ended, and
-            // the destination is returned whether or not it exists.
-            _fileRepositoryService.EnqueueNewRecord(url, downloadTaskModel.Destination);
-            State = DownloadState.Downloaded;
+            // The record is added and State set to Downloaded only when the task did not fail; the
+            // destination is returned either way, so after a failure it does not exist.
+            if (State != DownloadState.Failed)
+            {
+                _fileRepositoryService.EnqueueNewRecord(url, downloadTaskModel.Destination);
+                State = DownloadState.Downloaded;
+            }
             var fileInfo = new FileInfo(downloadTaskModel.Destination);
 
             return fileInfo;

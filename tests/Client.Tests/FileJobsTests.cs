@@ -66,7 +66,8 @@ namespace Client.Tests
             var host = new ClientHost();
             await host.LogIn("teacher1", "123456");
             var file = new FileViewModel();
-            file.FillWithModel(await UploadAttachment(host, NewLocalFile("notes.pdf", "preview me")));
+            // An upper-case extension, so the url the download uses gets ".pdf" appended.
+            file.FillWithModel(await UploadAttachment(host, NewLocalFile("notes.PDF", "preview me")));
             var downloads = host.Resolve<IFileDownloadService>();
             var firstDestination = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             var secondDestination = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
@@ -81,6 +82,23 @@ namespace Client.Tests
             var copy = await downloads.DownloadResource(DownloaderBuilder.DefaultDownloader().BuildForDownloading(file, chosen));
             Assert.Equal(chosen, copy.FullName);
             Assert.Equal("preview me", File.ReadAllText(chosen));
+        }
+
+        [Fact]
+        public async Task CopyThatCannotBeWritten_EndsFailed_AndLeavesThePreviewCacheAlone()
+        {
+            var host = new ClientHost();
+            await host.LogIn("teacher1", "123456");
+            var file = new FileViewModel();
+            file.FillWithModel(await UploadAttachment(host, NewLocalFile("notes.pdf", "preview me")));
+            var downloads = host.Resolve<IFileDownloadService>();
+            var preview = await downloads.DownloadResource(new DownloadTaskModel { File = file, Mode = DownloadMode.ForClientPreview, Destination = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) });
+
+            var copy = await downloads.DownloadResource(DownloaderBuilder.DefaultDownloader().BuildForDownloading(file, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "notes.pdf")));
+
+            Assert.False(copy.Exists);
+            Assert.Equal(DownloadState.Failed, ((Client.Service.FileDownloadService)downloads).State);
+            Assert.Equal(preview.FullName, (await downloads.DownloadResource(new DownloadTaskModel { File = file, Mode = DownloadMode.ForClientPreview, Destination = copy.FullName })).FullName);
         }
 
         [Fact]
