@@ -91,10 +91,10 @@ namespace Client.Service
         private async void SelectFile()
         {
             var fileDialog = new OpenFileDialog();
-            // Builds a pattern such as "*.pdf;*.docx;" from the supported types.
+            // Builds a pattern such as "*.pdf;*.docx" from the supported types.
             var patten = SupportedFileTypeAndSize.Aggregate(string.Empty,
                 (current, kp) => current + "*" + kp.Type + ";");
-            patten.TrimEnd(';');
+            patten = patten.TrimEnd(';');
             fileDialog.Filter = "支持的文件格式|" + patten;
             if (fileDialog.ShowDialog() == true)
             {

@@ -46,7 +46,7 @@ namespace Client.Service
 
                     // Downloads to a ".tp" file and renames it only after the streams close.
                     var destinationFileInfo = new FileInfo(desitination + ".tp");
-                    var client = new MoocFileServiceClient();
+                    using (var client = new MoocFileServiceClient())
                     using (var downloadStream = client.Download(url))
                     {
                         using (var fileStream = new FileStream(destinationFileInfo.FullName, FileMode.Create))
@@ -65,14 +65,14 @@ namespace Client.Service
                     }
                     File.Move(destinationFileInfo.FullName, desitination);
                 });
+                _fileRepositoryService.EnqueueNewRecord(url,desitination);
             }
             catch (Exception ex)
             {
-                // Failures are only logged; the record is still added below and the unfinished
-                // destination path returned.
+                // Failures are only logged; no record is added and the unfinished destination
+                // path is returned.
                 LogCls.WriteLog(LogCls.LogPath,@"<ImageDownloadService.DownloadImage>__________"+ex.Message.ToString());
             }
-            _fileRepositoryService.EnqueueNewRecord(url,desitination);
 
             var fileInfo = new FileInfo(desitination);
             return fileInfo;

@@ -46,13 +46,13 @@ namespace Client.Service
             }
             Tasks.Add(task);
             // Each call adds a continuation over all tasks tracked so far. The indicator stops
-            // when one such group completes, even if a later task is still running. The
-            // continuation runs on TaskUtility.Uits, which the progress bar may need since it is a
-            // UI element.
+            // only when a group completes with no later task still running. The continuation runs
+            // on TaskUtility.Uits, which the progress bar may need since it is a UI element.
             Task.Factory.ContinueWhenAll(
                 Tasks.ToArray(),
                 tasks =>
                 {
+                    if (Tasks.Any(t => !t.IsCompleted)) return;
                     Tasks.Clear();
                     SetFree(); 
                 }
