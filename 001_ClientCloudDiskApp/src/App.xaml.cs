@@ -35,13 +35,16 @@ namespace Client.CloudDiskApp
             try
             {
                 // Bootstrapper exceptions, including the one rethrown from
-                // ConfigureServiceLocator, are logged here and not rethrown.
+                // ConfigureServiceLocator, are logged here and not rethrown; the user is told and
+                // the application ends, since no window is left to close.
                 cloudDiskBootStrapper.Run(runWithDefaultConfiguration: true);
             }
             catch (Exception exception)
             {
                 Console.WriteLine(exception.StackTrace);
                 LogCls.WriteLog(LogCls.LogPath, "<App.OnStartup>__________" + exception.Message.ToString());
+                MessageBox.Show("程序启动失败：" + exception.Message, "提示", MessageBoxButton.OK, MessageBoxImage.Error);
+                Shutdown();
             }
         }
 

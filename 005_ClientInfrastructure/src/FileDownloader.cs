@@ -68,7 +68,7 @@ namespace Client.Infrastructure
 
     /// <summary>
     /// Serves an image from the cache when present; otherwise downloads it on a background task and
-    /// then calls back.
+    /// then calls back, or calls the failure delegate when the download or the write throws.
     /// </summary>
     public void DownloadImage(string imageUrl, object downloadProcessReportDelegate,
       ImageDownloadedDelegate imageDownloadedDelegate,
@@ -89,7 +89,8 @@ namespace Client.Infrastructure
 
       Task.Factory.StartNew(() =>
       {
-        using (Stream input = new MoocFileServiceClient().Download(url))
+        using (var client = new MoocFileServiceClient())
+        using (Stream input = client.Download(url))
         {
           // Each cached file gets a new GUID name, so two downloads of one URL never clash on
           // disk.
@@ -129,7 +130,13 @@ namespace Client.Infrastructure
         }
 
        
-      });
+      }).ContinueWith(t =>
+      {
+        if (imageFailedDelegate != null)
+        {
+          imageFailedDelegate();
+        }
+      }, CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskUtility.Uits);
     }
 
 

@@ -86,6 +86,9 @@ namespace Client.Presenter
             image.UriSource = new Uri(ImageFile);
             image.Rotation = CurrentRotation;
             image.EndInit();
+
+            FrameViewBox1.Source = image;
+            FrameViewBox2.Source = image;
         }
 
         public void Release()

@@ -13,6 +13,8 @@ namespace Client.Tests
 
             Assert.Equal(Harness.StandInServer.BaseAddress, AppConfigurationManager.HostConfigurationSection.MoocWebApiHostIpPort);
             Assert.Equal("Blue", AppConfigurationManager.ClientConfigurationSection.Accent);
+            // A value the file leaves out reads as null.
+            Assert.Null(AppConfigurationManager.HostConfigurationSection.QuizSessionUrl);
             // The sections of the other modes are added to the exe configuration with defaults.
             var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             Assert.NotNull(config.Sections["HostConfigurationSection_CYSARIO"]);

@@ -105,6 +105,17 @@ namespace Client.Tests
         }
 
         [Fact]
+        public async Task ImageMissingOnTheFileService_CallsTheFailureDelegate()
+        {
+            new ClientHost();
+            var failed = false;
+
+            new FileDownloader().DownloadImage("/files/none/missing.png", null, path => { }, () => failed = true, null);
+
+            await Wait.Until(() => failed);
+        }
+
+        [Fact]
         public void CacheRecord_IsFoundByItsUrl_AndDroppedOnceItsFileIsGone()
         {
             var host = new ClientHost();

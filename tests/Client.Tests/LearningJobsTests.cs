@@ -67,6 +67,10 @@ namespace Client.Tests
             Assert.Equal(new[] { "teacher1", "assistant1", "student1", "student2" }, members.CourseMemberContainer.Members.Select(m => m.Model.Id));
             Assert.Equal("teacher1", members.GetMe().Model.Id);
             Assert.Equal(new[] { "CS01-1", "CS02-1" }, members.CourseClasses.Select(c => c.ClassCode));
+            // A view bound to a role's list sees it refilled when the members load again.
+            var assistants = members.CourseMemberContainer.Assistants;
+            await members.GetCourseMembers();
+            Assert.Equal("assistant1", assistants.Single().Model.Id);
         }
 
         [Fact]

@@ -3,8 +3,8 @@ namespace Client.Infrastructure.Configurations
     using System.Configuration;
 
     /// <summary>
-    /// Holds the service endpoints for one client mode. All five declared attributes are required
-    /// strings with null defaults.
+    /// Holds the service endpoints for one client mode. All declared attributes are strings with
+    /// null defaults; all but QuizSessionUrl are required.
     /// </summary>
     public class HostConfigurationSection : ConfigurationSection
     {
@@ -12,6 +12,7 @@ namespace Client.Infrastructure.Configurations
         private static readonly ConfigurationProperty _MoocSignalRHostIpPort = new ConfigurationProperty("MoocSignalRHostIpPort", typeof(string), null, ConfigurationPropertyOptions.IsRequired);
         private static readonly ConfigurationProperty _MoocFileHostIpPort = new ConfigurationProperty("MoocFileHostIpPort", typeof(string), null, ConfigurationPropertyOptions.IsRequired);
         private static readonly ConfigurationProperty _P2PPlayerIp = new ConfigurationProperty("P2PPlayerIp", typeof(string), null, ConfigurationPropertyOptions.IsRequired);
+        private static readonly ConfigurationProperty _QuizSessionUrl = new ConfigurationProperty("QuizSessionUrl", typeof(string), null, ConfigurationPropertyOptions.None);
         private static readonly ConfigurationProperty _UserBehaviorCollectorHostIpPort = new ConfigurationProperty("UserBehaviorCollectorHostIpPort", typeof(string), null, ConfigurationPropertyOptions.IsRequired);
         private static ConfigurationPropertyCollection _properties;
 
@@ -21,7 +22,7 @@ namespace Client.Infrastructure.Configurations
             // Reads and writes through the indexer go by these names.
             _properties = new ConfigurationPropertyCollection
             {
-                _MoocWebApiHostIpPort, _MoocSignalRHostIpPort, _MoocFileHostIpPort, _P2PPlayerIp, _UserBehaviorCollectorHostIpPort
+                _MoocWebApiHostIpPort, _MoocSignalRHostIpPort, _MoocFileHostIpPort, _P2PPlayerIp, _QuizSessionUrl, _UserBehaviorCollectorHostIpPort
             };
         }
 

@@ -56,8 +56,9 @@ namespace Client.Infrastructure.Controls
 
             var imageService = ServiceLocator.Current.GetInstance<IImageDownloadService>();
             FileInfo downloadedFile = await imageService.DownloadImage(fileLocalPath);
-            // Earlier downloads are not cancelled when SourceInCloud changes again. Whichever
-            // download finishes last sets Source.
+            // Earlier downloads are not cancelled when SourceInCloud changes again; one whose value
+            // is no longer current leaves Source to the download of the current value.
+            if (image.SourceInCloud != uriString) return;
             image.Source = new BitmapImage(new Uri(downloadedFile.FullName));
         }
 

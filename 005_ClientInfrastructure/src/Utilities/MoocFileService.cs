@@ -34,6 +34,7 @@ namespace Client.Infrastructure.Utilities
             {
                 CancellationTs = new CancellationTokenSource();
             }
+            var cancellationTs = CancellationTs;
 
             var fileInfo = new FileInfo(filePath);
             using (var inputStream = new StreamWithProgress(new FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read)))
@@ -51,7 +52,7 @@ namespace Client.Infrastructure.Utilities
                 // The token is checked only after the blocking service call has finished, so a
                 // cancel never interrupts the transfer itself; it only turns a finished call into
                 // a Canceled exception.
-                if (CancellationTs.IsCancellationRequested)
+                if (cancellationTs.IsCancellationRequested)
                 {
                     throw new TransferUndoneException { Reason = UndoneReasonEnum.Canceled };
                 }
@@ -78,6 +79,7 @@ namespace Client.Infrastructure.Utilities
             {
                 CancellationTs = new CancellationTokenSource();
             }
+            var cancellationTs = CancellationTs;
             var fileInfo = new FileInfo(filePath);
             MoocFileServiceReference.CloudProcessInfo responseInfo = new MoocFileServiceReference.CloudProcessInfo();
             using (var inputStream = new StreamWithProgress(new FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read)))
@@ -87,7 +89,7 @@ namespace Client.Infrastructure.Utilities
                     MoocFileServiceReference.IMoocFileService moocService = new MoocFileServiceReference.MoocFileServiceClient();
 
                     responseInfo = moocService.UploadAndBackUp(new MoocFileServiceReference.SakaiRegisterInfo(fileInfo.Name, fileInfo.Length, Bucketid, inputStream));
-                    if (CancellationTs.IsCancellationRequested)
+                    if (cancellationTs.IsCancellationRequested)
                     {
                         throw new TransferUndoneException { Reason = UndoneReasonEnum.Canceled, Result = responseInfo };
                     }
@@ -144,8 +146,10 @@ namespace Client.Infrastructure.Utilities
             {
                 CancellationTs = new CancellationTokenSource();
             }
+            var cancellationTs = CancellationTs;
 
             var responseInfo = new MoocFileServiceReference.CloudProcessInfo();
+            FileStream fsTeam = null;
             try
             {
                 //定义一个文件流，并将文件信息放入临时文件夹
@@ -158,7 +162,7 @@ namespace Client.Infrastructure.Utilities
                 // same millisecond get the same name, and OpenOrCreate then reuses that file.
                 string guid = System.DateTime.Now.ToString("yyyyMMddHHmmss") + System.DateTime.Now.Millisecond.ToString();
                 string tempFileName = FileTransferUtilities.tempFilePath + guid + ".txt";
-                FileStream fsTeam = new FileStream(tempFileName, FileMode.OpenOrCreate);
+                fsTeam = new FileStream(tempFileName, FileMode.OpenOrCreate);
                 var inputStream = new StreamWithProgress(fsTeam);
 
 
@@ -177,7 +181,7 @@ namespace Client.Infrastructure.Utilities
 
                 // Checked after the temporary file is removed, so cancellation leaves no file
                 // behind.
-                if (CancellationTs.IsCancellationRequested)
+                if (cancellationTs.IsCancellationRequested)
                 {
                     throw new TransferUndoneException { Reason = UndoneReasonEnum.Canceled };
                 }
@@ -189,8 +193,9 @@ namespace Client.Infrastructure.Utilities
             }
             catch (Exception e)
             {
-                // On any error the entire temporary folder is removed before the exception is
-                // rethrown.
+                // On any error the temporary file is closed and the entire temporary folder is
+                // removed before the exception is rethrown.
+                if (fsTeam != null) fsTeam.Dispose();
                 DeleteDirectory(FileTransferUtilities.tempFilePath);
                 string tt = e.Message.ToString();
                 LogCls.WriteLog(LogCls.LogPath, "Client.Infrastructure.Utilities.FileTransferUtilities.UploadFile__________" + e.Message.ToString());

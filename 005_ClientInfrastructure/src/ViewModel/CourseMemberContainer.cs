@@ -115,20 +115,19 @@ namespace Client.Infrastructure.ViewModel
             if (current != null) Me.Add(current);
 
             // Members whose role is not Teacher, Assistant or Visitor stay only in Members. Each
-            // matched role replaces its collection with a new instance, and these properties raise
-            // no change notification. A role with no members keeps the collection emptied by
-            // Clear.
+            // matched role refills the collection emptied by Clear, so bound views keep the same
+            // instance. A role with no members keeps it empty.
             var from = from m in Members group m by m.Role;
             foreach (var grouping in from)
             {
                 if (grouping.Key == UserSakaiRoleEnum.Teacher)
-                    Teachers = new ObservableCollection<MemberViewModel>(grouping);
+                    foreach (var m in grouping) Teachers.Add(m);
 
                 if (grouping.Key == UserSakaiRoleEnum.Assistant)
-                    Assistants = new ObservableCollection<MemberViewModel>(grouping);
+                    foreach (var m in grouping) Assistants.Add(m);
                 
                 if (grouping.Key == UserSakaiRoleEnum.Visitor)
-                    Visitors = new ObservableCollection<MemberViewModel>(grouping);
+                    foreach (var m in grouping) Visitors.Add(m);
             }
         }
     }
