@@ -183,6 +183,23 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void ExtraFolder_GivesItsLearningUnit_ToTheItemsOfItsSubfoldersAtEveryDepth()
+        {
+            var host = new ClientHost();
+            var unit = host.Resolve<LearningUnitViewModel>();
+            var root = host.Resolve<ExtraFolderViewModel>();
+            root.ParentLearningUnit = unit;
+            var inner = new FolderModel { SubItem = new FolderSubItemModel { SubFolders = new FolderModel[0], Files = new[] { new FileModel { Name = "b.pdf" } } } };
+            var outer = new FolderModel { SubItem = new FolderSubItemModel { SubFolders = new[] { inner }, Files = new[] { new FileModel { Name = "a.pdf" } } } };
+
+            root.FillWithSubItems(new FolderSubItemModel { SubFolders = new[] { outer }, Files = new FileModel[0] });
+
+            var sub = root.SubFolderList.Single();
+            Assert.Same(unit, ((ExtraFolderFileViewModel)sub.FileList.Single()).ParentLearningUnit);
+            Assert.Same(unit, ((ExtraFolderFileViewModel)sub.SubFolderList.Single().FileList.Single()).ParentLearningUnit);
+        }
+
+        [Fact]
         public async Task Members_ArePagedByClass_AndTheClassCountFollowsTheCourse()
         {
             var host = await LogIn("teacher1");

@@ -87,11 +87,11 @@ namespace Client.Infrastructure.ViewModel
                 foreach (var subFolder in subitem.SubFolders)
                 {
                     var subfolder = ServiceLocator.Current.GetInstance<ExtraFolderViewModel>();
-                    subfolder.FillWithModel(subFolder);
                     subfolder.ParentExtraFolder = this;
                     // Children copy ParentLearningUnit when they are created, so it must be set on
                     // this folder before filling.
                     subfolder.ParentLearningUnit = ParentLearningUnit;
+                    subfolder.FillWithModel(subFolder);
                     SubFolderList.Add(subfolder);
                     // Each child sits both in its typed list and in FolderItems, so removing it
                     // means updating both.
@@ -129,9 +129,9 @@ namespace Client.Infrastructure.ViewModel
                 foreach (var subFolder in model.SubItem.SubFolders)
                 {
                     var subfolder = ServiceLocator.Current.GetInstance<ExtraFolderViewModel>();
-                    subfolder.FillWithModel(subFolder);
                     subfolder.ParentExtraFolder = this;
                     subfolder.ParentLearningUnit = ParentLearningUnit;
+                    subfolder.FillWithModel(subFolder);
                     SubFolderList.Add(subfolder);
                     FolderItems.Add(subfolder);
                 }

@@ -231,7 +231,15 @@ namespace Client.Infrastructure.ViewModel
 
         void SetTopic(Boolean ispublic)
         {
-            _learningPanelBusinessService.SetTopic(this, ispublic);
+            try
+            {
+                _learningPanelBusinessService.SetTopic(this, ispublic);
+            }
+            catch (Exception ex)
+            {
+                _exceptionCollectingService.Collect(ex);
+                LogCls.WriteLog(LogCls.LogPath, "Client.Infrastructure.ViewModel.TopicViewModel.SetTopic__________" + ex.Message.ToString());
+            }
         }
 
         /// <summary>

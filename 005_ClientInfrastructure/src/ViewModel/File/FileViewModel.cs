@@ -109,7 +109,9 @@ namespace Client.Infrastructure.ViewModel.File
             // returns early, so the dialog is not shown again.
             if (!CanView())
             {
-                await _metroMessageBoxService.ShowTextMessage("该类型文件不支持在云课堂中预览，请下载后查看");
+                // Subclasses are built through the parameterless constructor, which sets no
+                // message box service, so the registered one is used then.
+                await (_metroMessageBoxService ?? ServiceLocator.Current.GetInstance<IMetroMessageBoxService>()).ShowTextMessage("该类型文件不支持在云课堂中预览，请下载后查看");
                 return;
             }
 
@@ -126,11 +128,22 @@ namespace Client.Infrastructure.ViewModel.File
                                    Model.Name,
                                    FileSizeConvertor.ReadablizeBytes(Model.SizePreview)));
                 wait.SetIndeterminate();
-                var downloadTask = DownloaderBuilder.DefaultDownloader().BuildForPreviewing(this);
-                var destFileInfo = await downloadService.DownloadResource(downloadTask);
-                
-                // ReadyToView checks PreviewPath, so it must be set before the check below.
-                PreviewPath = destFileInfo.FullName;
+                try
+                {
+                    var downloadTask = DownloaderBuilder.DefaultDownloader().BuildForPreviewing(this);
+                    var destFileInfo = await downloadService.DownloadResource(downloadTask);
+
+                    // ReadyToView checks PreviewPath, so it must be set before the check below.
+                    PreviewPath = destFileInfo.FullName;
+                }
+                catch (Exception ex)
+                {
+                    // A failed download is reported and logged as in OnDownload; the loading
+                    // dialog is still closed and the parent dialog shown again below.
+                    ServiceLocator.Current.GetInstance<IClientReportingService>().ReportError("加载时发生了错误");
+
+                    LogCls.WriteLog(LogCls.LogPath, "Client.Infrastructure.ViewModel.File.OnView__________" + ex.Message.ToString());
+                }
                 await wait.CloseAsync();
 
             }
@@ -160,9 +173,9 @@ namespace Client.Infrastructure.ViewModel.File
 
             var dialog = new SaveFileDialog();
 
-            // The suggested name has each invalid path character replaced by '_'. For example, a
-            // name holding '|' becomes one holding '_' in its place.
-            dialog.FileName = Path.GetInvalidPathChars().Aggregate(Model.Name, (current, c) => current.Replace(c, '_'));
+            // The suggested name has each invalid file name character replaced by '_'. For example,
+            // a name holding '|' becomes one holding '_' in its place.
+            dialog.FileName = Path.GetInvalidFileNameChars().Aggregate(Model.Name, (current, c) => current.Replace(c, '_'));
 
             var dialogResult = dialog.ShowDialog();
             // A cancelled or closed dialog gives false or null. Either one returns here before any
@@ -198,7 +211,12 @@ namespace Client.Infrastructure.ViewModel.File
             catch (Exception ex)
             {
                 // Any failure, in the download or in starting explorer, is reported and logged
-                // instead of thrown. The parent dialog below is still shown again.
+                // instead of thrown. The progress dialog is closed if the download left it open,
+                // and the parent dialog below is still shown again.
+                if (wait.IsOpen)
+                {
+                    await wait.CloseAsync();
+                }
                 ServiceLocator.Current.GetInstance<IClientReportingService>().ReportError("下载时发生了错误");
 
                 LogCls.WriteLog(LogCls.LogPath, "Client.Infrastructure.ViewModel.File.OnDownload__________" + ex.Message.ToString());

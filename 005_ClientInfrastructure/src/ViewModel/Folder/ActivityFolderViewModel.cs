@@ -92,12 +92,9 @@ namespace Client.Infrastructure.ViewModel.Folder
             _learningPanelBusinessService.DeleteActivity(this);
         }
 
-        /// <summary>
-        /// This calls base.OnDelete, not base.OnMoveDown, before moving the activity down.
-        /// </summary>
         public override void OnMoveDown()
         {
-            base.OnDelete();
+            base.OnMoveDown();
             _learningPanelBusinessService.MoveDownActivity(this);
         }
 
@@ -107,12 +104,9 @@ namespace Client.Infrastructure.ViewModel.Folder
             _learningPanelBusinessService.MoveUpActivity(this);
         }
 
-        /// <summary>
-        /// This calls base.OnDelete, not base.OnEdit, before renaming.
-        /// </summary>
         public override void OnEdit()
         {
-            base.OnDelete();
+            base.OnEdit();
             _learningPanelBusinessService.RenameActivity(this);
         }
 

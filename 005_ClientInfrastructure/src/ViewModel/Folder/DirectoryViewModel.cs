@@ -179,7 +179,7 @@ namespace Client.Infrastructure.ViewModel.Folder
 
         public override void OnMoveUp()
         {
-            base.OnDelete();
+            base.OnMoveUp();
             _cloudDiskBusinessService.MoveUpDirectory(this);
         }
 
