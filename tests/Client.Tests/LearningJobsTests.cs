@@ -19,6 +19,7 @@ using Client.Tests.Harness;
 using Microsoft.Practices.Prism.Events;
 using Model.WebApi;
 using Unity;
+using Unity.Resolution;
 using Xunit;
 
 namespace Client.Tests
@@ -103,6 +104,22 @@ namespace Client.Tests
         }
 
         [Fact]
+        public async Task ACommandWhoseCallFails_IsCollected()
+        {
+            var host = await Enter("teacher1", "c1");
+            var collected = new List<Exception>();
+            var learning = host.Resolve<IUnityContainer>().Resolve<LearningPanelBusinessService>(
+                new DependencyOverride<IExceptionCollectingService>(new RecordingCollector(collected)));
+            // A unit another teacher has deleted meanwhile: the server answers 404.
+            var gone = host.Resolve<LearningUnitViewModel>();
+            gone.FillWithModel(new LearningUnitModel { Id = "gone", ParentId = "t1", Title = "已删除" });
+
+            learning.MoveUpLearningUnit(gone);
+
+            await Wait.Until(() => collected.Count == 1);
+        }
+
+        [Fact]
         public async Task LearningUnit_IsAddedAndEdited_WithItsGuidanceAttachment()
         {
             var host = await Enter("teacher1", "c2");
@@ -158,6 +175,7 @@ namespace Client.Tests
             Assert.Equal("1.1 进程与线程", content.CurrentLearningUnitTitle);
             Assert.Same(entered, extra.ExtraFolderRoot.ParentLearningUnit);
             Assert.Same(entered, ((ExtraFolderFileViewModel)extra.CurrentExtraFolder.FileList.Single()).ParentLearningUnit);
+            coursewares.PreviewCommand.Execute(); // no courseware open yet: nothing to preview
 
             host.MessageBox.NextInput = "进程状态";
             coursewares.NewCoursewareCommand.Execute();
@@ -241,6 +259,13 @@ namespace Client.Tests
             Assert.Equal("student2", own.CurrentStudentProgress.SelectedStudent.Student.Model.Id);
         }
 
+        private class RecordingCollector : IExceptionCollectingService
+        {
+            private readonly List<Exception> _collected;
+            public RecordingCollector(List<Exception> collected) { _collected = collected; }
+            public void Collect(Exception e) { _collected.Add(e); }
+        }
+
         private class RecordingExporter : IExporter
         {
             private readonly List<ProgressStudentViewModel> _exported;
@@ -319,7 +344,33 @@ namespace Client.Tests
             one.SelectedStudent = both.Students[0];
             one.SelectedStudent = both.Students[1];
             Assert.True(one.IsBusy);
-            await Wait.Until(() => !one.IsBusy);
+            // The second choice (student2) is loaded after the first.
+            var catalog = host.Resolve<ILearningPanelBusinessService>().Catalog;
+            await Wait.Until(() => !one.IsBusy && catalog.CourseTopics.SelectMany(t => t.LearningUnitList).Select(u => u.CoursewareProgress).SequenceEqual(new long[] { 1800, 0, 0 }));
+        }
+
+        [Fact]
+        public async Task AStudentWithoutRecords_HasNoTimeInAnyUnit()
+        {
+            var host = await Enter("teacher1", "c1");
+            var unit = host.Resolve<ILearningPanelBusinessService>().Catalog.CourseTopics[0].LearningUnitList[0];
+            unit.CoursewareProgress = 900; // the student shown before
+            var student = new ProgressStudentViewModel { Progress = 2100 };
+            student.FillWithStudent(host.Resolve<ICourseMemberBusinessService>().studentsTemp[0]);
+            var statistics = host.Resolve<IUnityContainer>().Resolve<StatisticsBusinessService>(new DependencyOverride<IStatisticsWebApiService>(new NoRecords()));
+
+            await statistics.UpdateCurrentStudentLearningUnitProgress(student);
+
+            Assert.Equal(0, unit.CoursewareProgress);
+            Assert.Equal(0, student.Progress);
+        }
+
+        /// <summary>The server's answers (a null body) for a student without records.</summary>
+        private class NoRecords : IStatisticsWebApiService
+        {
+            public Task<IEnumerable<LearningUnitProgressModel>> GetCourseLearningUnitProgress(string studentid, string courseid, string termcode) { return Task.FromResult<IEnumerable<LearningUnitProgressModel>>(null); }
+            public Task<IEnumerable<CourseMemeberProgressModel>> GetCourseMemeberProgress(string courseid, string termcode) { return Task.FromResult<IEnumerable<CourseMemeberProgressModel>>(null); }
+            public Task<CourseOneMemeberProgressModel> GetOneCourseMemeberProgress(string studentid, string courseid, string termcode) { return Task.FromResult<CourseOneMemeberProgressModel>(null); }
         }
 
         [Fact]

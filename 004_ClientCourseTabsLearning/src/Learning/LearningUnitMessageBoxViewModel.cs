@@ -10,6 +10,7 @@ using Client.Infrastructure.ViewModel.Folder;
 using Microsoft.Practices.Prism.Commands;
 using CommonServiceLocator;
 using Model.WebApi;
+using PublishLogger;
 
 namespace Client.CourseTabs.Learning.Learning
 {
@@ -126,19 +127,27 @@ namespace Client.CourseTabs.Learning.Learning
 
         /// <summary>
         /// async void: the dialog closes before the web call, and exceptions from the calls are not
-        /// returned to the caller. The catalog is refreshed only after the create or edit call
-        /// completes.
+        /// returned to the caller; a failed call is collected and logged. The catalog is refreshed
+        /// after the create or edit call, also when it failed.
         /// </summary>
         public override async void OnMessageBoxOk()
         {
             EndEdit();
             base.OnMessageBoxOk();
-            // New units are posted under their parent topic's id; existing units are updated by
-            // their own id.
-            if(IsNew)
-                await _courseCatalogWebApiService.NewLearningUnit(CurrentLearningUnit.ParentTopic.Model.Id, SubmitionModel);
-            else
-                await _courseCatalogWebApiService.EditLearningUnit(CurrentLearningUnit.Model.Id,SubmitionModel);
+            try
+            {
+                // New units are posted under their parent topic's id; existing units are updated
+                // by their own id.
+                if(IsNew)
+                    await _courseCatalogWebApiService.NewLearningUnit(CurrentLearningUnit.ParentTopic.Model.Id, SubmitionModel);
+                else
+                    await _courseCatalogWebApiService.EditLearningUnit(CurrentLearningUnit.Model.Id,SubmitionModel);
+            }
+            catch (Exception exception)
+            {
+                _learningPanelBusinessService.WhenFailed(exception);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningUnitMessageBoxViewModel.OnMessageBoxOk>__________" + exception.Message.ToString());
+            }
             await _learningPanelBusinessService.UpdateCatalog();
         }
 

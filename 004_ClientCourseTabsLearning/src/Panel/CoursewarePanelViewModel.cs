@@ -218,8 +218,9 @@ namespace Client.CourseTabs.Learning.Panel
         private void OnPreview()
         {
             // This needs a courseware that has loaded activities at least once. Until then
-            // CurrentCourseware is null.
-            CurrentCourseware.OnView();
+            // CurrentCourseware is null and there is nothing to preview.
+            if (CurrentCourseware != null)
+                CurrentCourseware.OnView();
         }
 
         private void OnNewActivity()

@@ -23,7 +23,8 @@ namespace Client.CourseTabs.Learning.Service
     /// Coordinates every catalog edit for the learning panel. Each command asks the user first
     /// where needed, calls the web service, and only then triggers a refresh. Topic and
     /// learning-unit edits reload the whole catalog. Courseware, activity and extra-folder edits
-    /// only raise an event so that the owning view reloads its own list.
+    /// only raise an event so that the owning view reloads its own list. A command whose call fails
+    /// collects and logs the error and refreshes nothing.
     /// </summary>
     public class LearningPanelBusinessService : ILearningPanelBusinessService
     {
@@ -187,28 +188,44 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void DeleteTopic(TopicViewModel topicViewModel)
         {
-            MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
-                string.Format("课堂主题/专题：{0}，您确定要这样做吗", topicViewModel.Model.Title));
-            if (messageDialogResult == MessageDialogResult.Affirmative)
+            try
             {
-                await _courseCatalogWebApiService.DeleteFolder(topicViewModel.Model.Id);
-                await UpdateCatalog();
+                MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
+                    string.Format("课堂主题/专题：{0}，您确定要这样做吗", topicViewModel.Model.Title));
+                if (messageDialogResult == MessageDialogResult.Affirmative)
+                {
+                    await _courseCatalogWebApiService.DeleteFolder(topicViewModel.Model.Id);
+                    await UpdateCatalog();
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.DeleteTopic>__________" + e.Message.ToString());
             }
         }
 
         public async void RenameTopic(TopicViewModel topicViewModel)
         {
-            //显示输入框，操作用户输入新的文件夹名称
-            string newTopicTitle =
-                await _metroMessageBoxService.ShowRenameInputMessageBoxAsync(
-                    string.Format("课堂主题/专题：[{0}]", topicViewModel.Model.Title),
-                    topicViewModel.Model.Title);
-            // A null, empty or whitespace-only title is treated as a cancelled dialog, so no
-            // request is sent.
-            if (!string.IsNullOrWhiteSpace(newTopicTitle))
+            try
             {
-                await _courseCatalogWebApiService.PutFolder(topicViewModel.Model.Id, newTopicTitle);
-                await UpdateCatalog();
+                //显示输入框，操作用户输入新的文件夹名称
+                string newTopicTitle =
+                    await _metroMessageBoxService.ShowRenameInputMessageBoxAsync(
+                        string.Format("课堂主题/专题：[{0}]", topicViewModel.Model.Title),
+                        topicViewModel.Model.Title);
+                // A null, empty or whitespace-only title is treated as a cancelled dialog, so no
+                // request is sent.
+                if (!string.IsNullOrWhiteSpace(newTopicTitle))
+                {
+                    await _courseCatalogWebApiService.PutFolder(topicViewModel.Model.Id, newTopicTitle);
+                    await UpdateCatalog();
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.RenameTopic>__________" + e.Message.ToString());
             }
         }
         /// <summary>
@@ -217,13 +234,29 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void MoveTopicUp(TopicViewModel topicViewModel)
         {
-            await _courseCatalogWebApiService.MoveFolderUp(topicViewModel.Model.ParentId, topicViewModel.Model.Id);
-            await UpdateCatalog();
+            try
+            {
+                await _courseCatalogWebApiService.MoveFolderUp(topicViewModel.Model.ParentId, topicViewModel.Model.Id);
+                await UpdateCatalog();
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.MoveTopicUp>__________" + e.Message.ToString());
+            }
         }
         public async void MoveTopicDown(TopicViewModel topicViewModel)
         {
-            await _courseCatalogWebApiService.MoveFolderDown(topicViewModel.Model.ParentId, topicViewModel.Model.Id);
-            await UpdateCatalog();
+            try
+            {
+                await _courseCatalogWebApiService.MoveFolderDown(topicViewModel.Model.ParentId, topicViewModel.Model.Id);
+                await UpdateCatalog();
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.MoveTopicDown>__________" + e.Message.ToString());
+            }
         }
 
         /// <summary>
@@ -253,9 +286,16 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void SetTopic(TopicViewModel topicViewModel, bool ispublic)
         {
-
-            await _courseCatalogWebApiService.SetTopic(topicViewModel.Model.Id, ispublic);
-            await UpdateCatalog();
+            try
+            {
+                await _courseCatalogWebApiService.SetTopic(topicViewModel.Model.Id, ispublic);
+                await UpdateCatalog();
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.SetTopic>__________" + e.Message.ToString());
+            }
         }
 
         #endregion
@@ -272,26 +312,49 @@ namespace Client.CourseTabs.Learning.Service
 
         public async void MoveUpLearningUnit(LearningUnitViewModel learningUnitViewModel)
         {
-            await _courseCatalogWebApiService.MoveFolderUp(learningUnitViewModel.Model.ParentId, learningUnitViewModel.Model.Id);
-            await UpdateCatalog();
+            try
+            {
+                await _courseCatalogWebApiService.MoveFolderUp(learningUnitViewModel.Model.ParentId, learningUnitViewModel.Model.Id);
+                await UpdateCatalog();
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.MoveUpLearningUnit>__________" + e.Message.ToString());
+            }
         }
 
         public async void MoveDownLearningUnit(LearningUnitViewModel learningUnitViewModel)
         {
-            await _courseCatalogWebApiService.MoveFolderDown(learningUnitViewModel.Model.ParentId, learningUnitViewModel.Model.Id);
-            await UpdateCatalog();
+            try
+            {
+                await _courseCatalogWebApiService.MoveFolderDown(learningUnitViewModel.Model.ParentId, learningUnitViewModel.Model.Id);
+                await UpdateCatalog();
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.MoveDownLearningUnit>__________" + e.Message.ToString());
+            }
         }
 
         public async void DeleteLearningUnit(LearningUnitViewModel learningUnitViewModel)
         {
-            MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
-                string.Format("学习单元：{0}，您确定要这样做吗", learningUnitViewModel.Model.Title));
-            if (messageDialogResult == MessageDialogResult.Affirmative)
+            try
             {
-                await _courseCatalogWebApiService.DeleteFolder(learningUnitViewModel.Model.Id);
-                await UpdateCatalog();
+                MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
+                    string.Format("学习单元：{0}，您确定要这样做吗", learningUnitViewModel.Model.Title));
+                if (messageDialogResult == MessageDialogResult.Affirmative)
+                {
+                    await _courseCatalogWebApiService.DeleteFolder(learningUnitViewModel.Model.Id);
+                    await UpdateCatalog();
+                }
             }
-
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.DeleteLearningUnit>__________" + e.Message.ToString());
+            }
         }
         #endregion
 
@@ -303,29 +366,44 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void RenameCourseware(CoursewareFolderViewModel coursewareFolder)
         {
-            //显示输入框，操作用户输入新的文件夹名称
-            string newFolderTitle =
-                await _metroMessageBoxService.ShowRenameInputMessageBoxAsync(
-                    string.Format("课件：[{0}]", coursewareFolder.Model.Title),
-                    coursewareFolder.Model.Title);
-            if (!string.IsNullOrWhiteSpace(newFolderTitle))
+            try
             {
-                await _courseCatalogWebApiService.PutFolder(coursewareFolder.Model.Id, newFolderTitle);
-                //更新文件夹列表
-                AppShouldUpdateCoursewares(coursewareFolder.ParentLearningUnit);
+                //显示输入框，操作用户输入新的文件夹名称
+                string newFolderTitle =
+                    await _metroMessageBoxService.ShowRenameInputMessageBoxAsync(
+                        string.Format("课件：[{0}]", coursewareFolder.Model.Title),
+                        coursewareFolder.Model.Title);
+                if (!string.IsNullOrWhiteSpace(newFolderTitle))
+                {
+                    await _courseCatalogWebApiService.PutFolder(coursewareFolder.Model.Id, newFolderTitle);
+                    //更新文件夹列表
+                    AppShouldUpdateCoursewares(coursewareFolder.ParentLearningUnit);
+                }
             }
-
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.RenameCourseware>__________" + e.Message.ToString());
+            }
         }
 
         public async void DeleteCourseware(CoursewareFolderViewModel coursewareFolder)
         {
-            MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
-                string.Format("课件：{0}，您确定要这样做吗", coursewareFolder.Model.Title));
-            if (messageDialogResult == MessageDialogResult.Affirmative)
+            try
             {
-                await _courseCatalogWebApiService.DeleteFolder(coursewareFolder.Model.Id);
-                //更新文件夹列表
-                AppShouldUpdateCoursewares(coursewareFolder.ParentLearningUnit);
+                MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
+                    string.Format("课件：{0}，您确定要这样做吗", coursewareFolder.Model.Title));
+                if (messageDialogResult == MessageDialogResult.Affirmative)
+                {
+                    await _courseCatalogWebApiService.DeleteFolder(coursewareFolder.Model.Id);
+                    //更新文件夹列表
+                    AppShouldUpdateCoursewares(coursewareFolder.ParentLearningUnit);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.DeleteCourseware>__________" + e.Message.ToString());
             }
         }
 
@@ -335,14 +413,30 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void MoveUpCourseware(CoursewareFolderViewModel coursewareFolder)
         {
-            await _courseCatalogWebApiService.MoveFolderUp(coursewareFolder.Model.ParentId, coursewareFolder.Model.Id);
-            AppShouldUpdateCoursewares(coursewareFolder.ParentLearningUnit);
+            try
+            {
+                await _courseCatalogWebApiService.MoveFolderUp(coursewareFolder.Model.ParentId, coursewareFolder.Model.Id);
+                AppShouldUpdateCoursewares(coursewareFolder.ParentLearningUnit);
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.MoveUpCourseware>__________" + e.Message.ToString());
+            }
         }
 
         public async void MoveDownCourseware(CoursewareFolderViewModel coursewareFolder)
         {
-            await _courseCatalogWebApiService.MoveFolderDown(coursewareFolder.Model.ParentId, coursewareFolder.Model.Id);
-            AppShouldUpdateCoursewares(coursewareFolder.ParentLearningUnit);
+            try
+            {
+                await _courseCatalogWebApiService.MoveFolderDown(coursewareFolder.Model.ParentId, coursewareFolder.Model.Id);
+                AppShouldUpdateCoursewares(coursewareFolder.ParentLearningUnit);
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.MoveDownCourseware>__________" + e.Message.ToString());
+            }
         }
 
         private async void WhenCoursewareLoadFailed(ProgressDialogController controller)
@@ -361,16 +455,23 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void NewCourseTopic()
         {
-            string courseInfoTitle = "主题：";
-            //显示输入框，操作用户输入新的主题名称
-            string newTitle =
-                await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新主题");
-            if (!string.IsNullOrWhiteSpace(newTitle))
+            try
             {
-                await _courseCatalogWebApiService.NewCourseTopic(_courseCenterBusinessService.CurrentCourse.Model.Id, Catalog.CourseTopics.Count+1, newTitle);
-                await UpdateCatalog();
+                string courseInfoTitle = "主题：";
+                //显示输入框，操作用户输入新的主题名称
+                string newTitle =
+                    await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新主题");
+                if (!string.IsNullOrWhiteSpace(newTitle))
+                {
+                    await _courseCatalogWebApiService.NewCourseTopic(_courseCenterBusinessService.CurrentCourse.Model.Id, Catalog.CourseTopics.Count+1, newTitle);
+                    await UpdateCatalog();
+                }
             }
-
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.NewCourseTopic>__________" + e.Message.ToString());
+            }
         }
 
         /// <summary>
@@ -378,14 +479,22 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void NewSpecialTopic()
         {
-            string courseInfoTitle = "专题：";
-            //显示输入框，操作用户输入新的专题名称
-            string newTitle =
-                await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新专题");
-            if (!string.IsNullOrWhiteSpace(newTitle))
+            try
             {
-                await _courseCatalogWebApiService.NewSpecialTopic(_courseCenterBusinessService.CurrentCourse.Model.Id, Catalog.SpecialTopics.Count + 1, newTitle);
-                await UpdateCatalog();
+                string courseInfoTitle = "专题：";
+                //显示输入框，操作用户输入新的专题名称
+                string newTitle =
+                    await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新专题");
+                if (!string.IsNullOrWhiteSpace(newTitle))
+                {
+                    await _courseCatalogWebApiService.NewSpecialTopic(_courseCenterBusinessService.CurrentCourse.Model.Id, Catalog.SpecialTopics.Count + 1, newTitle);
+                    await UpdateCatalog();
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.NewSpecialTopic>__________" + e.Message.ToString());
             }
         }
         #endregion
@@ -397,16 +506,24 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void RenameExtendFolder(ExtraFolderViewModel extraFolder)
         {
-            //显示输入框，操作用户输入新的文件夹名称
-            string newFolderTitle =
-                await _metroMessageBoxService.ShowRenameInputMessageBoxAsync(
-                    string.Format("扩展资源文件夹：[{0}]", extraFolder.Model.Title),
-                    extraFolder.Model.Title);
-            if (!string.IsNullOrWhiteSpace(newFolderTitle))
+            try
             {
-                await _courseCatalogWebApiService.PutFolder(extraFolder.Model.Id, newFolderTitle);
-                //更新文件夹列表
-                AppShouldUpdateExtraFolders(extraFolder);
+                //显示输入框，操作用户输入新的文件夹名称
+                string newFolderTitle =
+                    await _metroMessageBoxService.ShowRenameInputMessageBoxAsync(
+                        string.Format("扩展资源文件夹：[{0}]", extraFolder.Model.Title),
+                        extraFolder.Model.Title);
+                if (!string.IsNullOrWhiteSpace(newFolderTitle))
+                {
+                    await _courseCatalogWebApiService.PutFolder(extraFolder.Model.Id, newFolderTitle);
+                    //更新文件夹列表
+                    AppShouldUpdateExtraFolders(extraFolder);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.RenameExtendFolder>__________" + e.Message.ToString());
             }
         }
 
@@ -417,12 +534,20 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void DeleteExtendFolder(ExtraFolderViewModel extraFolder)
         {
-            MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
-                string.Format("扩展资源文件夹：{0}，您确定要这样做吗", extraFolder.Model.Title));
-            if (messageDialogResult == MessageDialogResult.Affirmative)
+            try
             {
-                await _courseCatalogWebApiService.DeleteFolder(extraFolder.Model.Id);
-                AppShouldUpdateExtraFolders(extraFolder.ParentExtraFolder);
+                MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
+                    string.Format("扩展资源文件夹：{0}，您确定要这样做吗", extraFolder.Model.Title));
+                if (messageDialogResult == MessageDialogResult.Affirmative)
+                {
+                    await _courseCatalogWebApiService.DeleteFolder(extraFolder.Model.Id);
+                    AppShouldUpdateExtraFolders(extraFolder.ParentExtraFolder);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.DeleteExtendFolder>__________" + e.Message.ToString());
             }
         }
 
@@ -432,8 +557,16 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void AddFileToThisExtraFolder(ExtraFolderViewModel extraFolder, FileModel fileModel)
         {
-            await _courseCatalogWebApiService.AddFileToFolder(extraFolder.Model.Id, fileModel, _loginBusinessService.CurrentUser.UserName);
-            AppShouldUpdateExtraFolders(extraFolder);
+            try
+            {
+                await _courseCatalogWebApiService.AddFileToFolder(extraFolder.Model.Id, fileModel, _loginBusinessService.CurrentUser.UserName);
+                AppShouldUpdateExtraFolders(extraFolder);
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.AddFileToThisExtraFolder>__________" + e.Message.ToString());
+            }
         }
 
         /// <summary>
@@ -442,12 +575,20 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void DeleteExtraFolderFile(ExtraFolderFileViewModel extraFile)
         {
-            MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
-                string.Format("扩展资源：{0}，您确定要这样做吗", extraFile.Model.Name));
-            if (messageDialogResult == MessageDialogResult.Affirmative)
+            try
             {
-                await _courseCatalogWebApiService.DeleteFolderFile(extraFile.Model.Id);
-                AppShouldUpdateExtraFolders(extraFile.ParentExtraFolder);
+                MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
+                    string.Format("扩展资源：{0}，您确定要这样做吗", extraFile.Model.Name));
+                if (messageDialogResult == MessageDialogResult.Affirmative)
+                {
+                    await _courseCatalogWebApiService.DeleteFolderFile(extraFile.Model.Id);
+                    AppShouldUpdateExtraFolders(extraFile.ParentExtraFolder);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.DeleteExtraFolderFile>__________" + e.Message.ToString());
             }
         }
 
@@ -458,13 +599,21 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void NewCourseware(CoursewareFolderViewModel coursewareRoot, ObservableCollection<CoursewareFolderViewModel> coursewares)
         {
-            string courseInfoTitle = "课件";
-            string newFolderTitle =
-                await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新课件");
-            if (!string.IsNullOrWhiteSpace(newFolderTitle))
+            try
             {
-                await _courseCatalogWebApiService.NewFolder(coursewareRoot.Model.Id, coursewares.Count + 1, newFolderTitle);
-                AppShouldUpdateCoursewares(coursewareRoot.ParentLearningUnit);
+                string courseInfoTitle = "课件";
+                string newFolderTitle =
+                    await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新课件");
+                if (!string.IsNullOrWhiteSpace(newFolderTitle))
+                {
+                    await _courseCatalogWebApiService.NewFolder(coursewareRoot.Model.Id, coursewares.Count + 1, newFolderTitle);
+                    AppShouldUpdateCoursewares(coursewareRoot.ParentLearningUnit);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.NewCourseware>__________" + e.Message.ToString());
             }
         }
 
@@ -474,14 +623,22 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void NewActivity(CoursewareFolderViewModel coursewareFolder, ObservableCollection<ActivityFolderViewModel> activities)
         {
-            string courseInfoTitle = "活动";
-            //显示输入框，操作用户输入新的文件夹名称
-            string newFolderTitle =
-                await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新活动");
-            if (!string.IsNullOrWhiteSpace(newFolderTitle))
+            try
             {
-                await _courseCatalogWebApiService.NewFolder(coursewareFolder.Model.Id, activities.Count + 1, newFolderTitle);
-                AppShouldUpdateActivityList(coursewareFolder);
+                string courseInfoTitle = "活动";
+                //显示输入框，操作用户输入新的文件夹名称
+                string newFolderTitle =
+                    await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新活动");
+                if (!string.IsNullOrWhiteSpace(newFolderTitle))
+                {
+                    await _courseCatalogWebApiService.NewFolder(coursewareFolder.Model.Id, activities.Count + 1, newFolderTitle);
+                    AppShouldUpdateActivityList(coursewareFolder);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.NewActivity>__________" + e.Message.ToString());
             }
         }
 
@@ -491,30 +648,46 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void NewExtendFolder(ExtraFolderViewModel extraFolderViewModel)
         {
-            //扩展资源
-            string courseInfoTitle = "扩展资源文件夹";
-            //显示输入框，操作用户输入新的文件夹名称
-            string newFolderTitle =
-                await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新文件夹");
-            if (!string.IsNullOrWhiteSpace(newFolderTitle))
+            try
             {
-                await _courseCatalogWebApiService.NewFolder(extraFolderViewModel.Model.Id, extraFolderViewModel.SubFolderList.Count + 1, newFolderTitle);
-                AppShouldUpdateExtraFolders(extraFolderViewModel);
+                //扩展资源
+                string courseInfoTitle = "扩展资源文件夹";
+                //显示输入框，操作用户输入新的文件夹名称
+                string newFolderTitle =
+                    await _metroMessageBoxService.ShowNewItemInputMessageBoxAsync(courseInfoTitle, "新文件夹");
+                if (!string.IsNullOrWhiteSpace(newFolderTitle))
+                {
+                    await _courseCatalogWebApiService.NewFolder(extraFolderViewModel.Model.Id, extraFolderViewModel.SubFolderList.Count + 1, newFolderTitle);
+                    AppShouldUpdateExtraFolders(extraFolderViewModel);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.NewExtendFolder>__________" + e.Message.ToString());
             }
         }
 
         public async void RenameActivity(ActivityFolderViewModel activityFolderViewModel)
         {
-            //显示输入框，操作用户输入新的文件夹名称
-            string newFolderTitle =
-                await _metroMessageBoxService.ShowRenameInputMessageBoxAsync(
-                    string.Format("学习活动：[{0}]", activityFolderViewModel.Model.Title),
-                    activityFolderViewModel.Model.Title);
-            if (!string.IsNullOrWhiteSpace(newFolderTitle))
+            try
             {
-                await _courseCatalogWebApiService.PutFolder(activityFolderViewModel.Model.Id, newFolderTitle);
-                //更新文件夹列表
-                AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+                //显示输入框，操作用户输入新的文件夹名称
+                string newFolderTitle =
+                    await _metroMessageBoxService.ShowRenameInputMessageBoxAsync(
+                        string.Format("学习活动：[{0}]", activityFolderViewModel.Model.Title),
+                        activityFolderViewModel.Model.Title);
+                if (!string.IsNullOrWhiteSpace(newFolderTitle))
+                {
+                    await _courseCatalogWebApiService.PutFolder(activityFolderViewModel.Model.Id, newFolderTitle);
+                    //更新文件夹列表
+                    AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.RenameActivity>__________" + e.Message.ToString());
             }
         }
 
@@ -524,31 +697,63 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void DeleteActivity(ActivityFolderViewModel activityFolderViewModel)
         {
-            MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
-                string.Format("学习活动：{0}，您确定要这样做吗", activityFolderViewModel.Model.Title));
-            if (messageDialogResult == MessageDialogResult.Affirmative)
+            try
             {
-                await _courseCatalogWebApiService.DeleteFolder(activityFolderViewModel.Model.Id);
-                AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+                MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
+                    string.Format("学习活动：{0}，您确定要这样做吗", activityFolderViewModel.Model.Title));
+                if (messageDialogResult == MessageDialogResult.Affirmative)
+                {
+                    await _courseCatalogWebApiService.DeleteFolder(activityFolderViewModel.Model.Id);
+                    AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.DeleteActivity>__________" + e.Message.ToString());
             }
         }
 
         public async void MoveUpActivity(ActivityFolderViewModel activityFolderViewModel)
         {
-            await _courseCatalogWebApiService.MoveFolderUp(activityFolderViewModel.Model.ParentId, activityFolderViewModel.Model.Id);
-            AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+            try
+            {
+                await _courseCatalogWebApiService.MoveFolderUp(activityFolderViewModel.Model.ParentId, activityFolderViewModel.Model.Id);
+                AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.MoveUpActivity>__________" + e.Message.ToString());
+            }
         }
 
         public async void MoveDownActivity(ActivityFolderViewModel activityFolderViewModel)
         {
-            await _courseCatalogWebApiService.MoveFolderDown(activityFolderViewModel.Model.ParentId, activityFolderViewModel.Model.Id);
-            AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+            try
+            {
+                await _courseCatalogWebApiService.MoveFolderDown(activityFolderViewModel.Model.ParentId, activityFolderViewModel.Model.Id);
+                AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.MoveDownActivity>__________" + e.Message.ToString());
+            }
         }
 
         public async void AddFileToThisActivity(ActivityFolderViewModel activityFolderViewModel, FileModel fileModel)
         {
-            await _courseCatalogWebApiService.AddFileToFolder(activityFolderViewModel.Model.Id, fileModel, _loginBusinessService.CurrentUser.UserName);
-            AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+            try
+            {
+                await _courseCatalogWebApiService.AddFileToFolder(activityFolderViewModel.Model.Id, fileModel, _loginBusinessService.CurrentUser.UserName);
+                AppShouldUpdateActivityList(activityFolderViewModel.ParentCoursewareFolder);
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.AddFileToThisActivity>__________" + e.Message.ToString());
+            }
         }
 
         /// <summary>
@@ -557,12 +762,20 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         public async void DeleteActivityFolderFile(ActivityFileViewModel activityFileViewModel)
         {
-            MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
-                string.Format("学习活动资源：{0}，您确定要这样做吗", activityFileViewModel.Model.Name));
-            if (messageDialogResult == MessageDialogResult.Affirmative)
+            try
             {
-                await _courseCatalogWebApiService.DeleteFolderFile(activityFileViewModel.Model.Id);
-                AppShouldUpdateActivityList(activityFileViewModel.ParentActivityFolder.ParentCoursewareFolder);
+                MessageDialogResult messageDialogResult = await _metroMessageBoxService.DeleteConfrimationMessageBoxAsync(
+                    string.Format("学习活动资源：{0}，您确定要这样做吗", activityFileViewModel.Model.Name));
+                if (messageDialogResult == MessageDialogResult.Affirmative)
+                {
+                    await _courseCatalogWebApiService.DeleteFolderFile(activityFileViewModel.Model.Id);
+                    AppShouldUpdateActivityList(activityFileViewModel.ParentActivityFolder.ParentCoursewareFolder);
+                }
+            }
+            catch (Exception e)
+            {
+                WhenFailed(e);
+                LogCls.WriteLog(LogCls.LogPath, "<LearningPanelBusinessService.DeleteActivityFolderFile>__________" + e.Message.ToString());
             }
         }
         #endregion

@@ -109,6 +109,8 @@ namespace Client.CourseTabs.Learning.Service
                 student.Student.Model.Id, 
                 _courseCenterBusinessService.CurrentCourse.Model.Id,
                 _courseCenterBusinessService.CurrentCourse.Model.TermCode);
+            // A student without records may get a null answer: then no unit has an entry.
+            courseLuMemeberProgress = courseLuMemeberProgress ?? Enumerable.Empty<LearningUnitProgressModel>();
 
             //更新当前学生的知识点及其下的学习单元的学习进度
             foreach (var topic in _learningPanelBusinessService.Catalog.CourseTopics)
@@ -153,8 +155,9 @@ namespace Client.CourseTabs.Learning.Service
             //获得当前学生的学习进度（课堂学习时间）
             var courseOneMemeberProgress = await _statisticsWebApiService.GetOneCourseMemeberProgress(student.Student.Model.Id, _courseCenterBusinessService.CurrentCourse.Model.Id, _courseCenterBusinessService.CurrentCourse.Model.TermCode);
             // The student's total comes from a separate per-student request. It runs only after
-            // all units were updated, so a failure here still leaves the unit values set.
-            student.Progress = courseOneMemeberProgress.CourseTotalSeconds;
+            // all units were updated, so a failure here still leaves the unit values set. A null
+            // answer (no records) is a total of 0.
+            student.Progress = courseOneMemeberProgress == null ? 0 : courseOneMemeberProgress.CourseTotalSeconds;
         }
     }
 }

@@ -59,19 +59,19 @@ namespace Client.CourseTabs.Learning.Statistics
         /// </summary>
         public async void UpdateCurrentStudent()
         {
-            // A new selection made while a load is running is dropped, not queued, so the
-            // shown progress can belong to an earlier student until the selection changes
-            // again.
+            // A new selection made while a load is running waits for it: the running load then
+            // loads the newly selected student.
             if (this.IsBusy)
             {
                 return;
             }
 
             this.IsBusy = true;
+            var student = this.SelectedStudent;
             try
             {
 
-                await this._statisticsBusinessService.UpdateCurrentStudentLearningUnitProgress(this.SelectedStudent);
+                await this._statisticsBusinessService.UpdateCurrentStudentLearningUnitProgress(student);
             }
             catch (Exception ex)
             {
@@ -82,6 +82,10 @@ namespace Client.CourseTabs.Learning.Statistics
             finally
             {
                 this.IsBusy = false;
+            }
+            if (this.SelectedStudent != null && this.SelectedStudent != student)
+            {
+                this.UpdateCurrentStudent();
             }
         }
 
