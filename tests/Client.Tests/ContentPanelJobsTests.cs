@@ -17,6 +17,7 @@ using Client.MoocContentPanel.CourseMainPage;
 using Client.Tests.Harness;
 using MahApps.Metro.Controls;
 using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Regions;
 using Model.WebApi;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -86,6 +87,19 @@ namespace Client.Tests
 
             Assert.Equal(new[] { "+LearningTab", "-LearningTab", "+Member", "-Member" }, tabEvents);
             Assert.Null(host.Resolve<ICourseCenterBusinessService>().CurrentCourse);
+        }
+
+        [Fact]
+        public async Task CoursePage_ShowsItsLinks_BeforeItsTabRegionExists()
+        {
+            var host = await LogIn("teacher1", "1");
+            await host.EnterCourse("c1");
+            // The page's view not yet loaded: its region manager has no tab region.
+            var page = new CourseMainPageViewModel(new RegionManager(), host.Resolve<IEventAggregator>(), host.Resolve<ICourseCenterBusinessService>());
+
+            page.OnNavigatedTo(null);
+
+            Assert.Equal(new[] { "测验", "论坛", "云盘" }, page.OnShowingLinks.Select(l => l.LinkHeader));
         }
 
         [Fact]

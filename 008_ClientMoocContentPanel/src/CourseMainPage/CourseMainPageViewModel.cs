@@ -174,14 +174,16 @@ namespace Client.MoocContentPanel.CourseMainPage
         public void OnNavigatedTo(NavigationContext navigationContext)
         {
             // Rules are checked on every arrival, so tabs come and go as the user or course
-            // changes.
-            foreach (var tabItem in TabLists)
+            // changes. The region may not exist yet on first navigation, so its presence is
+            // checked before indexing, here and below.
+            if (_regionManager.Regions.ContainsRegionWithName(RegionNames.CourseMainPageTabContentRegion))
             {
-                ReuniteViews(tabItem);
+                foreach (var tabItem in TabLists)
+                {
+                    ReuniteViews(tabItem);
+                }
             }
 
-            // The region may not exist yet on first navigation, so its presence is checked before
-            // indexing.
             if (_regionManager.Regions.ContainsRegionWithName(RegionNames.CourseMainPageTabContentRegion) && _regionManager.Regions[RegionNames.CourseMainPageTabContentRegion].Views.Contains(DefaultPanel))
             {
                 _regionManager.Regions[RegionNames.CourseMainPageTabContentRegion].Activate(DefaultPanel);
