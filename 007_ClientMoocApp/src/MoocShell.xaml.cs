@@ -42,7 +42,11 @@ namespace Client.MoocApp
         {
             ExcuteAutoUpdate();
             Application.Current.MainWindow = this;
-            
+
+            // Centers on the primary screen, e.g. (1920 - 1024) / 2 = 448, before the notice is
+            // placed at the shell's corner.
+            Left = (SystemParameters.PrimaryScreenWidth - Width)/2;
+            Top = (SystemParameters.PrimaryScreenHeight - Height)/2;
 
             //加载弹窗公告
             try
@@ -67,10 +71,6 @@ namespace Client.MoocApp
                 // centered.
                 LogCls.WriteLog(LogCls.LogPath,"<MoocShell.MoocShell_OnLoaded>__________" + ex.Message.ToString());
             }
-
-            // Centers on the primary screen, e.g. (1920 - 1024) / 2 = 448.
-            Left = (SystemParameters.PrimaryScreenWidth - Width)/2;
-            Top = (SystemParameters.PrimaryScreenHeight - Height)/2;
         }
 
         private void MoocShell_OnClosing(object sender, CancelEventArgs e)

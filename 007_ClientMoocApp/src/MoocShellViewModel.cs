@@ -80,8 +80,7 @@ namespace Client.MoocApp
         /// <summary>
         /// Select is lazy, so each TaskToFinalize call is made only after the previous task
         /// completes. The base close runs only after all finish, and right away when there are
-        /// none. A failing task ends the loop: later finalizers never start and the base close is
-        /// skipped.
+        /// none. A failing task is logged, and the later finalizers and the base close still run.
         /// </summary>
         public override async void OnCloseAffirmative()
         {
@@ -89,7 +88,14 @@ namespace Client.MoocApp
             var tasks = finalizers.Select(fi => fi.TaskToFinalize());
             foreach (var task in tasks)
             {
-                await task;
+                try
+                {
+                    await task;
+                }
+                catch (System.Exception ex)
+                {
+                    PublishLogger.LogCls.WriteLog(PublishLogger.LogCls.LogPath, "<MoocShellViewModel.OnCloseAffirmative>__________" + ex.Message.ToString());
+                }
             }
             base.OnCloseAffirmative();
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Client.Infrastructure.ServiceInterface;
@@ -105,7 +104,7 @@ namespace Client.MoocContentPanel.Service
                 try
                 {
                     login.Start();
-                    Thread.Sleep(3000);
+                    await Task.Delay(3000);
                     forum.Start();
                 }
                 catch (Exception ex)
@@ -188,7 +187,7 @@ namespace Client.MoocContentPanel.Service
                     try
                     {
                         _outerBrowserUtility.GotoPage(result[0]);
-                        Thread.Sleep(3000);
+                        await Task.Delay(3000);
                         _outerBrowserUtility.GotoPage(result[1]);
                     }
                     catch (Exception ex)
@@ -286,7 +285,7 @@ namespace Client.MoocContentPanel.Service
                     try
                     {
                         _outerBrowserUtility.GotoPage(result[0]);
-                        Thread.Sleep(3000);
+                        await Task.Delay(3000);
                         _outerBrowserUtility.GotoPage(result[1]);
                     }
                     catch (Exception ex)

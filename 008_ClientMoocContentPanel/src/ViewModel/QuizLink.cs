@@ -5,7 +5,6 @@ using Client.Infrastructure.ViewModelInterface;
 using Client.Infrastructure.ServiceInterface;
 using Client.Infrastructure.ViewModel;
 using System.Net;
-using System.Threading;
 using System.IO;
 using Newtonsoft.Json.Linq;
 using System.Threading.Tasks;
@@ -139,7 +138,7 @@ namespace Client.MoocContentPanel.ViewModel
                 try
                 {
                     _outerBrowserUtility.GotoPage(urls[0]);
-                    Thread.Sleep(3000);
+                    await Task.Delay(3000);
                     _outerBrowserUtility.GotoPage(urls[1]);
                 }
                 catch (Exception exception)
