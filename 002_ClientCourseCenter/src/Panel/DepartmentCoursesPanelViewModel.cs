@@ -24,8 +24,8 @@ namespace Client.CourseCenter.Panel
         private readonly ICourseCenterBusinessService _courseCenterBusinessService;
 
         /// <summary>
-        /// Set while a course or department load is in flight. UpdateDepartmentCurricula never
-        /// checks it.
+        /// Set while the department load is in flight. The curricula and course loads never check
+        /// it.
         /// </summary>
         private bool _locked;
         #endregion
@@ -114,10 +114,10 @@ namespace Client.CourseCenter.Panel
 
         public async Task UpdateCurriculumCourses()
         {
-            // One flag guards both this load and UpdateDepartments, so a call made while either is
-            // running returns at once and loads nothing for that call.
-            if (_locked) return;
-            _locked = true;
+            // Every call loads, even while another load runs; a load whose curriculum or term is
+            // no longer the selected one drops its result.
+            var curriculum = CurrentCurriculum;
+            var term = _courseCenterBusinessService.CurrentTerm;
 
             try
             {
@@ -125,7 +125,8 @@ namespace Client.CourseCenter.Panel
                 // fetched. Any of them missing throws into the catch below.
                 var reignId = _loginBusinessService.SelectedReign.Model.ReignId;
 
-                var curriculumCourses = await _courseCenterWebApiService.GetCurriculumCourses(reignId,_courseCenterBusinessService.CurrentTerm.TermId, CurrentCurriculum.Model.CurriculumId);
+                var curriculumCourses = await _courseCenterWebApiService.GetCurriculumCourses(reignId,term.TermId, curriculum.Model.CurriculumId);
+                if (curriculum != CurrentCurriculum || term != _courseCenterBusinessService.CurrentTerm) return;
                 // Clearing only after the await means a failed request leaves the courses already
                 // shown in place, and the list never appears empty while waiting.
                 CurriculumCourses.Clear();
@@ -146,20 +147,17 @@ namespace Client.CourseCenter.Panel
                 ServiceLocator.Current.GetInstance<IClientReportingService>().ReportError("获取课程课堂列表时发生错误");
                 LogCls.WriteLog(LogCls.LogPath,"<DepartmentCoursesPanelViewModel.UpdateCurriculumCourses>__________"+e.Message.ToString());
             }
-            finally
-            {
-                // Released in finally so that a thrown request does not leave every later load
-                // blocked.
-                _locked = false;
-            }
         }
 
         public async Task UpdateDepartmentCurricula()
         {
             try
             {
-                // The department's Code, not an id, selects the curricula.
-                var curricula = await _courseCenterWebApiService.GetDepartmentCurricula(_courseCenterInnerBusinessService.CurrentDepartment.Model.Code);
+                // The department's Code, not an id, selects the curricula. A load whose department
+                // is no longer the selected one drops its result.
+                var department = _courseCenterInnerBusinessService.CurrentDepartment;
+                var curricula = await _courseCenterWebApiService.GetDepartmentCurricula(department.Model.Code);
+                if (department != CurrentDepartment) return;
                 // Cleared only after the request succeeds. On failure the previous curricula stay
                 // listed.
                 DepartmentCurricula.Clear();

@@ -86,20 +86,22 @@ namespace Client.CourseCenter.Panel
         }
 
         /// <summary>
-        /// Shared by both loaders: while one runs, a call to the other returns at once without
-        /// loading, so a department change during the department fetch loads no courses.
+        /// Set while the department load is in flight; the course load never checks it.
         /// </summary>
         private bool _locked;
         public async Task UpdateDepartmentCourses()
         {
-            if (_locked) return;
-            _locked = true;
+            // Every call loads, even while another load runs; a load whose department or term is
+            // no longer the selected one drops its result.
+            var department = CurrentDepartment;
+            var term = _courseCenterBusinessService.CurrentTerm;
             try
             {
                 // Reign comes from CurrentRegin here but from SelectedReign in UpdateDepartments.
                 var reighoId = this._loginBusinessService.CurrentRegin.Model.ReignId;
-                var departmentCourses = await _courseCenterWebApiService.GetDepartmentCourses(reighoId, _courseCenterBusinessService.CurrentTerm.TermId,
-                    CurrentDepartment.Model.Code);
+                var departmentCourses = await _courseCenterWebApiService.GetDepartmentCourses(reighoId, term.TermId,
+                    department.Model.Code);
+                if (department != CurrentDepartment || term != _courseCenterBusinessService.CurrentTerm) return;
                 // Cleared only after the fetch succeeds, so a failed request keeps the previous
                 // courses on screen.
                 DepartmentCourses.Clear();
@@ -114,10 +116,6 @@ namespace Client.CourseCenter.Panel
             {
                 ServiceLocator.Current.GetInstance<IClientReportingService>().ReportError("获取部门课堂列表时发生错误");
                 LogCls.WriteLog(LogCls.LogPath, "<MasterDepartmentCoursesPanelViewModel.UpdateDepartmentCourses>__________" + e.Message.ToString());
-            }
-            finally
-            {
-                _locked = false;
             }
         }
 
