@@ -156,9 +156,17 @@ namespace Client.CourseCenter.CourseInfo
         /// </summary>
         public async void UpdateDetail()
         {
-            var detail=await _courseCenterWebApiService.GetCourseDetail(CurrentCourse.Model.Id);
-            CurrentCourse.CourseDetail.FillWithModel(detail);
-            RaisePropertyChanged(() => CurrentCourse);
+            try
+            {
+                var detail=await _courseCenterWebApiService.GetCourseDetail(CurrentCourse.Model.Id);
+                CurrentCourse.CourseDetail.FillWithModel(detail);
+                RaisePropertyChanged(() => CurrentCourse);
+            }
+            catch (Exception ex)
+            {
+                _exceptionCollectingService.Collect(ex);
+                LogCls.WriteLog(LogCls.LogPath, "Client.CourseCenter.CourseInfo.CourseInfoPanelViewModel.UpdateDetail__________" + ex.Message);
+            }
         }
 
         private async void LogoUploaded(JsonFilePostModel obj)
