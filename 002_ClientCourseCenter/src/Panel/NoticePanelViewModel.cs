@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows;
 using Client.CourseCenter.Interface;
 using Client.Infrastructure.ServiceInterface;
@@ -76,8 +77,10 @@ namespace Client.CourseCenter.Panel
             _locked = true;
             try
             {
-                ObservableCollection<NoticeModel> list = GetNotices();
-                ObservableCollection<NoticeModel> listI = GetImportantNotices();
+                // The requests run off the UI thread, so a slow notice server does not freeze the
+                // window.
+                ObservableCollection<NoticeModel> list = await Task.Factory.StartNew(() => GetNotices());
+                ObservableCollection<NoticeModel> listI = await Task.Factory.StartNew(() => GetImportantNotices());
                 noticesList.Clear();
                 if (listI != null)
                 {
@@ -173,7 +176,7 @@ namespace Client.CourseCenter.Panel
             catch (Exception e)
             {
                 LogCls.WriteLog(LogCls.LogPath, "<NoticePanelViewModel.GetNotices>__________" + e.Message.ToString());
-                return null;
+                throw;
             }
         }
 
@@ -203,7 +206,7 @@ namespace Client.CourseCenter.Panel
             catch (Exception e)
             {
                 LogCls.WriteLog(LogCls.LogPath, "<NoticePanelViewModel.GetImportantNotices>__________" + e.Message.ToString());
-                return null;
+                throw;
             }
         }
 
