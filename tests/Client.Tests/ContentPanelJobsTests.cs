@@ -140,7 +140,7 @@ namespace Client.Tests
         {
             var host = await LogIn("teacher1", "1");
 
-            await Assert.ThrowsAnyAsync<JsonException>(() => host.Resolve<ICourseCenterWebApiService>().CloneCourse("c1", "c1"));
+            await Assert.ThrowsAsync<HttpRequestException>(() => host.Resolve<ICourseCenterWebApiService>().CloneCourse("c1", "c1"));
 
             await host.EnterCourse("c1");
             Assert.Equal(2, host.Resolve<ILearningPanelBusinessService>().Catalog.CourseTopics.Count);

@@ -177,10 +177,9 @@ namespace Client.CourseCenter.Service
             var content = new FormUrlEncodedContent(postParameters);
             string str = await content.ReadAsStringAsync();
             string replace = string.Format("{0}/{1}/?{2}", "MOOC/Course", "Exit", str);
-            // The response is discarded and the status is not checked, so a rejected exit
-            // completes the task without an exception; callers cannot tell success from refusal
-            // here.
+            // A rejected exit throws on its status, as GetStringAsync does for the reads above.
             var bys = await httpClient.PostAsync(new Uri(uri, replace),null);
+            bys.EnsureSuccessStatusCode();
         }
 
         public async System.Threading.Tasks.Task JoinCourse(string courseid)
@@ -194,9 +193,9 @@ namespace Client.CourseCenter.Service
             var content = new FormUrlEncodedContent(postParameters);
             string str = await content.ReadAsStringAsync();
             string replace = string.Format("{0}/{1}/?{2}", "MOOC/Course", "Join", str);
-            // As with exit, the response is ignored, so the returned task completes even when the
-            // server refuses the join.
+            // As with exit, a refused join throws on its status.
             var bys = await httpClient.PostAsync(new Uri(uri, replace), null);
+            bys.EnsureSuccessStatusCode();
         }
 
         public async System.Threading.Tasks.Task ManagerJoinCourse(string courseid)
@@ -210,8 +209,9 @@ namespace Client.CourseCenter.Service
             var content = new FormUrlEncodedContent(postParameters);
             string str = await content.ReadAsStringAsync();
             string replace = string.Format("{0}/{1}/?{2}", "MOOC/Course", "ManagerJoin", str);
-            // The response is ignored here too; only transport failures surface as exceptions.
+            // A refused join throws on its status here too.
             var bys = await httpClient.PostAsync(new Uri(uri, replace), null);
+            bys.EnsureSuccessStatusCode();
         }
 
         /// <summary>
@@ -232,9 +232,10 @@ namespace Client.CourseCenter.Service
             var content = new FormUrlEncodedContent(postParameters);
             string str = await content.ReadAsStringAsync();
             var replace = string.Format("{0}/{1}/?{2}", "MOOC/CourseCenter", "CloneCourse", str);
-            // The status code is never checked, so a failed clone still reaches the deserializer,
-            // and the result depends on what the error body holds; an empty body yields null.
+            // A failed clone throws on its status instead of reaching the deserializer; an empty
+            // body yields null.
             var response = await httpClient.PostAsync(new Uri(uri, replace), null);
+            response.EnsureSuccessStatusCode();
             var result = await response.Content.ReadAsStringAsync();
             var lessonMessage = JsonConvert.DeserializeObject<CloneResult>(result);
             return lessonMessage;
