@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Client.CourseCenter;
 using Client.CourseCenter.CourseInfo;
@@ -66,6 +67,8 @@ namespace Client.Tests
             await Wait.Until(() => departments.DepartmentList.Count == 2);
             departments.CurrentDepartment = departments.DepartmentList.Single(d => d.Model.Code == "CS");
             await Wait.Until(() => departments.DepartmentCurricula.Count == 2);
+            // Chosen while the first still loads, the second curriculum's courses are the ones listed.
+            departments.CurrentCurriculum = departments.DepartmentCurricula.Single(c => c.Model.CurriculumName == "操作系统");
             departments.CurrentCurriculum = departments.DepartmentCurricula.Single(c => c.Model.CurriculumName == "数据结构");
             await Wait.Until(() => departments.CurriculumCourses.Count == 2);
 
@@ -129,13 +132,14 @@ namespace Client.Tests
             var host = await ClientHost.LogInToDomain("admin", "1");
             var notices = host.Resolve<NoticePanelViewModel>();
             notices.LoadedCommand.Execute();
-            Assert.True(NoticePanelViewModel.IsLoginAdmin());
+            await Wait.Until(NoticePanelViewModel.IsLoginAdmin);
             var ordinary = "普通公告 " + Guid.NewGuid();
             var urgent = "紧急公告 " + Guid.NewGuid();
 
             NoticePanelViewModel.AddNotice("1", ordinary);
             NoticePanelViewModel.AddNotice("11", urgent);
             notices.UpdateNoticeList();
+            await Wait.Until(() => notices.noticesList.Any(n => n.noticeModel.MessageContent == ordinary));
 
             var listed = notices.noticesList.Select(n => n.noticeModel).ToList();
             Assert.Equal("11", listed.Single(n => n.MessageContent == urgent).MessageSource);
@@ -204,6 +208,41 @@ namespace Client.Tests
             await courseInfo.ModifyInfo((course, attachment) => { calls.Add("after"); return Task.FromResult(0); }, file);
 
             Assert.Equal(new[] { "c5/f1", "after" }, calls);
+        }
+
+        /// <summary>
+        /// Stands in for the WPF dispatcher's context, to which an async void method posts what it
+        /// throws (the dispatcher would crash the program with it).
+        /// </summary>
+        private class DispatcherContext : SynchronizationContext
+        {
+            public readonly TaskCompletionSource<Exception> Ended = new TaskCompletionSource<Exception>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                try { d(state); } catch (Exception e) { Ended.TrySetResult(e); }
+            }
+
+            public override void OperationCompleted() { Ended.TrySetResult(null); }
+        }
+
+        [Fact]
+        public async Task CourseInfo_DetailThatFailsToReload_ThrowsNothingAtTheDispatcher_AndStays()
+        {
+            var host = await EnterC5AsTeacher();
+            var courseInfo = host.Resolve<CourseInfoPanelViewModel>();
+            var detail = courseInfo.CurrentCourse.CourseDetail.Model;
+            // A course gone from the server: its detail request fails.
+            courseInfo.CurrentCourse.Model.Id = "removed";
+            var dispatcher = new DispatcherContext();
+            var previous = SynchronizationContext.Current;
+
+            SynchronizationContext.SetSynchronizationContext(dispatcher);
+            courseInfo.UpdateDetail();
+            SynchronizationContext.SetSynchronizationContext(previous);
+
+            Assert.Null(await dispatcher.Ended.Task);
+            Assert.Same(detail, courseInfo.CurrentCourse.CourseDetail.Model);
         }
 
         [Theory]
