@@ -276,8 +276,8 @@ namespace Client.CourseTabs.Assignment
         /// </summary>
         public void BeginEdit()
         {
-            // New assignments need no snapshot. For edits, only Title, BeginTime and EndTime are
-            // saved, so only these are restored by CancelEdit.
+            // New assignments need no snapshot. For edits, Title, BeginTime, EndTime and the
+            // attachment list are saved, so these are restored by CancelEdit.
             if (IsNew)
             {
                 return;
@@ -286,8 +286,10 @@ namespace Client.CourseTabs.Assignment
             TempAssignment.Title = ToBeOpertatedAssignment.Model.Title;
             TempAssignment.BeginTime = ToBeOpertatedAssignment.Model.BeginTime;
             TempAssignment.EndTime = ToBeOpertatedAssignment.Model.EndTime;
+            TempAttachmentFiles = ToBeOpertatedAssignment.AttachmentFiles.ToList();
         }
         public AssignmentModel TempAssignment { get; set; }
+        public List<AssignmentAttachmentFileViewModel> TempAttachmentFiles { get; set; }
 
 
         public void EndEdit()
@@ -312,12 +314,15 @@ namespace Client.CourseTabs.Assignment
                 return;
             }
             // Puts the snapshot back into the model, then refills the view model from it to undo
-            // changes made through bindings.
+            // changes made through bindings. Attachments added or deleted in the dialog went
+            // straight into the assignment's list, so that list is put back too.
             ToBeOpertatedAssignment.Model.Title = TempAssignment.Title;
             ToBeOpertatedAssignment.Model.BeginTime = TempAssignment.BeginTime;
             ToBeOpertatedAssignment.Model.EndTime = TempAssignment.EndTime;
 
             ToBeOpertatedAssignment.FillWithModel(ToBeOpertatedAssignment.Model);
+            ToBeOpertatedAssignment.AttachmentFiles.Clear();
+            TempAttachmentFiles.ForEach(ToBeOpertatedAssignment.AttachmentFiles.Add);
         }
     }
 }

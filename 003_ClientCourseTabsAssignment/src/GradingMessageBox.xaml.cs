@@ -30,8 +30,8 @@ namespace Client.CourseTabs.Assignment
         /// <summary>
         /// The order matters. The hint needs a non-null StudentAssignment, then a submitted grade
         /// is parsed, then anything below 0.1 becomes 80. TryParse writes the field directly and
-        /// stores 0 when parsing fails, so GradePoint is raised afterwards. For unsubmitted work
-        /// the previous value stays. For example, "92.5" gives 92.5, while "0" or "abc" gives 80.
+        /// stores 0 when parsing fails, so GradePoint is raised afterwards. Unsubmitted work starts
+        /// from 0 too, so it gets 80. For example, "92.5" gives 92.5, while "0" or "abc" gives 80.
         /// The clear-grade tick of the previous student is dropped.
         /// </summary>
         public StudentAssignmentViewModel StudentAssignment
@@ -41,6 +41,7 @@ namespace Client.CourseTabs.Assignment
             {
                 _studentAssignmentPanel = value;
                 GradingHint = string.Format("请为{0}同学的作业评分", StudentAssignment.Student.Model.Name);
+                _gradePoint = 0;
                 if (StudentAssignment.IsSubmited)
                 {
                     double.TryParse(StudentAssignment.SubmitionDetailModel.GradePoint, out _gradePoint);

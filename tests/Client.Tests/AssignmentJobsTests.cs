@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using System.Windows;
 using Client.CourseTabs.Assignment;
@@ -104,6 +105,27 @@ namespace Client.Tests
         }
 
         [Fact]
+        public async Task Teacher_CancelsAnEdit_AndTheAssignmentKeepsTheAttachmentDeletedInIt()
+        {
+            var host = await InCourse("teacher1");
+            var dialog = host.Resolve<AssignmentPublishMessageBoxViewModel>();
+            // As the edit dialog's service hands it over: the assignment with its detail and attachments.
+            var assignment = host.Resolve<AssignmentViewModel>();
+            assignment.FillWithModel((await host.Resolve<ICourseAssignmentBusinessService>().GetAssignments()).Single(a => a.Id == "a1"));
+            assignment.DetailModel = await host.Resolve<IAssignmentWebApiService>().GetAssigmentDetail("a1");
+            var guide = host.Resolve<AssignmentAttachmentFileViewModel>();
+            guide.FillWithModel(await FileJobsTests.UploadAttachment(host, FileJobsTests.NewLocalFile("指导书.pdf", "guide")));
+            assignment.AttachmentFiles.Add(guide);
+            dialog.IsNew = false;
+            dialog.ToBeOpertatedAssignment = assignment;
+
+            dialog.DeleteCommand.Execute(guide);
+            dialog.CancelEdit();
+
+            Assert.Same(guide, assignment.AttachmentFiles.Single());
+        }
+
+        [Fact]
         public async Task Student_SubmitsWithAnAttachment_ThenResubmits()
         {
             var host = await InCourse("student1");
@@ -143,6 +165,23 @@ namespace Client.Tests
             await Navigated(panel, "CurrentStudentAssignment", () => panel.OnNavigatedTo(null));
             Assert.Equal("第二稿", mine.SubmitionDetailModel.Content);
             Assert.Empty(mine.SubmitedAttachmentFiles);
+        }
+
+        [Fact]
+        public async Task Teacher_WhoseSessionTheServerRefuses_OpensTheSubmissionsAndAWork_WithoutACrash()
+        {
+            var host = await InCourse("teacher1");
+            var teacherPanel = Panel<AssignmentTeacherPanelViewModel>(host);
+            var list = Panel<AssignmentListPanlViewModel>(host);
+            host.Resolve<AssignmentPanelViewModel>().OnTabNavigated();
+            var a1 = await Listed(list, a => a.Assignment.Model.Id == "a1");
+            await Navigated(teacherPanel, "CourseAssignmentClasses", () => host.Resolve<ICourseAssignmentBusinessService>().TeacherDiveIntoAssignment(a1));
+            // The server no longer knows the session and answers 401.
+            host.Resolve<IClientTokenService>().GetHttpClient().DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", "expired");
+
+            await Navigated(teacherPanel, "CourseAssignmentClasses", () => teacherPanel.OnNavigatedTo(null));
+            var work = teacherPanel.CourseAssignmentClasses.SelectMany(c => c.Students).First();
+            await Navigated(Panel<StudentAssignmentPanelViewModel>(host), "CurrentStudentAssignment", () => work.DiveIntoStudentAssignmentCommand.Execute());
         }
 
         [Fact]

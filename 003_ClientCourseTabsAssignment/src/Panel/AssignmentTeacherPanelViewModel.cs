@@ -11,6 +11,7 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 using CommonServiceLocator;
 using Model.WebApi;
+using PublishLogger;
 
 namespace Client.CourseTabs.Assignment.Panel
 {
@@ -124,8 +125,8 @@ namespace Client.CourseTabs.Assignment.Panel
         }
 
         /// <summary>
-        /// async void, so a failing GetSubmitedStudents call is not caught here. Statuses show as
-        /// reset until the server replies.
+        /// async void, so a failing GetSubmitedStudents call is caught, reported and logged here,
+        /// and the statuses stay reset. Statuses show as reset until the server replies.
         /// </summary>
         public async void OnNavigatedTo(NavigationContext navigationContext)
         {
@@ -139,13 +140,21 @@ namespace Client.CourseTabs.Assignment.Panel
                     studentCompletion.FillWithAssignment(CurrentAssignment);
                 }
             }
-            var res =
-                await _assignmentWebApiService.GetSubmitedStudents(CurrentAssignment.Model.Id);
-            IEnumerable<StudentAssignmentSubmitionStatusModel> submittedStudentModels = res;
-
-            foreach (var classComboxitem in CourseAssignmentClasses)
+            try
             {
-                classComboxitem.FillWithModel(submittedStudentModels, CurrentAssignment);
+                var res =
+                    await _assignmentWebApiService.GetSubmitedStudents(CurrentAssignment.Model.Id);
+                IEnumerable<StudentAssignmentSubmitionStatusModel> submittedStudentModels = res;
+
+                foreach (var classComboxitem in CourseAssignmentClasses)
+                {
+                    classComboxitem.FillWithModel(submittedStudentModels, CurrentAssignment);
+                }
+            }
+            catch (Exception e)
+            {
+                ServiceLocator.Current.GetInstance<IClientReportingService>().ReportError("获取学生作业提交情况时发生错误");
+                LogCls.WriteLog(LogCls.LogPath, "<AssignmentTeacherPanelViewModel.OnNavigatedTo>__________" + e.Message.ToString());
             }
 
             // The collection instance is unchanged. This asks bindings to re-read it after its

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Client.CourseTabs.Assignment.Interface;
@@ -89,28 +90,36 @@ namespace Client.CourseTabs.Assignment.Panel
         }
 
         /// <summary>
-        /// Async void, so Prism does not wait for it. An exception after the await is not observed
-        /// by the navigation call, and the bindings refresh only once the loads finish.
+        /// Async void, so Prism does not wait for it. A failed load is reported and logged here,
+        /// and the bindings refresh once the loads finish or fail.
         /// </summary>
         public async void OnNavigatedTo(NavigationContext navigationContext)
         {
-            // Details load first, because the submission check below reads state from the same
-            // current student assignment.
-            await FillWithAssigmnetDetail();
-
-            // A student's first submission is not yet in his list item: its state and submit id
-            // are read again from the course's assignments, so a second submission resubmits.
-            if (CurrentCourse.IsStudent && CurrentStudentAssignment.Status == SubmitionStatusEnum.UnSubmit)
+            try
             {
-                CurrentAssignment.FillWithModel((await _courseAssignmentBusinessService.GetAssignments()).First(a => a.Id == CurrentAssignment.Model.Id));
-                CurrentStudentAssignment.FillWithAssignment(CurrentAssignment);
+                // Details load first, because the submission check below reads state from the same
+                // current student assignment.
+                await FillWithAssigmnetDetail();
+
+                // A student's first submission is not yet in his list item: its state and submit id
+                // are read again from the course's assignments, so a second submission resubmits.
+                if (CurrentCourse.IsStudent && CurrentStudentAssignment.Status == SubmitionStatusEnum.UnSubmit)
+                {
+                    CurrentAssignment.FillWithModel((await _courseAssignmentBusinessService.GetAssignments()).First(a => a.Id == CurrentAssignment.Model.Id));
+                    CurrentStudentAssignment.FillWithAssignment(CurrentAssignment);
+                }
+
+                // Only a handed-in assignment has a SubmitionModel with an Id to request details for.
+                if (CurrentStudentAssignment.Status != SubmitionStatusEnum.UnSubmit)
+                {
+                    var submitid = CurrentStudentAssignment.SubmitionModel.Id;
+                    await FillCurrentStudentAssignmentWithSubmitionInfo(submitid);
+                }
             }
-
-            // Only a handed-in assignment has a SubmitionModel with an Id to request details for.
-            if (CurrentStudentAssignment.Status != SubmitionStatusEnum.UnSubmit)
+            catch (System.Exception ex)
             {
-                var submitid = CurrentStudentAssignment.SubmitionModel.Id;
-                await FillCurrentStudentAssignmentWithSubmitionInfo(submitid);
+                ServiceLocator.Current.GetInstance<IClientReportingService>().ReportError("获取作业详情时发生错误");
+                LogCls.WriteLog(LogCls.LogPath, "<StudentAssignmentPanelViewModel.OnNavigatedTo>__________" + ex.Message.ToString());
             }
 
             RaisePropertyChanged(() => CurrentStudentAssignment);
@@ -134,13 +143,19 @@ namespace Client.CourseTabs.Assignment.Panel
         /// </summary>
         private async Task FillCurrentStudentAssignmentWithSubmitionInfo(string submitid)
         {
+            // The files are gathered apart and put in at the end, into the work this load began
+            // with, so a load still running from an earlier visit neither doubles them nor fills
+            // other work.
+            var studentAssignment = CurrentStudentAssignment;
+            var submited = new List<AssignmentSubmitionAttachmentFileViewModel>();
+            var feedBack = new List<AssignmentSubmitionAttachmentFileViewModel>();
             StudentAssignmentSubmitionDetailModel resultModel = await _assignmentWebApiService.GetSubmitionDetail(submitid);
-            CurrentStudentAssignment.FillWithSubmitionDetailModel(resultModel);
+            studentAssignment.FillWithSubmitionDetailModel(resultModel);
 
             //重置作业提交文件中
-            CurrentStudentAssignment.SubmitedAttachmentFiles.Clear();
-            CurrentStudentAssignment.FeedBackAttachmentFiles.Clear();
-            foreach (AttachIdModel attachIdModel in CurrentStudentAssignment.SubmitionDetailModel.AttachIds)
+            studentAssignment.SubmitedAttachmentFiles.Clear();
+            studentAssignment.FeedBackAttachmentFiles.Clear();
+            foreach (AttachIdModel attachIdModel in studentAssignment.SubmitionDetailModel.AttachIds)
             {
                 // A failed file stops only that entry. It is collected and logged, and the loop
                 // moves on, so the lists can end up partial.
@@ -154,12 +169,12 @@ namespace Client.CourseTabs.Assignment.Panel
                     //标志
                     if (attachIdModel.Flag == "1")
                     {
-                        CurrentStudentAssignment.SubmitedAttachmentFiles.Add(assignmentSubmitionAttachmentFileViewModel);
+                        submited.Add(assignmentSubmitionAttachmentFileViewModel);
                     }
                     // Flags other than "1" or "2" are fetched but added to neither list.
                     if (attachIdModel.Flag == "2")
                     {
-                        CurrentStudentAssignment.FeedBackAttachmentFiles.Add(assignmentSubmitionAttachmentFileViewModel);
+                        feedBack.Add(assignmentSubmitionAttachmentFileViewModel);
                     }
 
                 }
@@ -169,6 +184,10 @@ namespace Client.CourseTabs.Assignment.Panel
                     LogCls.WriteLog(LogCls.LogPath, "<StudentAssignmentPanelViewModel.FillCurrentStudentAssignmentWithSubmitionInfo>__________" + ex.Message.ToString());
                 }
             }
+            studentAssignment.SubmitedAttachmentFiles.Clear();
+            submited.ForEach(studentAssignment.SubmitedAttachmentFiles.Add);
+            studentAssignment.FeedBackAttachmentFiles.Clear();
+            feedBack.ForEach(studentAssignment.FeedBackAttachmentFiles.Add);
         }
 
 
@@ -179,22 +198,26 @@ namespace Client.CourseTabs.Assignment.Panel
         private async Task FillWithAssigmnetDetail()
         {
             // The list is cleared before the await, so the view shows an empty list while the
-            // request is running.
-            CurrentStudentAssignment.Assignment.AttachmentFiles.Clear();
-            AssignmentDetailModel resultModel = await _assignmentWebApiService.GetAssigmentDetail(CurrentStudentAssignment.Assignment.Model.Id);
+            // request is running. The files are gathered apart and put in at the end, into the
+            // assignment this load began with, so a load still running from an earlier visit
+            // neither doubles them nor fills another assignment.
+            var assignment = CurrentStudentAssignment.Assignment;
+            var files = new List<AssignmentAttachmentFileViewModel>();
+            assignment.AttachmentFiles.Clear();
+            AssignmentDetailModel resultModel = await _assignmentWebApiService.GetAssigmentDetail(assignment.Model.Id);
 
             //填充附件列表
-            CurrentStudentAssignment.Assignment.DetailModel = resultModel;
+            assignment.DetailModel = resultModel;
             // The loop reads the detail model just stored, so any null AttachmentIds from the
             // server throws here, outside the per-file catch.
-            foreach (AttachIdModel attachIdModel in CurrentStudentAssignment.Assignment.DetailModel.AttachmentIds)
+            foreach (AttachIdModel attachIdModel in assignment.DetailModel.AttachmentIds)
             {
                 try
                 {
                     FileModel fileModel = await _attachmentWebApiService.GetAttachmentFileById(attachIdModel.Id);
                     var assignmentAttachmentFileViewModel = ServiceLocator.Current.GetInstance<AssignmentAttachmentFileViewModel>();
                     assignmentAttachmentFileViewModel.FillWithModel(fileModel);
-                    CurrentStudentAssignment.Assignment.AttachmentFiles.Add(assignmentAttachmentFileViewModel);
+                    files.Add(assignmentAttachmentFileViewModel);
                 }
                 catch (System.Exception ex)
                 {
@@ -202,6 +225,8 @@ namespace Client.CourseTabs.Assignment.Panel
                     LogCls.WriteLog(LogCls.LogPath, "<StudentAssignmentPanelViewModel.FillWithAssigmnetDetail>__________" + ex.Message.ToString());
                 }
             }
+            assignment.AttachmentFiles.Clear();
+            files.ForEach(assignment.AttachmentFiles.Add);
         }
 
     }
