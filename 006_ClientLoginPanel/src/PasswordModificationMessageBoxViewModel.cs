@@ -113,11 +113,15 @@ namespace Client.LoginPanel
             {
                 OldPasswordWrongMsg = "";
                 MessagePs = "";
-                // Only a minimum of 5 is enforced; the 16 quoted in the message below is not
-                // checked.
+                // Length 5 to 16, as the message below quotes it.
                 if (NewPassword1.Length < 5 || NewPassword2.Length < 5)
                 {
                     MessagePs = "新密码太短";
+                    return;
+                }
+                if (NewPassword1.Length > 16 || NewPassword2.Length > 16)
+                {
+                    MessagePs = "新密码太长";
                     return;
                 }
                 if (NewPassword1.Any(IsInvalidCharInNewPassword1) || NewPassword2.Any(IsInvalidCharInNewPassword2))

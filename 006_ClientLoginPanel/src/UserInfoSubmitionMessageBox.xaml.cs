@@ -39,7 +39,7 @@ namespace Client.LoginPanel
         /// Runs on preview so that setting Handled cancels the click before the button acts, as
         /// long as any unit is invalid.
         /// </summary>
-        private void OkButton_OnPreviewMouseDown(object sender, MouseButtonEventArgs e)
+        private void OkButton_OnPreviewMouseDown(object sender, RoutedEventArgs e)
         {
             if (regUnitList.Items.Cast<IRegistrationUnitBase>().Any(unit => !unit.IsValid))
             {
@@ -50,6 +50,18 @@ namespace Client.LoginPanel
             // Only reached when every listed unit is valid, so the model never receives invalid
             // data.
             ViewModel.FillModelWithListItems(regUnitList.Items);
+        }
+
+        /// <summary>
+        /// Enter and Space press the focused button without a mouse down, so they pass the same
+        /// checks first.
+        /// </summary>
+        private void OkButton_OnPreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter || e.Key == Key.Space)
+            {
+                OkButton_OnPreviewMouseDown(sender, e);
+            }
         }
 
     }

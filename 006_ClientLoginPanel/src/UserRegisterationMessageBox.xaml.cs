@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
@@ -9,7 +10,7 @@ namespace Client.LoginPanel
     /// </summary>
     public partial class UserRegisterationMessageBox : UserControl
     {
-        public Regex EmailRegx = new Regex(@"[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?");//邮件验证\
+        public Regex EmailRegx = new Regex(@"^[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?$", RegexOptions.IgnoreCase);//邮件验证\
 
         public UserRegisterationMessageBox()
         {
@@ -19,7 +20,7 @@ namespace Client.LoginPanel
         /// <summary>
         /// Runs before the click, so setting Handled stops the button from acting on invalid input.
         /// </summary>
-        private void OkButton_OnPreviewMouseDown(object sender, MouseButtonEventArgs e)
+        private void OkButton_OnPreviewMouseDown(object sender, RoutedEventArgs e)
         {
             // Every check runs, so the message shown is the last failing one: mismatched passwords
             // win over a bad e-mail.
@@ -64,6 +65,18 @@ namespace Client.LoginPanel
             ViewModel.Model.Password = Password1.Password.Trim();
 
             ErrorMessage.Text = "";
+        }
+
+        /// <summary>
+        /// Enter and Space press the focused button without a mouse down, so they pass the same
+        /// checks first.
+        /// </summary>
+        private void OkButton_OnPreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter || e.Key == Key.Space)
+            {
+                OkButton_OnPreviewMouseDown(sender, e);
+            }
         }
 
         public UserRegisterationMessageBoxViewModel ViewModel

@@ -8,10 +8,10 @@ namespace Client.LoginPanel.RegistrationUnit
     {
 
         /// <summary>
-        /// Needs five or more digits, the first being 1 to 9. For example, "10000" passes and
-        /// "09999" fails.
+        /// Needs five or more digits and nothing else, the first being 1 to 9. For example, "10000"
+        /// passes, while "09999" and "qq10000" fail.
         /// </summary>
-        public Regex QqRegx = new Regex(@"[1-9]\d{4,}");
+        public Regex QqRegx = new Regex(@"^[1-9]\d{4,}$");
         public QqRegistration()
         {
             InitializeComponent();
