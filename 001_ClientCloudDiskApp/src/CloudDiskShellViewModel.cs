@@ -28,8 +28,8 @@ namespace Client.CloudDiskApp
         }
 
         /// <summary>
-        /// Select is lazy, so each finalizer starts only after the previous task completes. If any
-        /// task fails, the base call is skipped.
+        /// Select is lazy, so each finalizer starts only after the previous task completes. A
+        /// failing task is logged, and the later finalizers and the base call still run.
         /// </summary>
         public override async void OnCloseAffirmative()
         {
@@ -37,7 +37,14 @@ namespace Client.CloudDiskApp
 
             foreach (Task task in instances.Select(fi => fi.TaskToFinalize()))
             {
-                await task;
+                try
+                {
+                    await task;
+                }
+                catch (System.Exception ex)
+                {
+                    PublishLogger.LogCls.WriteLog(PublishLogger.LogCls.LogPath, "<CloudDiskShellViewModel.OnCloseAffirmative>__________" + ex.Message.ToString());
+                }
             }
             base.OnCloseAffirmative();
         }

@@ -43,13 +43,16 @@ namespace Client.MoocApp
             try
             {
                 // Startup failures, including those rethrown by ConfigureServiceLocator, are
-                // logged and not rethrown.
+                // logged and not rethrown; the user is told and the application ends, since no
+                // window is left to close.
                 bs.Run();
             }
             catch (System.Exception ex)
             {
                 System.Console.WriteLine(ex.StackTrace);
                 LogCls.WriteLog(LogCls.LogPath, "<App.OnStartup>__________" + ex.Message.ToString());
+                System.Windows.MessageBox.Show("程序启动失败：" + ex.Message, "提示", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                Shutdown();
             }
         }
 

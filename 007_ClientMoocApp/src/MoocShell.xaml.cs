@@ -38,7 +38,7 @@ namespace Client.MoocApp
             RegionManager.SetRegionName(MessageCenterRegion, RegionNames.ChatRoomRegion);
         }
         
-        private void MoocShell_OnLoaded(object sender, RoutedEventArgs e)
+        private async void MoocShell_OnLoaded(object sender, RoutedEventArgs e)
         {
             ExcuteAutoUpdate();
             Application.Current.MainWindow = this;
@@ -51,7 +51,8 @@ namespace Client.MoocApp
             //加载弹窗公告
             try
             {
-                var content = NoticeForm.GetNotices();
+                // Read off the UI thread, so a slow notice server does not freeze the shell.
+                var content = await System.Threading.Tasks.Task.Factory.StartNew(() => NoticeForm.GetNotices());
                 if (!string.IsNullOrEmpty(content))
                 {
                     NoticeForm noticeForm = new NoticeForm();

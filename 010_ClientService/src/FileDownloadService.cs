@@ -115,7 +115,7 @@ namespace Client.Service
                     catch (Exception e)
                     {
                         // Errors inside the worker are logged and set State to Failed; the method
-                        // still continues below, but records nothing.
+                        // then throws below and records nothing.
                         LogCls.WriteLog(LogCls.LogPath,@"<FileDownloadService.DownloadResource>__________" + e.Message.ToString());
                         State = DownloadState.Failed;
                     }
@@ -127,13 +127,14 @@ namespace Client.Service
             }
 
 
-            // The record is added and State set to Downloaded only when the task did not fail; the
-            // destination is returned either way, so after a failure it does not exist.
-            if (State != DownloadState.Failed)
+            // A failed download throws, so the caller reports it; only a download that did not
+            // fail adds the record and sets State to Downloaded.
+            if (State == DownloadState.Failed)
             {
-                _fileRepositoryService.EnqueueNewRecord(url, downloadTaskModel.Destination);
-                State = DownloadState.Downloaded;
+                throw new IOException("<FileDownloadService.DownloadResource> failed: " + url);
             }
+            _fileRepositoryService.EnqueueNewRecord(url, downloadTaskModel.Destination);
+            State = DownloadState.Downloaded;
             var fileInfo = new FileInfo(downloadTaskModel.Destination);
 
             return fileInfo;

@@ -85,7 +85,7 @@ namespace Client.Tests
         }
 
         [Fact]
-        public async Task CopyThatCannotBeWritten_EndsFailed_AndLeavesThePreviewCacheAlone()
+        public async Task CopyThatCannotBeWritten_Throws_AndLeavesThePreviewCacheAlone()
         {
             var host = new ClientHost();
             await host.LogIn("teacher1", "123456");
@@ -94,11 +94,11 @@ namespace Client.Tests
             var downloads = host.Resolve<IFileDownloadService>();
             var preview = await downloads.DownloadResource(new DownloadTaskModel { File = file, Mode = DownloadMode.ForClientPreview, Destination = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) });
 
-            var copy = await downloads.DownloadResource(DownloaderBuilder.DefaultDownloader().BuildForDownloading(file, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "notes.pdf")));
+            var copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "notes.pdf");
 
-            Assert.False(copy.Exists);
+            await Assert.ThrowsAsync<IOException>(() => downloads.DownloadResource(DownloaderBuilder.DefaultDownloader().BuildForDownloading(file, copy)));
             Assert.Equal(DownloadState.Failed, ((Client.Service.FileDownloadService)downloads).State);
-            Assert.Equal(preview.FullName, (await downloads.DownloadResource(new DownloadTaskModel { File = file, Mode = DownloadMode.ForClientPreview, Destination = copy.FullName })).FullName);
+            Assert.Equal(preview.FullName, (await downloads.DownloadResource(new DownloadTaskModel { File = file, Mode = DownloadMode.ForClientPreview, Destination = copy })).FullName);
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -6,6 +8,7 @@ using Client.Infrastructure.ViewModel;
 using CommonServiceLocator;
 using Client.Infrastructure.ServiceInterface;
 using Client.CourseCenter.Panel;
+using PublishLogger;
 
 namespace Client.CourseCenter.Control
 {
@@ -85,29 +88,39 @@ namespace Client.CourseCenter.Control
         /// <summary>
         /// 菜单选中项处理
         /// </summary>
-        private void menuItem_Click(object sender, RoutedEventArgs e)
+        private async void menuItem_Click(object sender, RoutedEventArgs e)
         {
 
             MenuItem selectItem = (MenuItem)sender;
             // Every item must carry a Tag, because ToString on a missing one throws.
             string selectFlag = selectItem.Tag.ToString();
-            switch (selectFlag)
+            try
             {
-                case "1":
-                    NoticePanelViewModel.SetNoticeImportant("11");
-                    break;
-                case "2":
-                    NoticePanelViewModel.SetNoticeImportant("1");
-                    break;
-                case "3":
-                    NoticePanelViewModel.SetContent();
-                    break;
-                case "4":
-                    NoticePanelViewModel.DeleteNotice();
-                    break;
-                // An unrecognised tag is ignored.
-                default:
-                    break;
+                switch (selectFlag)
+                {
+                    // The notice server is called off the UI thread, so a slow server does not
+                    // freeze the window, and a failed call is reported and logged.
+                    case "1":
+                        await Task.Factory.StartNew(() => NoticePanelViewModel.SetNoticeImportant("11"));
+                        break;
+                    case "2":
+                        await Task.Factory.StartNew(() => NoticePanelViewModel.SetNoticeImportant("1"));
+                        break;
+                    case "3":
+                        NoticePanelViewModel.SetContent();
+                        break;
+                    case "4":
+                        NoticePanelViewModel.DeleteNotice();
+                        break;
+                    // An unrecognised tag is ignored.
+                    default:
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                ServiceLocator.Current.GetInstance<IClientReportingService>().ReportError("设置通知时发生错误");
+                LogCls.WriteLog(LogCls.LogPath, "<NoticeControl.menuItem_Click>__________" + ex.Message.ToString());
             }
         }
 

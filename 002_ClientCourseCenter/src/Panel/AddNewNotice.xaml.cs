@@ -1,5 +1,7 @@
+using System;
 using System.Net.NetworkInformation;
 using System.Reflection.Emit;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Client.CourseCenter.Interface;
@@ -8,6 +10,7 @@ using CommonServiceLocator;
 using Model.WebApi;
 using System.ComponentModel;
 using Client.Infrastructure.ServiceInterface;
+using PublishLogger;
 
 namespace Client.CourseCenter.Panel
 {
@@ -37,7 +40,7 @@ namespace Client.CourseCenter.Panel
             NoticePanelViewModel.isWindowShowing = false;
         }
 
-        private void EnSure_Click(object sender, RoutedEventArgs e)
+        private async void EnSure_Click(object sender, RoutedEventArgs e)
         {
             // Empty content closes nothing and sends nothing; the window stays open.
             if (string.IsNullOrEmpty(this.txtNoticeContent.Text)) return;
@@ -47,7 +50,18 @@ namespace Client.CourseCenter.Panel
             // sent as "11", so a third entry added to the list would also become "11".
             type = type == "系统消息" ? "1" : "11";
             var content = this.txtNoticeContent.Text;
-            NoticePanelViewModel.AddNotice(type, content);
+            // Sent off the UI thread, so a slow notice server does not freeze the window. A failed
+            // send is reported and logged, and the window stays open with its text.
+            try
+            {
+                await Task.Factory.StartNew(() => NoticePanelViewModel.AddNotice(type, content));
+            }
+            catch (Exception ex)
+            {
+                ServiceLocator.Current.GetInstance<IClientReportingService>().ReportError("发布通知时发生错误");
+                LogCls.WriteLog(LogCls.LogPath, "<AddNewNotice.EnSure_Click>__________" + ex.Message.ToString());
+                return;
+            }
             Close();
         }
 

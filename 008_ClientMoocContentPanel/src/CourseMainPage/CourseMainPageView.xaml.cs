@@ -151,8 +151,9 @@ namespace Client.MoocContentPanel.CourseMainPage
         }
 
         /// <summary>
-        /// Closes the progress dialog, warns that the clone may have failed, and still refreshes
-        /// the catalog, since the server may have applied part or all of the clone. Any error here
+        /// Closes the progress dialog unless the clone already closed it, warns that the clone may
+        /// have failed, and still refreshes the catalog, since the server may have applied part or
+        /// all of the clone. Any error here
         /// is collected and logged instead of being thrown, because an async void method cannot
         /// pass it to a caller.
         /// </summary>
@@ -160,7 +161,10 @@ namespace Client.MoocContentPanel.CourseMainPage
         {
             try
             {
-                await _dialogController.CloseAsync();
+                if (_dialogController.IsOpen)
+                {
+                    await _dialogController.CloseAsync();
+                }
                 await _metroMessageBoxService.ShowHint(string.Format("课堂{0}克隆至当前课堂的操作可能失败了",
                     sourcecourse.Title));
                 //更新课堂目录
