@@ -57,8 +57,9 @@ namespace Client.Infrastructure.Controls
             var imageService = ServiceLocator.Current.GetInstance<IImageDownloadService>();
             FileInfo downloadedFile = await imageService.DownloadImage(fileLocalPath);
             // Earlier downloads are not cancelled when SourceInCloud changes again; one whose value
-            // is no longer current leaves Source to the download of the current value.
-            if (image.SourceInCloud != uriString) return;
+            // is no longer current leaves Source to the download of the current value. A failed
+            // download leaves no file, so it sets nothing.
+            if (image.SourceInCloud != uriString || !downloadedFile.Exists) return;
             image.Source = new BitmapImage(new Uri(downloadedFile.FullName));
         }
 
