@@ -16,8 +16,7 @@ namespace Model
         public static string GetBase64String(string str)
         {
             // A null str throws. The text is encoded as UTF-8 before conversion.
-            string result = Convert.ToBase64String(Encoding.UTF8.GetBytes(str));
-            return result;
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(str));
         }
 
         /// <summary>
@@ -29,8 +28,7 @@ namespace Model
         {
             // Throws FormatException when str is not valid Base64. Bytes that are not valid UTF-8
             // become U+FFFD instead of throwing.
-            string result = Encoding.UTF8.GetString(Convert.FromBase64String(str));
-            return result;
+            return Encoding.UTF8.GetString(Convert.FromBase64String(str));
         }
 
         /// <summary>
@@ -41,8 +39,7 @@ namespace Model
         public static string ToBase64(this string str)
         {
             // Same conversion as GetBase64String, usable as an extension on string.
-            string result = Convert.ToBase64String(Encoding.UTF8.GetBytes(str));
-            return result;
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(str));
         }
 
         /// <summary>
@@ -53,8 +50,7 @@ namespace Model
         public static string FromBase64(this string str)
         {
             // Same as FromBase64String, with the same exceptions.
-            string result = Encoding.UTF8.GetString(Convert.FromBase64String(str));
-            return result;
+            return Encoding.UTF8.GetString(Convert.FromBase64String(str));
         }
     }
 }
