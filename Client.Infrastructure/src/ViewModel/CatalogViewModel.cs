@@ -38,17 +38,17 @@ namespace Client.Infrastructure.ViewModel
             SpecialTopics.Clear();
 
             // 主题和专题
-            var from = 
+            var topicGroups = 
                 from t in cm 
                 group t by t.TopicType;
 
             // Topics whose TopicType is neither Course nor Special match no branch and are not
             // shown. Within a group the input order is kept.
-            foreach (var fr in from)
+            foreach (var topicGroup in topicGroups)
             {
-                if (fr.Key == TopicTyepEnum.Course)
+                if (topicGroup.Key == TopicTyepEnum.Course)
                 {
-                    foreach (var topicModel in fr)
+                    foreach (var topicModel in topicGroup)
                     {
                         // A new TopicViewModel is resolved for each topic and builds its own
                         // learning units in FillWithModel.
@@ -58,9 +58,9 @@ namespace Client.Infrastructure.ViewModel
                     }
                 }
 
-                if (fr.Key == TopicTyepEnum.Special)
+                if (topicGroup.Key == TopicTyepEnum.Special)
                 {
-                    foreach (var topicModel in fr)
+                    foreach (var topicModel in topicGroup)
                     {
                         var vm = ServiceLocator.Current.GetInstance<TopicViewModel>();
                         vm.FillWithModel(topicModel);

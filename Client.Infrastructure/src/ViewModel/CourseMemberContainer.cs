@@ -98,10 +98,10 @@ namespace Client.Infrastructure.ViewModel
 
             // The sequence is materialized once so it is enumerated only once. An IList is reused
             // as it is.
-            IList<MemberModel> memmm = members as IList<MemberModel> ?? members.ToList();
+            IList<MemberModel> memberList = members as IList<MemberModel> ?? members.ToList();
             
             // 赋值成员
-            foreach (var memberModel in memmm)
+            foreach (var memberModel in memberList)
             {
                 var vm = ServiceLocator.Current.GetInstance<MemberViewModel>();
                 vm.FillWithModel(memberModel);
@@ -117,8 +117,8 @@ namespace Client.Infrastructure.ViewModel
             // Members whose role is not Teacher, Assistant or Visitor stay only in Members. Each
             // matched role refills the collection emptied by Clear, so bound views keep the same
             // instance. A role with no members keeps it empty.
-            var from = from m in Members group m by m.Role;
-            foreach (var grouping in from)
+            var roleGroups = from m in Members group m by m.Role;
+            foreach (var grouping in roleGroups)
             {
                 if (grouping.Key == UserSakaiRoleEnum.Teacher)
                     foreach (var m in grouping) Teachers.Add(m);
