@@ -29,8 +29,8 @@ namespace Client.Infrastructure.Utilities
                         string[] sizes = { "bytes", "kb", "MB", "GB", "TB", "PB" };
                         // The unit index is floor(log base 1024). For 1536 it is 1, giving 1536 /
                         // 1024 = "1.50kb".
-                        double double_bytes = Math.Floor(Math.Log(size) / Math.Log(1024));
-                        return string.Format("{0:F2}{1}", (size / Math.Pow(1024, Math.Floor(double_bytes))), sizes[(int)double_bytes]);
+                        double unitIndex = Math.Floor(Math.Log(size) / Math.Log(1024));
+                        return string.Format("{0:F2}{1}", (size / Math.Pow(1024, Math.Floor(unitIndex))), sizes[(int)unitIndex]);
                     }
                     catch (Exception ex)
                     {
@@ -60,8 +60,8 @@ namespace Client.Infrastructure.Utilities
             {
                 string[] sizes = { "bytes", "kb", "MB", "GB", "TB", "PB" };
                 // Int values reach at most the GB unit, so TB and PB are never used.
-                double double_bytes = Math.Floor(Math.Log(size) / Math.Log(1024));
-                return string.Format("{0:F2}{1}", (size / Math.Pow(1024, Math.Floor(double_bytes))), sizes[(int)double_bytes]);
+                double unitIndex = Math.Floor(Math.Log(size) / Math.Log(1024));
+                return string.Format("{0:F2}{1}", (size / Math.Pow(1024, Math.Floor(unitIndex))), sizes[(int)unitIndex]);
             }
             catch (Exception ex)
             {

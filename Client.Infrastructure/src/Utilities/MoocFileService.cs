@@ -100,7 +100,6 @@ namespace Client.Infrastructure.Utilities
                 }
                 catch (Exception ex)
                 {
-                    string msg = ex.Message.ToString();
                     // Logs the failure before rethrowing, so callers still receive the original
                     // exception.
                     LogCls.WriteLog(LogCls.LogPath, "Client.Infrastructure.Utilities.FileTransferUtilities.UploadFile__________" + ex.Message.ToString());
@@ -160,8 +159,8 @@ namespace Client.Infrastructure.Utilities
                 }
                 // The name comes from the current time down to the millisecond. Two calls in the
                 // same millisecond get the same name, and OpenOrCreate then reuses that file.
-                string guid = System.DateTime.Now.ToString("yyyyMMddHHmmss") + System.DateTime.Now.Millisecond.ToString();
-                string tempFileName = FileTransferUtilities.tempFilePath + guid + ".txt";
+                string timeStamp = System.DateTime.Now.ToString("yyyyMMddHHmmss") + System.DateTime.Now.Millisecond.ToString();
+                string tempFileName = FileTransferUtilities.tempFilePath + timeStamp + ".txt";
                 fsTeam = new FileStream(tempFileName, FileMode.OpenOrCreate);
                 var inputStream = new StreamWithProgress(fsTeam);
 
@@ -197,7 +196,6 @@ namespace Client.Infrastructure.Utilities
                 // removed before the exception is rethrown.
                 if (fsTeam != null) fsTeam.Dispose();
                 DeleteDirectory(FileTransferUtilities.tempFilePath);
-                string tt = e.Message.ToString();
                 LogCls.WriteLog(LogCls.LogPath, "Client.Infrastructure.Utilities.FileTransferUtilities.UploadFile__________" + e.Message.ToString());
                 throw (e);
             }
@@ -239,8 +237,7 @@ namespace Client.Infrastructure.Utilities
             try
             {
                 var moocService = new MoocFileServiceReference.MoocFileServiceClient();
-                Boolean _delete = moocService.DeleteTempFil(tempFile);
-                return _delete;                
+                return moocService.DeleteTempFil(tempFile);
             }
             catch (Exception ex)
             {
