@@ -27,7 +27,7 @@ namespace Client.Infrastructure.Controls
 
         public string SourceInCloud
         {
-            get { return (string)GetValue(SourceInCloudProperty as DependencyProperty); }
+            get { return (string)GetValue(SourceInCloudProperty); }
             set { SetValue(SourceInCloudProperty, value); }
         }
 

@@ -31,8 +31,7 @@ namespace Client.Infrastructure.ViewModel
             // Serializes the whole container, both type and data. Because Data is typed object,
             // reading the text back with JsonConvert gives a JObject or a primitive for it, not
             // the original type.
-            var text = JsonConvert.SerializeObject(this);
-            return text;
+            return JsonConvert.SerializeObject(this);
         }
 
         /// <summary>

@@ -196,10 +196,9 @@ namespace Client.Infrastructure.ViewModel.File
                 var downloadService = ServiceLocator.Current.GetInstance<IFileDownloadService>();
                 var downloadTask = DownloaderBuilder.DefaultDownloader().BuildForDownloading(this, dialog.FileName);
                 var destFileInfo = await downloadService.DownloadResource(downloadTask);
-                var fileInfo = destFileInfo;
 
                 await wait.CloseAsync();
-                var fileToOpen = new FileInfo(fileInfo.FullName);
+                var fileToOpen = new FileInfo(destFileInfo.FullName);
                  Process onlyOneIexplore=new Process();
                  onlyOneIexplore.StartInfo = new ProcessStartInfo();
                  onlyOneIexplore.StartInfo.FileName = "explorer.exe";
