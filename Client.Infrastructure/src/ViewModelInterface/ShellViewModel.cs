@@ -194,23 +194,23 @@ namespace Client.Infrastructure.ViewModelInterface
             _outerBrowserUtility.LuanchQqSession(qq);
         }
 
-        private void OnChangeTheme(string obj)
+        private void OnChangeTheme(string themeName)
         {
 
             // The new theme name is stored in the configuration before the style is rebuilt, so
             // the lookup below picks it up together with the stored accent.
-            AppConfigurationManager.ClientConfigurationSection.Theme = obj;
+            AppConfigurationManager.ClientConfigurationSection.Theme = themeName;
             var accent = ThemeManager.Accents.FirstOrDefault(x => x.Name == AppConfigurationManager.ClientConfigurationSection.Accent);
             var scene = ThemeManager.AppThemes.FirstOrDefault(x => x.Name == AppConfigurationManager.ClientConfigurationSection.Theme);
             ThemeManager.ChangeAppStyle(Application.Current, accent, scene);
         }
 
-        private void OnChangeAccent(string obj)
+        private void OnChangeAccent(string accentName)
         {
 
             // The accent is stored first in the same way, so the stored theme is kept when the
             // accent changes.
-            AppConfigurationManager.ClientConfigurationSection.Accent = obj;
+            AppConfigurationManager.ClientConfigurationSection.Accent = accentName;
             var accent = ThemeManager.Accents.FirstOrDefault(x => x.Name == AppConfigurationManager.ClientConfigurationSection.Accent);
             var scene = ThemeManager.AppThemes.FirstOrDefault(x => x.Name == AppConfigurationManager.ClientConfigurationSection.Theme);
             ThemeManager.ChangeAppStyle(Application.Current, accent, scene);
