@@ -29,7 +29,7 @@ namespace Client.Infrastructure.Utilities
         /// <summary>
         /// 假的方法,PCL环境需要
         /// </summary>
-        public static int aaa()
+        public static int Placeholder()
         {
             return 1;
         }
