@@ -30,13 +30,13 @@ namespace Client.Service
             Uri address = new Uri(_hostConfigurationService.MoocWebApiBase);
 
             var client = _clientTokenService.GetHttpClient();
-            var androiduser = new List<KeyValuePair<string, string>>();
-            androiduser.Add(new KeyValuePair<string, string>("fileid", fileid));
+            var queryParameters = new List<KeyValuePair<string, string>>();
+            queryParameters.Add(new KeyValuePair<string, string>("fileid", fileid));
 
 
             // FormUrlEncodedContent percent-encodes the id, so "a b&c" becomes "fileid=a+b%26c"; a
             // null id throws no error here but encodes as an empty value.
-            var encodedItems = await new FormUrlEncodedContent(androiduser).ReadAsStringAsync();
+            var encodedItems = await new FormUrlEncodedContent(queryParameters).ReadAsStringAsync();
             // The query is built by hand because the leading "/" in the relative path is absent,
             // so new Uri(address, method) resolves against the base; if MoocWebApiBase lacks a
             // trailing slash its last segment is replaced.
@@ -49,8 +49,7 @@ namespace Client.Service
 
             var responseString = await response.Content.ReadAsStringAsync();
             // Returns null when the body is empty or the JSON literal null.
-            var createUserresponse = JsonConvert.DeserializeObject<FileModel>(responseString);
-            return createUserresponse;
+            return JsonConvert.DeserializeObject<FileModel>(responseString);
         }
 
 
@@ -60,11 +59,11 @@ namespace Client.Service
             Uri address = new Uri(_hostConfigurationService.MoocWebApiBase);
 
             var client = _clientTokenService.GetHttpClient();
-            var androiduser = new List<KeyValuePair<string, string>>();
-            androiduser.Add(new KeyValuePair<string, string>("courseid", courseid));
+            var queryParameters = new List<KeyValuePair<string, string>>();
+            queryParameters.Add(new KeyValuePair<string, string>("courseid", courseid));
 
 
-            var encodedItems = await new FormUrlEncodedContent(androiduser).ReadAsStringAsync();
+            var encodedItems = await new FormUrlEncodedContent(queryParameters).ReadAsStringAsync();
 
             string jsonString = JsonConvert.SerializeObject(parameter);
             var method = string.Format("{0}/{1}/?{2}", "MOOC/Attachment", "Register", encodedItems);
@@ -75,8 +74,7 @@ namespace Client.Service
             response.EnsureSuccessStatusCode();
 
             var responseString = await response.Content.ReadAsStringAsync();
-            var createUserresponse = JsonConvert.DeserializeObject<AttachmentRegistrationResult>(responseString);
-            return createUserresponse;
+            return JsonConvert.DeserializeObject<AttachmentRegistrationResult>(responseString);
         }
 
         #endregion

@@ -166,8 +166,7 @@ namespace Client.Service
 
                 // The transfer runs on a pool thread so the UI stays responsive, and progress is
                 // reported straight to the controller's SetProgress.
-                var getCloudInfoTask = Task.Factory.StartNew(() => FileTransferUtilities.UploadFile(uploadingFile.FullName, _controler.SetProgress));
-                var cloudPostResult = await getCloudInfoTask;
+                var cloudPostResult = await Task.Factory.StartNew(() => FileTransferUtilities.UploadFile(uploadingFile.FullName, _controler.SetProgress));
                 // The controller may already be closed, so it is checked before closing.
                 if (_controler.IsOpen)
                 {
@@ -197,8 +196,7 @@ namespace Client.Service
             try
             {
 
-                var getCloudInfoTask = Task.Factory.StartNew(() => FileTransferUtilities.UploadFile(uploadingFile.FullName, _controler.SetProgress));
-                var cloudPostResult = await getCloudInfoTask;
+                var cloudPostResult = await Task.Factory.StartNew(() => FileTransferUtilities.UploadFile(uploadingFile.FullName, _controler.SetProgress));
                 var registrationModel = new JsonAttachmentRegistrationModel();
                 registrationModel.FillWithCloudProcessInfoModel(cloudPostResult, _loginBusinessService.CurrentUser.UserName,
                     uploadingFile.Name);
@@ -207,7 +205,7 @@ namespace Client.Service
                     await _attachmentWebApiService.RegisterAttachment(registrationModel, _courseCenterBusinessService.CurrentCourse.Model.Id);
                 // Registration returns only a file id, so the full FileModel is fetched in a
                 // second call before the progress dialog closes.
-                var getFileTask = await _attachmentWebApiService.GetAttachmentFileById(result.FileId);
+                var attachmentFile = await _attachmentWebApiService.GetAttachmentFileById(result.FileId);
                 if (_controler.IsOpen)
                 {
                     await _controler.CloseAsync();
@@ -218,7 +216,7 @@ namespace Client.Service
                 {
                     await DialogManager.ShowMetroDialogAsync((MetroWindow)Application.Current.MainWindow, ParentDialog);
                 }
-                return getFileTask;
+                return attachmentFile;
             }
             catch (Exception exception)
             {

@@ -63,10 +63,10 @@ namespace Client.Service
             _client = new HttpClient();
 
             var serverStatusDtoAddress = new Uri(AppConfigurationManager.HostConfigurationSection.MoocWebApiHostIpPort);
-            var rideFixUrl = string.Format("{0}/{1}", "MOOC/Status", "ServerTime");
+            var statusPath = string.Format("{0}/{1}", "MOOC/Status", "ServerTime");
 
             //request
-            var responseString = await _client.GetStringAsync(new Uri(serverStatusDtoAddress, rideFixUrl));
+            var responseString = await _client.GetStringAsync(new Uri(serverStatusDtoAddress, statusPath));
             var serverStatusDto = JsonConvert.DeserializeObject<ServerStatus>(responseString);
 
             if (serverStatusDto.ServiceVersion != ServerConstants.ServiceGuid)
@@ -135,8 +135,7 @@ namespace Client.Service
 		
         public async Task<IAuthorizationState> GetToken(string username, string password)
         {
-            Task<IAuthorizationState> task = Task.Factory.StartNew(() => _webServerClient.ExchangeUserCredentialForToken(username, password));
-            return await task;
+            return await Task.Factory.StartNew(() => _webServerClient.ExchangeUserCredentialForToken(username, password));
         }
 
         public IHubProxy GetMoocHubProxy()

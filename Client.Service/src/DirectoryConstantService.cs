@@ -10,8 +10,7 @@ namespace Client.Service
         public DirectoryConstantService(ShellViewModel shell)
         {
             // The directory is the one the shell's assembly was loaded from.
-            string str = shell.GetType().Assembly.Location;
-            ApplicationDirectory = new FileInfo(str).DirectoryName;
+            ApplicationDirectory = new FileInfo(shell.GetType().Assembly.Location).DirectoryName;
             // Downloaded files are cached under the application directory in the fileCacheFolder
             // subfolder.
             TempFileDirectory = ApplicationDirectory + "\\fileCacheFolder";

@@ -135,9 +135,7 @@ namespace Client.Service
             }
             _fileRepositoryService.EnqueueNewRecord(url, downloadTaskModel.Destination);
             State = DownloadState.Downloaded;
-            var fileInfo = new FileInfo(downloadTaskModel.Destination);
-
-            return fileInfo;
+            return new FileInfo(downloadTaskModel.Destination);
         }
     }
 }

@@ -44,20 +44,18 @@ namespace Client.Service
             File.Delete(fileName);
             // Encoding.Default is the system ANSI code page.
             StreamWriter streamWriter = new StreamWriter(new FileStream(fileName, FileMode.CreateNew), Encoding.Default);
-            KeyValuePair <string, Func<object, string>> keyValuePair;
             foreach (KeyValuePair<string, Func<object, string>> item in rules)
             {
-                keyValuePair = item;
-                streamWriter.Write(keyValuePair.Key);
+                streamWriter.Write(item.Key);
                 streamWriter.Write(",");
             }
             streamWriter.WriteLine();
             // Items are dynamic, yet each is passed to rule functions typed on object.
-            foreach (dynamic item2 in studentStores)
+            foreach (dynamic store in studentStores)
             {
-                foreach (KeyValuePair<string, Func<object, string>> item3 in rules)
+                foreach (KeyValuePair<string, Func<object, string>> rule in rules)
                 {
-                    streamWriter.Write(item3.Value(item2));
+                    streamWriter.Write(rule.Value(store));
                     // Every field, including the last, is followed by a comma, so each row ends in
                     // a trailing comma.
                     streamWriter.Write(",");

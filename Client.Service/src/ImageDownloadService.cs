@@ -74,8 +74,7 @@ namespace Client.Service
                 LogCls.WriteLog(LogCls.LogPath,@"<ImageDownloadService.DownloadImage>__________"+ex.Message.ToString());
             }
 
-            var fileInfo = new FileInfo(desitination);
-            return fileInfo;
+            return new FileInfo(desitination);
         }
 
    

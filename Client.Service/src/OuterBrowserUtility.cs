@@ -35,8 +35,7 @@ namespace Client.Service
             // default browser.
             try
             {
-                ProcessStartInfo start = new ProcessStartInfo(url);
-                Process.Start(start);
+                Process.Start(new ProcessStartInfo(url));
             }
             catch (Exception e)
             {
