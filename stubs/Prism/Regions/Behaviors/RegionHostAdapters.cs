@@ -1,6 +1,6 @@
 // Stands in for Prism 4: Microsoft.Practices.Prism.Regions.Behaviors (how a region drives its WPF host element).
 // The only code of the stand-in that uses WPF framework types; nothing reaches it until an element is named a region.
-// (It is also what gives the namespace Microsoft.Practices.Prism.Regions.Behaviors, which 010 imports, a type.)
+// (It is also what gives the namespace Microsoft.Practices.Prism.Regions.Behaviors, which Client.Service imports, a type.)
 using System;
 using System.Collections.Generic;
 using System.Windows;
