@@ -27,7 +27,7 @@ namespace Client.Presenter
         private void CoursewarePresenterOnClosing(
             object sender, CancelEventArgs e)
         {
-            ((CoursewarePresenterViewModel) this.DataContext).CloseCloudDiskCommand.Execute();
+            ((CoursewarePresenterViewModel) this.DataContext).ClosePresenterCommand.Execute();
             // Hide and cancel rather than close, so this single shared window can be shown again
             // later.
             Visibility = Visibility.Hidden;

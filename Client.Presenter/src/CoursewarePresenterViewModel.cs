@@ -162,7 +162,7 @@ namespace Client.Presenter
             }
         }
 
-        public DelegateCommand CloseCloudDiskCommand { get; set; }
+        public DelegateCommand ClosePresenterCommand { get; set; }
         public DelegateCommand PreviewMouseMoveCommand { get; set; }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace Client.Presenter
             // without null checks.
             PresenterRight = new PresenterUnitsControl();
             PresenterLeft = new PresenterUnitsControl();
-            CloseCloudDiskCommand = new DelegateCommand(CloseCoursewarePresenter);
+            ClosePresenterCommand = new DelegateCommand(CloseCoursewarePresenter);
         }
 
         private void OnTimeOut(int obj)

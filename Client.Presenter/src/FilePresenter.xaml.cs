@@ -19,7 +19,7 @@ namespace Client.Presenter
         {
             // Closing releases the file and hides the window, so this single shared window can be
             // shown again later.
-            ((FilePresenterViewModel)DataContext).CloseCloudDiskCommand.Execute();
+            ((FilePresenterViewModel)DataContext).ClosePresenterCommand.Execute();
             e.Cancel = true;
         }
     }

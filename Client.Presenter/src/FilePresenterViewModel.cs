@@ -25,7 +25,7 @@ namespace Client.Presenter
 
         private FileViewModel _presentingFile;
 
-        public DelegateCommand CloseCloudDiskCommand { get; set; }
+        public DelegateCommand ClosePresenterCommand { get; set; }
         public DelegateCommand PreviewMouseMoveCommand { get; set; }
 
         public event EventHandler ExtendFolderFileOpened;
@@ -34,7 +34,7 @@ namespace Client.Presenter
         public FilePresenterViewModel(IEventAggregator eventAggregator)
         {
             _eventAggregator = eventAggregator;
-            CloseCloudDiskCommand = new DelegateCommand(ClosePresenter);
+            ClosePresenterCommand = new DelegateCommand(ClosePresenter);
             Presenter = new PresenterUnitsControl();
             // The subscription lasts as long as the event aggregator keeps it, so every timeout
             // closes the presenter even if nothing is open.
