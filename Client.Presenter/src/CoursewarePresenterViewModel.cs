@@ -262,7 +262,7 @@ namespace Client.Presenter
             ClosePresenterCommand = new DelegateCommand(CloseCoursewarePresenter);
         }
 
-        private void OnTimeOut(int obj)
+        private void OnTimeOut(int minutes)
         {
             CloseCoursewarePresenter();
         }

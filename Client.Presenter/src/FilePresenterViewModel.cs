@@ -41,7 +41,7 @@ namespace Client.Presenter
             _eventAggregator.GetEvent<ClientNoResponseInMinutesEvent>().Subscribe(OnTimeOut);
         }
 
-        private void OnTimeOut(int obj)
+        private void OnTimeOut(int minutes)
         {
             ClosePresenter();
         }
