@@ -74,9 +74,9 @@ namespace Client.MoocApp
             base.ConfigureModuleCatalog();
 
             // Matched case-insensitively; a null or unparseable mode falls back to
-            // default(ClientMode), which loads the QUATAZA agent.
+            // DESIGN, which loads the QUATAZA agent.
             if (!Enum.TryParse<ClientMode>(Mode, true, out AppConfigurationManager.Mode))
-                AppConfigurationManager.Mode = default(ClientMode);
+                AppConfigurationManager.Mode = ClientMode.DESIGN;
 
             // Only these three values add an agent module; any other parsed value adds none.
             switch (AppConfigurationManager.Mode)
@@ -91,7 +91,7 @@ namespace Client.MoocApp
                     InjectModule(typeof(QUATAZAAgentModule));
                     break;
 
-                case default(ClientMode):
+                case ClientMode.DESIGN:
 
                     InjectModule(typeof(QUATAZAAgentModule));
                     break;
