@@ -45,7 +45,7 @@ namespace Client.CloudDiskApp
         /// </summary>
         protected override DependencyObject CreateShell()
         {
-            // Line 47 reads this static back, so it must be set first.
+            // The shell's view model and CurrentVersion below read this static back, so set it first.
             AppConfigurationManager.ClientVersion = ClientVersion;
             var shell = ServiceLocator.Current.GetInstance<CloudDiskShell>();
             RegionManager.SetRegionManager(shell, Container.Resolve<IRegionManager>());
