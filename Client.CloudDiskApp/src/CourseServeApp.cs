@@ -66,9 +66,7 @@ namespace Client.CloudDiskApp
 
         protected override IModuleCatalog CreateModuleCatalog()
         {
-            var aggregateModuleCatalog = new AggregateModuleCatalog();
-
-            return aggregateModuleCatalog;
+            return new AggregateModuleCatalog();
         }
 
         protected override void ConfigureModuleCatalog()

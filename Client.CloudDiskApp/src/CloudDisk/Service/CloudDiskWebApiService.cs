@@ -38,8 +38,7 @@ namespace Client.CloudDisk.Service
             var response = await client.GetAsync(new Uri(webApiUri, url));
             response.EnsureSuccessStatusCode();
             var stringResult = await response.Content.ReadAsStringAsync();
-            var result = JsonConvert.DeserializeObject<DirectoryModel>(stringResult);
-            return result;
+            return JsonConvert.DeserializeObject<DirectoryModel>(stringResult);
         }
 
         public async Task MoveFile(string fileid, string directoryid)
@@ -66,8 +65,7 @@ namespace Client.CloudDisk.Service
         {
             Uri webApiUri = new Uri(_hostConfigurationService.MoocWebApiBase);
             var client = _clientTokenService.GetHttpClient();
-            var q = await Query(new KeyValuePair<string, string>("directoryid", directoryid));
-            string url = string.Format("{0}/{1}/?{2}", "MOOC/CloudDisk", "RenameDirectory", q);
+            string url = string.Format("{0}/{1}/?{2}", "MOOC/CloudDisk", "RenameDirectory", await Query(new KeyValuePair<string, string>("directoryid", directoryid)));
             var jsonString = JsonConvert.SerializeObject(new JsonPutFolderModel { NewTitle = newtitle });
             var response = await client.PutAsync(
                 new Uri(webApiUri, url),
