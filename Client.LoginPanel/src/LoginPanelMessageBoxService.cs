@@ -65,9 +65,9 @@ namespace Client.LoginPanel
             _locked = true;
             try
             {
-                var userInfoSubmitionMessageBox = ServiceLocator.Current.GetInstance<UserRegisterationMessageBox>();
+                var userRegisterationMessageBox = ServiceLocator.Current.GetInstance<UserRegisterationMessageBox>();
                 var viewModel = ServiceLocator.Current.GetInstance<UserRegisterationMessageBoxViewModel>();
-                var metroDialog = _metroMessageBoxService.WireUpDialogMessgaBox(userInfoSubmitionMessageBox, viewModel);
+                var metroDialog = _metroMessageBoxService.WireUpDialogMessgaBox(userRegisterationMessageBox, viewModel);
                 viewModel.HostDialog = metroDialog;
                 viewModel.Model.DomainId = "13";
                 metroDialog.Title = "注册:";

@@ -53,7 +53,7 @@ namespace Client.LoginPanel
             LoginCommand = new DelegateCommand(Login);
             OnLoadedCommand = new DelegateCommand(Onloaded);
             ModifyPasswordCommand = new DelegateCommand(ModifyPassword);
-            SwitchToManualModeCommand = new DelegateCommand(JustSetCurrentUserNull);
+            SwitchToManualModeCommand = new DelegateCommand(SwitchUser);
             EnterCommand = new DelegateCommand(TryGotoNextView);
             BackToReignCommand = new DelegateCommand(BackToReign);
             ShowInfoCommand = new DelegateCommand(ShowInfo);
@@ -102,7 +102,7 @@ namespace Client.LoginPanel
         {
             LoginSideVisiblity = false;
         }
-        private void JustSetCurrentUserNull()
+        private void SwitchUser()
         {
             SwitchToManualMode();
         }
@@ -141,9 +141,9 @@ namespace Client.LoginPanel
         {
             var dialog = ServiceLocator.Current.GetInstance<PasswordModificationMessageBox>();
             var viewModel = ServiceLocator.Current.GetInstance<PasswordModificationMessageBoxViewModel>();
-            var d = _metroMessageBoxService.WireUpDialogMessgaBox(dialog, viewModel);
-            d.Title = "修改密码";
-            await ((MetroWindow)System.Windows.Application.Current.MainWindow).ShowMetroDialogAsync(d);
+            var metroDialog = _metroMessageBoxService.WireUpDialogMessgaBox(dialog, viewModel);
+            metroDialog.Title = "修改密码";
+            await ((MetroWindow)System.Windows.Application.Current.MainWindow).ShowMetroDialogAsync(metroDialog);
         }
 
         public async void Login()
@@ -195,7 +195,7 @@ namespace Client.LoginPanel
                 step = "Step7";
                 _loginBusinessService.SetCurrentUser(currentUser);
 
-                String _InputPassword = InputUserName + "|" + InputPassword + "|IDPSW|";
+                String userNameWithPassword = InputUserName + "|" + InputPassword + "|IDPSW|";
 
                 try
                 {
@@ -208,7 +208,7 @@ namespace Client.LoginPanel
 
                 }
 
-                _clientUserNameTokenLoader.SaveClientInfo(IsRememberUsernameAndPasswordChecked, _InputPassword, accessToken);
+                _clientUserNameTokenLoader.SaveClientInfo(IsRememberUsernameAndPasswordChecked, userNameWithPassword, accessToken);
 
                 loginTimes = 0;
                 return true;
