@@ -199,8 +199,7 @@ namespace Client.LoginPanel
 
                 try
                 {
-                    string pw = InputUserName + "||" + "IDPSW|";
-                    System.Windows.Clipboard.SetText(pw);
+                    System.Windows.Clipboard.SetText(InputUserName + "||" + "IDPSW|");
                     
                 }
                 catch
