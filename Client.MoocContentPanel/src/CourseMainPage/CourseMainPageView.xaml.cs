@@ -51,7 +51,7 @@ namespace Client.MoocContentPanel.CourseMainPage
         private async void CourseTitle_OnDrop(object sender, DragEventArgs e)
         {
             CourseModel sourcecourse = null;
-            DragDropContainer dataContext = null;
+            DragDropContainer dragDropContainer = null;
             // Marks how far the try block got, so the log line shows which step threw.
             string debug = "001";
             try
@@ -61,20 +61,20 @@ namespace Client.MoocContentPanel.CourseMainPage
                 // GetData returns null when the drop carries no text, and text that is no container
                 // cannot be read: both throw here, and the catch below reports a foreign or unknown
                 // drag.
-                dataContext = JsonConvert.DeserializeObject<DragDropContainer>(e.Data.GetData(DataFormats.UnicodeText) as string);
+                dragDropContainer = JsonConvert.DeserializeObject<DragDropContainer>(e.Data.GetData(DataFormats.UnicodeText) as string);
                 // Any other dragged data type is ignored silently, with no message.
-                if (dataContext.DragDropDataType != DragDropType.CloudDiskeCourse)
+                if (dragDropContainer.DragDropDataType != DragDropType.CloudDiskeCourse)
                 {                    //非法的拖拽对象，直接返回。
                     return;
                 }
                 debug = "003";
                 // Read back from text, Data is a JObject holding the course model.
-                sourcecourse = ((JObject)dataContext.Data).ToObject<CourseModel>();
+                sourcecourse = ((JObject)dragDropContainer.Data).ToObject<CourseModel>();
             }
-            catch (Exception diss)
+            catch (Exception ex)
             {
                 await _metroMessageBoxService.ShowHint("获取资源出错，拏取到的资源对象不是CourseViewMode，可能是来自本软件窗口以外或未知格式的拖拽。");
-                PublishLogger.LogCls.WriteLog(PublishLogger.LogCls.LogPath, "<CourseMainPageView.CourseTitle_OnDrop>__________debug=" + debug + ";" + diss.Message.ToString());
+                PublishLogger.LogCls.WriteLog(PublishLogger.LogCls.LogPath, "<CourseMainPageView.CourseTitle_OnDrop>__________debug=" + debug + ";" + ex.Message.ToString());
             }
             if (sourcecourse != null)
             {
@@ -141,12 +141,12 @@ namespace Client.MoocContentPanel.CourseMainPage
                 // the current class.
                 await _learningPanelBusinessService.UpdateCatalog();
             }
-            catch (Exception diss)
+            catch (Exception ex)
             {
                 // FailedShow is async void and is not awaited, so this method returns while the
                 // failure dialogs are still running. Its own exceptions never reach this catch.
                 this.FailedShow(sourcecourse);
-                PublishLogger.LogCls.WriteLog(PublishLogger.LogCls.LogPath, "<CourseMainPageView.Clone>__________" + diss.Message.ToString());
+                PublishLogger.LogCls.WriteLog(PublishLogger.LogCls.LogPath, "<CourseMainPageView.Clone>__________" + ex.Message.ToString());
             }
         }
 
@@ -170,10 +170,10 @@ namespace Client.MoocContentPanel.CourseMainPage
                 //更新课堂目录
                 await _learningPanelBusinessService.UpdateCatalog();
             }
-            catch (Exception diss)
+            catch (Exception ex)
             {
-                this._exceptionCollectingService.Collect(diss);
-                PublishLogger.LogCls.WriteLog(PublishLogger.LogCls.LogPath, "<CourseMainPageView.FailedShow>__________" + diss.Message.ToString());
+                this._exceptionCollectingService.Collect(ex);
+                PublishLogger.LogCls.WriteLog(PublishLogger.LogCls.LogPath, "<CourseMainPageView.FailedShow>__________" + ex.Message.ToString());
             }
         }
     }

@@ -158,7 +158,7 @@ namespace Client.MoocContentPanel.CourseMainPage
         /// Closes the open tab when the course is left and resets to None, so the next EnterTab
         /// does not publish a second leave.
         /// </summary>
-        void OnCourseLeftEvent(CourseViewModel obj)
+        void OnCourseLeftEvent(CourseViewModel course)
         {
             if (CurrentTab != TabEnum.None)
             {
