@@ -147,12 +147,11 @@ namespace Client.MoocContentPanel.Service
                             {
                                 using (StreamReader streamreader = new StreamReader(response.GetResponseStream()))
                                 {
-                                    var toReturn = new List<string>()
+                                    return new List<string>()
                                                                        {
                                                                            QuizHost + "samigows/user/logIntoSakai/" + userName,
                                                                            streamreader.ReadToEnd()
                                                                        };
-                                    return toReturn;
                                 }
                             }
                             return null;

@@ -98,9 +98,8 @@ namespace Client.MoocContentPanel.ViewModel
                             {
                                 using (var streamReader = new StreamReader(webResponse.GetResponseStream()))
                                 {
-                                    List<string> url = new List<string>()
+                                    return new List<string>()
                                     {quizHost + "samigows/user/logIntoSakai/" + userName,streamReader.ReadToEnd()};
-                                    return url;
                                 }
                             }
                             else
