@@ -46,17 +46,14 @@ namespace Client.CourseCenter.Service
 
             postParameters.Add(new KeyValuePair<string, string>("termcode", termcode));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
+            string query = await content.ReadAsStringAsync();
             // FormUrlEncodedContent is used only to build an escaped query string, e.g. termcode
             // "2014 A" becomes "termcode=2014+A"; nothing is sent as a body.
-            var bys = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", (object)"MOOC/CourseCenter", (object)"MyCourses", (object)str)));
+            var json = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", "MOOC/CourseCenter", "MyCourses", query)));
             // 获取返回结果
-            string s = bys;
-            string json = (string)s;
             // GetStringAsync throws on a non-success status before this point; a body of "null"
             // gives a null sequence, which callers must handle.
-            var planMessage = JsonConvert.DeserializeObject<IEnumerable<CourseModel>>(json);
-            return planMessage;
+            return JsonConvert.DeserializeObject<IEnumerable<CourseModel>>(json);
         }
 
         public async Task<IEnumerable<DepartmentModel>> GetDepartments(string reignid)
@@ -68,13 +65,10 @@ namespace Client.CourseCenter.Service
 
             postParameters.Add(new KeyValuePair<string, string>("reignid", reignid));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            var bys = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", (object)"MOOC/CourseCenter", (object)"Departments", (object)str)));
+            string query = await content.ReadAsStringAsync();
+            var json = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", "MOOC/CourseCenter", "Departments", query)));
             // 获取返回结果
-            string s = bys;
-            string json = (string)s;
-            var planMessage = JsonConvert.DeserializeObject<IEnumerable<DepartmentModel>>(json);
-            return planMessage;
+            return JsonConvert.DeserializeObject<IEnumerable<DepartmentModel>>(json);
         }
 
         public async Task<IEnumerable<CurriculumModel>> GetDepartmentCurricula(string departmentcode)
@@ -86,13 +80,10 @@ namespace Client.CourseCenter.Service
 
             postParameters.Add(new KeyValuePair<string, string>("departmentcode", departmentcode));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            var bys = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", (object)"MOOC/CourseCenter", (object)"DepartmentCurricula", (object)str)));
+            string query = await content.ReadAsStringAsync();
+            var json = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", "MOOC/CourseCenter", "DepartmentCurricula", query)));
             // 获取返回结果
-            string s = bys;
-            string json = (string)s;
-            var planMessage = JsonConvert.DeserializeObject<IEnumerable<CurriculumModel>>(json);
-            return planMessage;
+            return JsonConvert.DeserializeObject<IEnumerable<CurriculumModel>>(json);
         }
 
         /// <summary>
@@ -110,13 +101,10 @@ namespace Client.CourseCenter.Service
             postParameters.Add(new KeyValuePair<string, string>("termcode", termcode));
             postParameters.Add(new KeyValuePair<string, string>("curriculumid", curriculumid));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            var bys = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", (object)"MOOC/CourseCenter", (object)"CurriculumCourses", (object)str)));
+            string query = await content.ReadAsStringAsync();
+            var json = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", "MOOC/CourseCenter", "CurriculumCourses", query)));
             // 获取返回结果
-            string s = bys;
-            string json = (string)s;
-            var planMessage = JsonConvert.DeserializeObject<IEnumerable<CourseModel>>(json);
-            return planMessage;
+            return JsonConvert.DeserializeObject<IEnumerable<CourseModel>>(json);
         }
 
         public async Task<IEnumerable<CourseModel>> GetDepartmentCourses(string reignid, string termcode, string departmentid)
@@ -130,13 +118,10 @@ namespace Client.CourseCenter.Service
             postParameters.Add(new KeyValuePair<string, string>("termcode", termcode));
             postParameters.Add(new KeyValuePair<string, string>("departmentid", departmentid));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            var bys = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", (object)"MOOC/CourseCenter", (object)"DepartmentCourses", (object)str)));
+            string query = await content.ReadAsStringAsync();
+            var json = await httpClient.GetStringAsync(new Uri(uri, string.Format("{0}/{1}/?{2}", "MOOC/CourseCenter", "DepartmentCourses", query)));
             // 获取返回结果
-            string s = bys;
-            string json = (string)s;
-            var planMessage = JsonConvert.DeserializeObject<IEnumerable<CourseModel>>(json);
-            return planMessage;
+            return JsonConvert.DeserializeObject<IEnumerable<CourseModel>>(json);
         }
 
         /// <summary>
@@ -151,16 +136,13 @@ namespace Client.CourseCenter.Service
 
             postParameters.Add(new KeyValuePair<string, string>("courseid", courseid));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            var replace = string.Format("{0}/{1}/?{2}", "MOOC/Course", "Detail", str);
-            var bys = await httpClient.GetStringAsync(new Uri(uri, replace));
+            string query = await content.ReadAsStringAsync();
+            var relativeUrl = string.Format("{0}/{1}/?{2}", "MOOC/Course", "Detail", query);
+            var json = await httpClient.GetStringAsync(new Uri(uri, relativeUrl));
             // 获取返回结果
-            string s = bys;
-            string json = (string)s;
             // A missing course deserializes to whatever the server returns; a "null" body gives a
             // null model.
-            var planMessage = JsonConvert.DeserializeObject<CourseDetailModel>(json);
-            return planMessage;
+            return JsonConvert.DeserializeObject<CourseDetailModel>(json);
         }
 
         /// <summary>
@@ -175,11 +157,11 @@ namespace Client.CourseCenter.Service
 
             postParameters.Add(new KeyValuePair<string, string>("courseid", courseid));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            string replace = string.Format("{0}/{1}/?{2}", "MOOC/Course", "Exit", str);
+            string query = await content.ReadAsStringAsync();
+            string relativeUrl = string.Format("{0}/{1}/?{2}", "MOOC/Course", "Exit", query);
             // A rejected exit throws on its status, as GetStringAsync does for the reads above.
-            var bys = await httpClient.PostAsync(new Uri(uri, replace),null);
-            bys.EnsureSuccessStatusCode();
+            var response = await httpClient.PostAsync(new Uri(uri, relativeUrl),null);
+            response.EnsureSuccessStatusCode();
         }
 
         public async System.Threading.Tasks.Task JoinCourse(string courseid)
@@ -191,11 +173,11 @@ namespace Client.CourseCenter.Service
 
             postParameters.Add(new KeyValuePair<string, string>("courseid", courseid));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            string replace = string.Format("{0}/{1}/?{2}", "MOOC/Course", "Join", str);
+            string query = await content.ReadAsStringAsync();
+            string relativeUrl = string.Format("{0}/{1}/?{2}", "MOOC/Course", "Join", query);
             // As with exit, a refused join throws on its status.
-            var bys = await httpClient.PostAsync(new Uri(uri, replace), null);
-            bys.EnsureSuccessStatusCode();
+            var response = await httpClient.PostAsync(new Uri(uri, relativeUrl), null);
+            response.EnsureSuccessStatusCode();
         }
 
         public async System.Threading.Tasks.Task ManagerJoinCourse(string courseid)
@@ -207,11 +189,11 @@ namespace Client.CourseCenter.Service
 
             postParameters.Add(new KeyValuePair<string, string>("courseid", courseid));
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            string replace = string.Format("{0}/{1}/?{2}", "MOOC/Course", "ManagerJoin", str);
+            string query = await content.ReadAsStringAsync();
+            string relativeUrl = string.Format("{0}/{1}/?{2}", "MOOC/Course", "ManagerJoin", query);
             // A refused join throws on its status here too.
-            var bys = await httpClient.PostAsync(new Uri(uri, replace), null);
-            bys.EnsureSuccessStatusCode();
+            var response = await httpClient.PostAsync(new Uri(uri, relativeUrl), null);
+            response.EnsureSuccessStatusCode();
         }
 
         /// <summary>
@@ -230,15 +212,14 @@ namespace Client.CourseCenter.Service
 
 
             var content = new FormUrlEncodedContent(postParameters);
-            string str = await content.ReadAsStringAsync();
-            var replace = string.Format("{0}/{1}/?{2}", "MOOC/CourseCenter", "CloneCourse", str);
+            string query = await content.ReadAsStringAsync();
+            var relativeUrl = string.Format("{0}/{1}/?{2}", "MOOC/CourseCenter", "CloneCourse", query);
             // A failed clone throws on its status instead of reaching the deserializer; an empty
             // body yields null.
-            var response = await httpClient.PostAsync(new Uri(uri, replace), null);
+            var response = await httpClient.PostAsync(new Uri(uri, relativeUrl), null);
             response.EnsureSuccessStatusCode();
             var result = await response.Content.ReadAsStringAsync();
-            var lessonMessage = JsonConvert.DeserializeObject<CloneResult>(result);
-            return lessonMessage;
+            return JsonConvert.DeserializeObject<CloneResult>(result);
         }
 
 
