@@ -3,24 +3,22 @@ using System.Threading.Tasks;
 namespace Client.CourseCenter
 {
     /// <summary>
-    /// Course edits go through the web service, and each call completes asynchronously. The
-    /// parameter names arg1 and arg2 say nothing about their meaning, so callers must match the
-    /// service's expected order.
+    /// Course edits go through the web service, and each call completes asynchronously.
     /// </summary>
     public interface ICourseInfoWebApiService
     {
         /// <summary>
         /// 修改课程教学安排
         /// </summary>
-        Task ModifyCourseSyllabus(string arg1, string arg2);
+        Task ModifyCourseSyllabus(string courseid, string attachid);
         /// <summary>
         /// 修改课程教学日程
         /// </summary>
-        Task ModifyCourseCalendar(string arg1, string arg2);
+        Task ModifyCourseCalendar(string courseid, string attachid);
         /// <summary>
         /// 修改课程团队信息
         /// </summary>
-        Task ModifyCourseTeamInfo(string arg1, string arg2);
+        Task ModifyCourseTeamInfo(string courseid, string attachid);
         /// <summary>
         /// 修改课程教师
         /// </summary>

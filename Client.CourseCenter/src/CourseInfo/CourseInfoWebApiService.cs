@@ -29,7 +29,7 @@ namespace Client.CourseCenter.CourseInfo
 			_clientTokenService = clientTokenService;
 		}
 
-		public async Task ModifyCourseSyllabus(string arg1, string arg2)
+		public async Task ModifyCourseSyllabus(string courseid, string attachid)
 		{
 			// The base address is read on every call, so a changed configuration applies to the
 			// next request.
@@ -38,13 +38,12 @@ namespace Client.CourseCenter.CourseInfo
 			// Disposing it is left to that service.
 			var httpClient = _clientTokenService.GetHttpClient();
 			var dictionary = new List<KeyValuePair<string, string>>();
-			dictionary.Add(new KeyValuePair<string, string>("courseid", arg1));
-			var paramBody = dictionary;
+			dictionary.Add(new KeyValuePair<string, string>("courseid", courseid));
 
 			// FormUrlEncodedContent percent-encodes the id, so "a b&c" becomes "courseid=a+b%26c"
 			// and cannot add or split query parameters. A null id is sent as an empty value,
 			// giving "courseid=".
-			var idStr = await new FormUrlEncodedContent(paramBody).ReadAsStringAsync();
+			var idStr = await new FormUrlEncodedContent(dictionary).ReadAsStringAsync();
 			// The path segment "MotifyCourseInfo" is sent to the server exactly as written. It is
 			// relative with no leading slash, so it is appended after the last slash of
 			// MoocWebApiBase. If the base lacks a trailing slash, its final segment is replaced.
@@ -56,7 +55,7 @@ namespace Client.CourseCenter.CourseInfo
 			var course = new JsonCourseInfoModificationModel();
 			// The syllabus file id is sent as given. A null value goes out as JSON null unless the
 			// model's serializer settings omit it.
-			course.SyllabusFileId = arg2;
+			course.SyllabusFileId = attachid;
 
 			var jsonCourse = JsonConvert.SerializeObject(course);
 			// The result of PutAsync is discarded, so an error status code does not fault the
@@ -64,39 +63,37 @@ namespace Client.CourseCenter.CourseInfo
 			await httpClient.PutAsync(new Uri(baseUri, uri), new StringContent(jsonCourse, System.Text.Encoding.UTF8, "application/json"));
 		}
 
-		public async Task ModifyCourseCalendar(string arg1, string arg2)
+		public async Task ModifyCourseCalendar(string courseid, string attachid)
 		{
 			var baseUri = new Uri(_hostConfigurationService.MoocWebApiBase);
 			var httpClient = _clientTokenService.GetHttpClient();
 			var dictionary = new List<KeyValuePair<string, string>>();
-			dictionary.Add(new KeyValuePair<string, string>("courseid", arg1));
-			var paramBody = dictionary;
+			dictionary.Add(new KeyValuePair<string, string>("courseid", courseid));
 
-			var idStr = await new FormUrlEncodedContent(paramBody).ReadAsStringAsync();
+			var idStr = await new FormUrlEncodedContent(dictionary).ReadAsStringAsync();
 			const string url = "MOOC/CourseCenter" + "/" + "MotifyCourseInfo" + "/?" + "{0}";
 			var uri = string.Format(url, idStr);
 
 			var course = new JsonCourseInfoModificationModel();
-			course.CalendarFileId = arg2;
+			course.CalendarFileId = attachid;
 
 			var jsonCourse = JsonConvert.SerializeObject(course);
 			await httpClient.PutAsync(new Uri(baseUri, uri), new StringContent(jsonCourse, System.Text.Encoding.UTF8, "application/json"));
 		}
 
-		public async Task ModifyCourseTeamInfo(string arg1, string arg2)
+		public async Task ModifyCourseTeamInfo(string courseid, string attachid)
 		{
 			var baseUri = new Uri(_hostConfigurationService.MoocWebApiBase);
 			var httpClient = _clientTokenService.GetHttpClient();
 			var dictionary = new List<KeyValuePair<string, string>>();
-			dictionary.Add(new KeyValuePair<string, string>("courseid", arg1));
-			var paramBody = dictionary;
+			dictionary.Add(new KeyValuePair<string, string>("courseid", courseid));
 
-			var idStr = await new FormUrlEncodedContent(paramBody).ReadAsStringAsync();
+			var idStr = await new FormUrlEncodedContent(dictionary).ReadAsStringAsync();
 			const string url = "MOOC/CourseCenter" + "/" + "MotifyCourseInfo" + "/?" + "{0}";
 			var uri = string.Format(url, idStr);
 
 			var course = new JsonCourseInfoModificationModel();
-			course.TeacherIntroFileId = arg2;
+			course.TeacherIntroFileId = attachid;
 
 			var jsonCourse = JsonConvert.SerializeObject(course);
 			await httpClient.PutAsync(new Uri(baseUri, uri), new StringContent(jsonCourse, System.Text.Encoding.UTF8, "application/json"));
@@ -108,9 +105,8 @@ namespace Client.CourseCenter.CourseInfo
 			var httpClient = _clientTokenService.GetHttpClient();
 			var dictionary = new List<KeyValuePair<string, string>>();
 			dictionary.Add(new KeyValuePair<string, string>("courseid", courseid));
-			var paramBody = dictionary;
 
-			var idStr = await new FormUrlEncodedContent(paramBody).ReadAsStringAsync();
+			var idStr = await new FormUrlEncodedContent(dictionary).ReadAsStringAsync();
 			const string url = "MOOC/CourseCenter" + "/" + "MotifyCourseInfo" + "/?" + "{0}";
 			var uri = string.Format(url, idStr);
 
@@ -127,9 +123,8 @@ namespace Client.CourseCenter.CourseInfo
 			var httpClient = _clientTokenService.GetHttpClient();
 			var dictionary = new List<KeyValuePair<string, string>>();
 			dictionary.Add(new KeyValuePair<string, string>("courseid", courseid));
-			var paramBody = dictionary;
 
-			var idStr = await new FormUrlEncodedContent(paramBody).ReadAsStringAsync();
+			var idStr = await new FormUrlEncodedContent(dictionary).ReadAsStringAsync();
 			const string url = "MOOC/CourseCenter" + "/" + "MotifyCourseInfo" + "/?" + "{0}";
 			var uri = string.Format(url, idStr);
 
@@ -146,9 +141,8 @@ namespace Client.CourseCenter.CourseInfo
 			var httpClient = _clientTokenService.GetHttpClient();
 			var dictionary = new List<KeyValuePair<string, string>>();
 			dictionary.Add(new KeyValuePair<string, string>("courseid", courseid));
-			var paramBody = dictionary;
 
-			var idStr = await new FormUrlEncodedContent(paramBody).ReadAsStringAsync();
+			var idStr = await new FormUrlEncodedContent(dictionary).ReadAsStringAsync();
 			const string url = "MOOC/CourseCenter" + "/" + "MotifyCourseInfo" + "/?" + "{0}";
 			var uri = string.Format(url, idStr);
 
