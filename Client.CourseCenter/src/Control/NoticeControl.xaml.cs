@@ -32,10 +32,10 @@ namespace Client.CourseCenter.Control
         private void NoticeControl_Loaded(object sender, RoutedEventArgs e)
         {
             this.SetRectColor(new SolidColorBrush(Colors.Green));
-            string flag = this.txtSource.Text;
+            string messageSource = this.txtSource.Text;
             // "11" is the value the urgent menu item stores, so urgent notices show red. Any other
             // value, including the "1" that the normal item stores, stays green.
-            if (flag == "11")
+            if (messageSource == "11")
             {
                 this.SetRectColor(new SolidColorBrush(Colors.Red));
             }
@@ -124,9 +124,9 @@ namespace Client.CourseCenter.Control
             }
         }
 
-        public void SetRectColor(SolidColorBrush temp)
+        public void SetRectColor(SolidColorBrush brush)
         {
-            this.ractSignal.Fill = temp;
+            this.ractSignal.Fill = brush;
         }
     }
 }
