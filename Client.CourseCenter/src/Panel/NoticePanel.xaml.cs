@@ -24,7 +24,7 @@ namespace Client.CourseCenter.Panel
         /// Static, so the selection is shared by every NoticePanel instance and outlives the panel.
         /// </summary>
         public static object currentItem = null;
-        public static NoticeModel currentTemp = null;
+        public static NoticeModel currentNotice = null;
 
         public NoticePanel(NoticePanelViewModel myNoticePanelViewModel, ILoginBusinessService loginBusinessService)
         {
@@ -51,7 +51,7 @@ namespace Client.CourseCenter.Panel
                 currentItem = this.itemsList.SelectedItem;
 
                 // The list holds notice view models; a cleared selection sets both to null.
-                currentTemp = currentItem == null ? null : ((NoticeViewModel)currentItem).noticeModel;
+                currentNotice = currentItem == null ? null : ((NoticeViewModel)currentItem).noticeModel;
             }
             catch (Exception ex)
             {

@@ -79,21 +79,21 @@ namespace Client.CourseCenter.Panel
             {
                 // The requests run off the UI thread, so a slow notice server does not freeze the
                 // window.
-                ObservableCollection<NoticeModel> list = await Task.Factory.StartNew(() => GetNotices());
-                ObservableCollection<NoticeModel> listI = await Task.Factory.StartNew(() => GetImportantNotices());
+                ObservableCollection<NoticeModel> notices = await Task.Factory.StartNew(() => GetNotices());
+                ObservableCollection<NoticeModel> importantNotices = await Task.Factory.StartNew(() => GetImportantNotices());
                 noticesList.Clear();
-                if (listI != null)
+                if (importantNotices != null)
                 {
-                    foreach (var item in listI)
+                    foreach (var item in importantNotices)
                     {
                         var noticeViewModel = ServiceLocator.Current.GetInstance<NoticeViewModel>();
                         noticeViewModel.FileWithModel(item);
                         noticesList.Add(noticeViewModel);
                     }
                 }
-                if (list != null)
+                if (notices != null)
                 {
-                    foreach (var item in list)
+                    foreach (var item in notices)
                     {
                         var noticeViewModel = ServiceLocator.Current.GetInstance<NoticeViewModel>();
                         noticeViewModel.FileWithModel(item);
@@ -165,8 +165,8 @@ namespace Client.CourseCenter.Panel
                     {
                         string strOutHtml = sr.ReadToEnd();
                         strOutHtml = strOutHtml.Replace("{\"ids\":", "");
-                        int messageCnt = strOutHtml.IndexOf(",\"messageCnt\"");
-                        strOutHtml = strOutHtml.Remove(messageCnt);
+                        int messageCntIndex = strOutHtml.IndexOf(",\"messageCnt\"");
+                        strOutHtml = strOutHtml.Remove(messageCntIndex);
                         ObservableCollection<NoticeModel> source = JsonConvert.DeserializeObject<ObservableCollection<NoticeModel>>(strOutHtml);
                         return source;
                     }
@@ -195,8 +195,8 @@ namespace Client.CourseCenter.Panel
                     {
                         string strOutHtml = sr.ReadToEnd();
                         strOutHtml = strOutHtml.Replace("{\"ids\":", "");
-                        int messageCnt = strOutHtml.IndexOf(",\"messageCnt\"");
-                        strOutHtml = strOutHtml.Remove(messageCnt);
+                        int messageCntIndex = strOutHtml.IndexOf(",\"messageCnt\"");
+                        strOutHtml = strOutHtml.Remove(messageCntIndex);
                         ObservableCollection<NoticeModel> source = JsonConvert.DeserializeObject<ObservableCollection<NoticeModel>>(strOutHtml);
                         return source;
                     }
@@ -214,8 +214,8 @@ namespace Client.CourseCenter.Panel
         public static AddNewNotice addNewNoticeFrom;
         public static string SetNoticeImportant(string type)
         {
-            string id = NoticePanel.currentTemp.id;
-            string content = Uri.EscapeDataString(NoticePanel.currentTemp.MessageContent ?? string.Empty);
+            string id = NoticePanel.currentNotice.id;
+            string content = Uri.EscapeDataString(NoticePanel.currentNotice.MessageContent ?? string.Empty);
             string messageType = type;
 
             String url = NoticeServerBaseAddress + @"updateSysMessage.json?id=" + id + "&content=" + content + "&type=" + messageType;
