@@ -20,10 +20,10 @@ namespace Client.CourseCenter
 
         private void CloudDiskCourse_MouseMove(object sender, MouseEventArgs e)
         {
-            var grid = sender as CloudDiskCourse;
+            var tile = sender as CloudDiskCourse;
             // A drag starts only while the left button is held over this tile; moving the mouse
             // without pressing it does nothing.
-            if(grid == null||e.LeftButton != MouseButtonState.Pressed)
+            if(tile == null||e.LeftButton != MouseButtonState.Pressed)
                 return;
 
             var courseVM = this.DataContext as CourseViewModel;
@@ -34,11 +34,11 @@ namespace Client.CourseCenter
             // The course model travels with a type flag and is converted to text, so a drop target
             // has to read the flag before it uses Data.
             var dragP = new DragDropContainer{ Data = courseVM.Model,
-                                               DragDropDataType = (DragDropType)DragDropType.CloudDiskeCourse
+                                               DragDropDataType = DragDropType.CloudDiskeCourse
             };
 
             var text = dragP.ToText();
-            DragDrop.DoDragDrop(grid, text, DragDropEffects.Copy);
+            DragDrop.DoDragDrop(tile, text, DragDropEffects.Copy);
         }
 
 
