@@ -13,10 +13,7 @@ namespace Client.CourseCenter.Panel
         {
             // Keeps only courses where the user is Instructor or TA; students and other roles are
             // dropped. The list is materialised here, so the filter runs once.
-            var filtedCourses =
-                           myCourses.Where(course => course.UserRole == UserSakaiRoleEnum.Instructor || course.UserRole == UserSakaiRoleEnum.TA).ToList();
-
-            return filtedCourses;
+            return myCourses.Where(course => course.UserRole == UserSakaiRoleEnum.Instructor || course.UserRole == UserSakaiRoleEnum.TA).ToList();
         }
 
 
