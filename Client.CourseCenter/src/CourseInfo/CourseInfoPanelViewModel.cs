@@ -169,7 +169,7 @@ namespace Client.CourseCenter.CourseInfo
             }
         }
 
-        private async void LogoUploaded(JsonFilePostModel obj)
+        private async void LogoUploaded(JsonFilePostModel uploadedLogo)
         {
             // A logo upload that arrives while another action holds the lock is dropped.
             if (_locked) return;
@@ -177,7 +177,7 @@ namespace Client.CourseCenter.CourseInfo
             try
             {
                 // The icon is set from the uploaded file's URL, not from a file id.
-                await _courseInfoWebApiService.ModifyCourseIcon(CurrentCourse.Model.Id, obj.UrlOrg);
+                await _courseInfoWebApiService.ModifyCourseIcon(CurrentCourse.Model.Id, uploadedLogo.UrlOrg);
                 // Fire-and-forget: the lock clears before the refresh finishes, and refresh errors
                 // never reach the catch below.
                 UpdateDetail();

@@ -107,9 +107,9 @@ namespace Client.CourseCenter.Panel
                 DepartmentCourses.Clear();
                 foreach (var courseModel in departmentCourses)
                 {
-                    var cover = ServiceLocator.Current.GetInstance<CourseViewModel>();
-                    cover.FillWithModel(courseModel);
-                    DepartmentCourses.Add(cover);
+                    var courseViewModel = ServiceLocator.Current.GetInstance<CourseViewModel>();
+                    courseViewModel.FillWithModel(courseModel);
+                    DepartmentCourses.Add(courseViewModel);
                 }
             }
             catch (Exception e)

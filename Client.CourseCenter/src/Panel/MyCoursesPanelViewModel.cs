@@ -112,7 +112,7 @@ namespace Client.CourseCenter.Panel
             _courseCenterBusinessService = courseCenterBusinessService;
             // A term change reloads the courses; the panel stays subscribed for as long as the
             // service lives.
-            _courseCenterBusinessService.CurrentTermChanged += new EventHandler(_courseCenterInnerBusinessService_CurrentTermChanged);
+            _courseCenterBusinessService.CurrentTermChanged += new EventHandler(_courseCenterBusinessService_CurrentTermChanged);
 
             ShowingReigns = new ObservableCollection<ReignViewModel>();
             ShowingRoleCourses = new ObservableCollection<RoleCoursesGroupViewModel>();
@@ -142,7 +142,7 @@ namespace Client.CourseCenter.Panel
             ShowingRoleCourses.Clear();
         }
 
-        void _courseCenterInnerBusinessService_CurrentTermChanged(object sender, EventArgs e)
+        void _courseCenterBusinessService_CurrentTermChanged(object sender, EventArgs e)
         {
             UpdateMyCourses();
         }

@@ -95,10 +95,10 @@ namespace Client.CourseCenter.Service
                 datacontext.DetailedCourse = ShowingCourse;
                 dialog.Title = "课堂信息:" + ShowingCourse.Model.Title;
                 var detailCourseTask = _courseCenterWebApiService.GetCourseDetail(ShowingCourse.Model.Id);
-                await detailCourseTask.ContinueWith(a =>
+                await detailCourseTask.ContinueWith(detailTask =>
                     {
                         CourseDetailViewModel detailedCourse = ServiceLocator.Current.GetInstance<CourseDetailViewModel>();
-                        detailedCourse.FillWithModel(a.Result);
+                        detailedCourse.FillWithModel(detailTask.Result);
                         datacontext.DetailedCourse.CourseDetail = detailedCourse;
                     }, TaskUtility.Uits);
                 await DialogManager.ShowMetroDialogAsync((MetroWindow)Application.Current.MainWindow, dialog);
