@@ -44,25 +44,25 @@ namespace Client.CourseTabs.Assignment.Service
         /// Publishing has no fetch step, so no lock or catch is used here; exceptions from
         /// resolving or showing the dialog reach the caller.
         /// </summary>
-        public async Task WhenNewAssignment(AssignmentViewModel announcementViewModel)
+        public async Task WhenNewAssignment(AssignmentViewModel assignmentViewModel)
         {
             var assignmentBox = ServiceLocator.Current.GetInstance<AssignmentPublishMessageBox>();
             var assignmentBoxVm = ServiceLocator.Current.GetInstance<AssignmentPublishMessageBoxViewModel>();
 
-            var cmd = _metroMessageBoxService.WireUpDialogMessgaBox(assignmentBox, assignmentBoxVm);
-            assignmentBoxVm.ToBeOpertatedAssignment = announcementViewModel;
+            var dialog = _metroMessageBoxService.WireUpDialogMessgaBox(assignmentBox, assignmentBoxVm);
+            assignmentBoxVm.ToBeOpertatedAssignment = assignmentViewModel;
             assignmentBoxVm.IsNew = true;
 
-            cmd.DialogBody = assignmentBox;
-            cmd.Title = "布置作业:" + announcementViewModel.Model.Title;
+            dialog.DialogBody = assignmentBox;
+            dialog.Title = "布置作业:" + assignmentViewModel.Model.Title;
 
-            await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, cmd);
+            await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, dialog);
         }
 
         /// <summary>
         /// While another edit is still loading, this returns without opening anything.
         /// </summary>
-        public async Task WhenEditAssignment(AssignmentViewModel announcementViewModel)
+        public async Task WhenEditAssignment(AssignmentViewModel assignmentViewModel)
         {
             if (_locked)
                 return;
@@ -76,29 +76,29 @@ namespace Client.CourseTabs.Assignment.Service
                 var assignmentBox = ServiceLocator.Current.GetInstance<AssignmentPublishMessageBox>();
                 var assignmentBoxVm = ServiceLocator.Current.GetInstance<AssignmentPublishMessageBoxViewModel>();
 
-                var cmd = _metroMessageBoxService.WireUpDialogMessgaBox(assignmentBox, assignmentBoxVm);
+                var dialog = _metroMessageBoxService.WireUpDialogMessgaBox(assignmentBox, assignmentBoxVm);
                 // Cleared first because the same AssignmentViewModel is reused; without this, the
                 // attachments from an earlier edit would pile up with the ones loaded below.
-                announcementViewModel.AttachmentFiles.Clear();
+                assignmentViewModel.AttachmentFiles.Clear();
 
                 #region 获取作业附件
 
                 // The detail is fetched again on every edit so the attachment list matches the
                 // server, not whatever was cached on the view model.
-                announcementViewModel.DetailModel = await _assignmentWebApiService.GetAssigmentDetail(announcementViewModel.Model.Id);
+                assignmentViewModel.DetailModel = await _assignmentWebApiService.GetAssigmentDetail(assignmentViewModel.Model.Id);
 
                 // Attachments are fetched one at a time, in the order of AttachmentIds. If one
                 // fetch throws, the rest are skipped and the dialog never opens, leaving
                 // AttachmentFiles partly filled.
-                foreach (AttachIdModel ida in announcementViewModel.DetailModel.AttachmentIds)
+                foreach (AttachIdModel attachIdModel in assignmentViewModel.DetailModel.AttachmentIds)
                 {
-                    var mAss = await _attachmentWebApiService.GetAttachmentFileById(ida.Id);
+                    var fileModel = await _attachmentWebApiService.GetAttachmentFileById(attachIdModel.Id);
                     var attachmentFile = ServiceLocator.Current.GetInstance<AssignmentAttachmentFileViewModel>();
-                    attachmentFile.FillWithModel(mAss);
+                    attachmentFile.FillWithModel(fileModel);
                     // Each attachment keeps the dialog it belongs to so it can be opened from
                     // inside that dialog.
-                    attachmentFile.ParentDialog = cmd;
-                    announcementViewModel.AttachmentFiles.Add(attachmentFile);
+                    attachmentFile.ParentDialog = dialog;
+                    assignmentViewModel.AttachmentFiles.Add(attachmentFile);
                 }
 
                 #endregion 获取作业附件
@@ -107,9 +107,9 @@ namespace Client.CourseTabs.Assignment.Service
                 assignmentBoxVm.IsNew = false;
                 // This is set only after the attachments are loaded, so the dialog sees the full
                 // list.
-                assignmentBoxVm.ToBeOpertatedAssignment = announcementViewModel;
-                cmd.Title = "编辑作业:" + announcementViewModel.Model.Title;
-                await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, cmd);
+                assignmentBoxVm.ToBeOpertatedAssignment = assignmentViewModel;
+                dialog.Title = "编辑作业:" + assignmentViewModel.Model.Title;
+                await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, dialog);
             }
             catch (Exception ex)
             {
@@ -133,11 +133,11 @@ namespace Client.CourseTabs.Assignment.Service
                 var gradingMessageBox = ServiceLocator.Current.GetInstance<GradingMessageBox>();
                 var gradingMessageBoxViewModel = ServiceLocator.Current.GetInstance<GradingMessageBoxViewModel>();
 
-                var cmd = _metroMessageBoxService.WireUpDialogMessgaBox(gradingMessageBox, gradingMessageBoxViewModel);
+                var dialog = _metroMessageBoxService.WireUpDialogMessgaBox(gradingMessageBox, gradingMessageBoxViewModel);
                 gradingMessageBoxViewModel.StudentAssignment = studentAssignmentViewModel;
 
-                cmd.Title = "作业评分";
-                await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, cmd);
+                dialog.Title = "作业评分";
+                await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, dialog);
             }
             catch (Exception ex)
             {
@@ -150,25 +150,25 @@ namespace Client.CourseTabs.Assignment.Service
         {
             try
             {
-                var gradingMessageBox = ServiceLocator.Current.GetInstance<SubmitAndFeedbackMessageBox>();
-                var gradingMessageBoxViewModel = ServiceLocator.Current.GetInstance<SubmitAndFeedbackMessageBoxViewModel>();
+                var submitAndFeedbackMessageBox = ServiceLocator.Current.GetInstance<SubmitAndFeedbackMessageBox>();
+                var submitAndFeedbackMessageBoxViewModel = ServiceLocator.Current.GetInstance<SubmitAndFeedbackMessageBoxViewModel>();
 
-                var cmd = _metroMessageBoxService.WireUpDialogMessgaBox(gradingMessageBox, gradingMessageBoxViewModel);
+                var dialog = _metroMessageBoxService.WireUpDialogMessgaBox(submitAndFeedbackMessageBox, submitAndFeedbackMessageBoxViewModel);
 
                 // IsFeedback and StudentAssignment are set before the loop below, which reads
                 // AttachmentFiles from this view model. The loop depends on those files being
                 // present once StudentAssignment is assigned.
-                gradingMessageBoxViewModel.IsFeedback = true;
-                gradingMessageBoxViewModel.StudentAssignment = studentAssignmentViewModel;
-                cmd.Title = "给学生反馈";
+                submitAndFeedbackMessageBoxViewModel.IsFeedback = true;
+                submitAndFeedbackMessageBoxViewModel.StudentAssignment = studentAssignmentViewModel;
+                dialog.Title = "给学生反馈";
 
                 //设置所有submitionAttachmentfile的dialog以便于打开
-                foreach (AssignmentSubmitionAttachmentFileViewModel submitionAttachmentFileViewModel in gradingMessageBoxViewModel.AttachmentFiles)
+                foreach (AssignmentSubmitionAttachmentFileViewModel submitionAttachmentFileViewModel in submitAndFeedbackMessageBoxViewModel.AttachmentFiles)
                 {
-                    submitionAttachmentFileViewModel.ParentDialog = cmd;
+                    submitionAttachmentFileViewModel.ParentDialog = dialog;
                 }
 
-                await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, cmd);
+                await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, dialog);
             }
             catch (Exception ex)
             {
@@ -181,23 +181,23 @@ namespace Client.CourseTabs.Assignment.Service
         {
             try
             {
-                var gradingMessageBox = ServiceLocator.Current.GetInstance<SubmitAndFeedbackMessageBox>();
-                var gradingMessageBoxViewModel = ServiceLocator.Current.GetInstance<SubmitAndFeedbackMessageBoxViewModel>();
+                var submitAndFeedbackMessageBox = ServiceLocator.Current.GetInstance<SubmitAndFeedbackMessageBox>();
+                var submitAndFeedbackMessageBoxViewModel = ServiceLocator.Current.GetInstance<SubmitAndFeedbackMessageBoxViewModel>();
 
-                var cmd = _metroMessageBoxService.WireUpDialogMessgaBox(gradingMessageBox, gradingMessageBoxViewModel);
+                var dialog = _metroMessageBoxService.WireUpDialogMessgaBox(submitAndFeedbackMessageBox, submitAndFeedbackMessageBoxViewModel);
 
                 // The same dialog type as feedback; this false flag is what makes it a submission.
-                gradingMessageBoxViewModel.IsFeedback = false;
-                gradingMessageBoxViewModel.StudentAssignment = studentAssignmentViewModel;
-                cmd.Title = "提交作业";
+                submitAndFeedbackMessageBoxViewModel.IsFeedback = false;
+                submitAndFeedbackMessageBoxViewModel.StudentAssignment = studentAssignmentViewModel;
+                dialog.Title = "提交作业";
 
                 //设置所有submitionAttachmentfile的dialog以便于打开
-                foreach (AssignmentSubmitionAttachmentFileViewModel submitionAttachmentFileViewModel in gradingMessageBoxViewModel.AttachmentFiles)
+                foreach (AssignmentSubmitionAttachmentFileViewModel submitionAttachmentFileViewModel in submitAndFeedbackMessageBoxViewModel.AttachmentFiles)
                 {
-                    submitionAttachmentFileViewModel.ParentDialog = cmd;
+                    submitionAttachmentFileViewModel.ParentDialog = dialog;
                 }
 
-                await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, cmd);
+                await DialogManager.ShowMetroDialogAsync(System.Windows.Application.Current.MainWindow as MetroWindow, dialog);
             }
             catch (Exception ex)
             {
