@@ -63,6 +63,6 @@ namespace Client.CourseTabs.Assignment.Interface
 
         void GradeStudentAssignment(StudentAssignmentViewModel studentAssignmentViewModel);
 
-        void InvokeUpdateAnnouncementsEvent();
+        void InvokeUpdateAssignmentsEvent();
     }
 }

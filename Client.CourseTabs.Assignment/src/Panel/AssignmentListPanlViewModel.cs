@@ -134,7 +134,7 @@ namespace Client.CourseTabs.Assignment.Panel
         {
             // Navigating here asks the service to raise its update, which reaches
             // UpdateCourseAssignments through the handler above.
-            _courseAssignmentBusinessService.InvokeUpdateAnnouncementsEvent();
+            _courseAssignmentBusinessService.InvokeUpdateAssignmentsEvent();
         }
 
         public bool IsNavigationTarget(NavigationContext navigationContext)

@@ -52,9 +52,9 @@ namespace Client.CourseTabs.Assignment.Service
             _regionManager.Regions[Constants.AssignmentMainRegion].RequestNavigate("AssignmentTeacherPanel");
         }
 
-        public void TeacherDiveIntoStudentAssignment(StudentAssignmentViewModel assignmentPanelViewModel)
+        public void TeacherDiveIntoStudentAssignment(StudentAssignmentViewModel studentAssignmentViewModel)
         {
-            CurrentStudentAssignment = assignmentPanelViewModel;
+            CurrentStudentAssignment = studentAssignmentViewModel;
             // Clearing both attachment lists before navigating means the student panel starts with
             // no leftover files from an earlier visit. CurrentAssigment is not touched here, so it
             // keeps whichever assignment was set before.
@@ -64,10 +64,10 @@ namespace Client.CourseTabs.Assignment.Service
             _regionManager.Regions[Constants.AssignmentMainRegion].RequestNavigate("StudentAssignmentPanel");
         }
 
-        public void StudentDiveIntoStudentAssignment(StudentAssignmentViewModel assignmentPanelViewModel)
+        public void StudentDiveIntoStudentAssignment(StudentAssignmentViewModel studentAssignmentViewModel)
         {
-            CurrentStudentAssignment = assignmentPanelViewModel;
-            CurrentAssigment = assignmentPanelViewModel.Assignment;
+            CurrentStudentAssignment = studentAssignmentViewModel;
+            CurrentAssigment = studentAssignmentViewModel.Assignment;
 
             _regionManager.Regions[Constants.AssignmentMainRegion].RequestNavigate("StudentAssignmentPanel");
         }
@@ -81,7 +81,7 @@ namespace Client.CourseTabs.Assignment.Service
                 // The list-update event is raised only after the delete call completes. If the
                 // call throws, no update is raised.
                 await _assignmentWebApiService.DeleteAssignment(assignmentViewModel.Model.Id);
-                InvokeUpdateAnnouncementsEvent();
+                InvokeUpdateAssignmentsEvent();
             }
         }
 
@@ -109,7 +109,7 @@ namespace Client.CourseTabs.Assignment.Service
             // This needs _courseCenterBusinessService.CurrentCourse to be set, because its
             // Model.Id picks the course that receives the new assignment.
             await _assignmentWebApiService.PostAssignment(submitionModel, _courseCenterBusinessService.CurrentCourse.Model.Id);
-            InvokeUpdateAnnouncementsEvent();
+            InvokeUpdateAssignmentsEvent();
         }
 
         public async void PutAssignment(JsonNewAssignmentInfoModel submitionModel, AssignmentViewModel toBeOpertatedAssignment)
@@ -117,7 +117,7 @@ namespace Client.CourseTabs.Assignment.Service
             // The course comes from CurrentCourse and the assignment from
             // toBeOpertatedAssignment.Model.Id, so both must be set.
             await _assignmentWebApiService.PutAssignment(submitionModel, _courseCenterBusinessService.CurrentCourse.Model.Id, toBeOpertatedAssignment.Model.Id);
-            InvokeUpdateAnnouncementsEvent();
+            InvokeUpdateAssignmentsEvent();
         }
 
         public async void ModifyAssignment(AssignmentViewModel assignment)
@@ -147,7 +147,7 @@ namespace Client.CourseTabs.Assignment.Service
             await _assigmentMessageBoxService.WhenGrading(studentAssignmentViewModel);
         }
 
-        public void InvokeUpdateAnnouncementsEvent()
+        public void InvokeUpdateAssignmentsEvent()
         {
             // With no subscribers the event field is null, so nothing is raised.
             if (AssignmentListShouldUpdate != null)
