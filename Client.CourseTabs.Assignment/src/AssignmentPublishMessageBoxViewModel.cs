@@ -211,12 +211,12 @@ namespace Client.CourseTabs.Assignment
             new TypeSizeMapping(".zip",1024*1024*10)
         };
 
-        private void AttachmentUploadedCallBack(FileModel obj)
+        private void AttachmentUploadedCallBack(FileModel fileModel)
         {
             // Called after an upload. The new file view model keeps HostDialog as its
             // ParentDialog.
             var attachment = ServiceLocator.Current.GetInstance<AssignmentAttachmentFileViewModel>();
-            attachment.FillWithModel(obj);
+            attachment.FillWithModel(fileModel);
             attachment.ParentDialog = HostDialog;
             ToBeOpertatedAssignment.AttachmentFiles.Add(attachment);
         }

@@ -23,7 +23,7 @@ namespace Client.CourseTabs.Assignment
 
         private readonly IAssignmentWebApiService _assignmentWebApiService;
         private bool _isClearGradePoint;
-        private StudentAssignmentViewModel _studentAssignmentPanel;
+        private StudentAssignmentViewModel _studentAssignment;
         private double _gradePoint;
         private string _gradingHint;
 
@@ -36,10 +36,10 @@ namespace Client.CourseTabs.Assignment
         /// </summary>
         public StudentAssignmentViewModel StudentAssignment
         {
-            get { return _studentAssignmentPanel; }
+            get { return _studentAssignment; }
             set
             {
-                _studentAssignmentPanel = value;
+                _studentAssignment = value;
                 GradingHint = string.Format("请为{0}同学的作业评分", StudentAssignment.Student.Model.Name);
                 _gradePoint = 0;
                 if (StudentAssignment.IsSubmited)

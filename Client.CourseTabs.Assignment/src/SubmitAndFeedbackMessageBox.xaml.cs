@@ -12,10 +12,10 @@ namespace Client.CourseTabs.Assignment
         /// The dialog view takes its view model from the caller and binds to it directly, without
         /// creating one itself.
         /// </summary>
-        public SubmitAndFeedbackMessageBox(SubmitAndFeedbackMessageBoxViewModel submitAndFeedbackMessageBox)
+        public SubmitAndFeedbackMessageBox(SubmitAndFeedbackMessageBoxViewModel submitAndFeedbackMessageBoxViewModel)
         {
             InitializeComponent();
-            this.DataContext = submitAndFeedbackMessageBox;
+            this.DataContext = submitAndFeedbackMessageBoxViewModel;
         }
     }
 }

@@ -52,7 +52,7 @@ namespace Client.CourseTabs.Assignment
         // 对话框提示的文字
         private string _hint;
         // 反馈或完成的作业
-        private StudentAssignmentViewModel _studentAssignmentPanel; 
+        private StudentAssignmentViewModel _studentAssignment; 
 
         #endregion
 
@@ -61,12 +61,12 @@ namespace Client.CourseTabs.Assignment
         // 学生的作业对象
         public StudentAssignmentViewModel StudentAssignment
         {
-            get { return _studentAssignmentPanel; }
+            get { return _studentAssignment; }
             set
             {
                 // A null value throws at the IsSubmited check. The previous dialog's text and files
                 // are dropped first, so a first submission starts empty.
-                _studentAssignmentPanel = value;
+                _studentAssignment = value;
                 AttachmentFiles.Clear();
                 AssignmentDescription = string.Empty;
                 Hint = IsFeedback
@@ -182,9 +182,9 @@ namespace Client.CourseTabs.Assignment
             DeleteCommand = new DelegateCommand<AssignmentSubmitionAttachmentFileViewModel>(OnDeleteAttachment);
         }
 
-        private void OnDeleteAttachment(AssignmentSubmitionAttachmentFileViewModel obj)
+        private void OnDeleteAttachment(AssignmentSubmitionAttachmentFileViewModel attachment)
         {
-            AttachmentFiles.Remove(obj);
+            AttachmentFiles.Remove(attachment);
         }
 
         private async void OnAddNewAttachment()
@@ -207,14 +207,14 @@ namespace Client.CourseTabs.Assignment
                 AttachmentUploadedCallBack, HostDialog);
         }
         // 附件上传的回调函数.
-        private void AttachmentUploadedCallBack(FileModel obj)
+        private void AttachmentUploadedCallBack(FileModel fileModel)
         {
             // Each uploaded file gets a new view model from the container, wrapping the returned
             // FileModel.
-            var fileModel = ServiceLocator.Current.GetInstance<AssignmentSubmitionAttachmentFileViewModel>();
-            fileModel.FillWithModel(obj);
-            fileModel.ParentDialog = HostDialog;
-            AttachmentFiles.Add(fileModel);
+            var attachment = ServiceLocator.Current.GetInstance<AssignmentSubmitionAttachmentFileViewModel>();
+            attachment.FillWithModel(fileModel);
+            attachment.ParentDialog = HostDialog;
+            AttachmentFiles.Add(attachment);
         }
         // 弹出窗口OK
         public override async void OnMessageBoxOk()

@@ -97,9 +97,9 @@ namespace Client.CourseTabs.Assignment.Panel
             // Cleared first so a repeated update replaces the groups instead of appending
             // duplicates.
             CourseAssignmentClasses.Clear();
-            var g =
+            var classGroups =
                 _courseMemberBusinessService.studentsTemp.GroupBy(stu => ((StudentModel) stu.Model).ClassCode);
-            foreach (var students in g)
+            foreach (var students in classGroups)
             {
                 ClassAssignmentItemViewModel cls = ServiceLocator.Current.GetInstance<ClassAssignmentItemViewModel>();
                 cls.ClassCode = students.Key;
@@ -111,9 +111,9 @@ namespace Client.CourseTabs.Assignment.Panel
                 }
                 CourseAssignmentClasses.Add(cls);
             }
-            // g is a deferred query, so Any runs the grouping over studentsTemp again. With no
-            // students, SelectedIndex keeps its old value.
-            if (g.Any())
+            // classGroups is a deferred query, so Any runs the grouping over studentsTemp again.
+            // With no students, SelectedIndex keeps its old value.
+            if (classGroups.Any())
             {
                 SelectedIndex = 0;
             }
