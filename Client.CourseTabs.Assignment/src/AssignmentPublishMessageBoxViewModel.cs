@@ -300,9 +300,8 @@ namespace Client.CourseTabs.Assignment
             SubmitionModel.BeginTime = BeginDate.ConvertToJavaLong();
             SubmitionModel.EndTime = EndDate.ConvertToJavaLong();
 
-            // Every attachment's Model must be an IdItem, or this cast throws. The ids are joined
-            // with ','.
-            var FileIds = ToBeOpertatedAssignment.AttachmentFiles.Select(att => ((IdItem)att.Model).Id);
+            // The attachment ids are joined with ','.
+            var FileIds = ToBeOpertatedAssignment.AttachmentFiles.Select(att => att.Model.Id);
             SubmitionModel.AttachIds = FileIds.ToList().ConcatWithChar(',');
 
         }

@@ -142,9 +142,8 @@ namespace Client.CourseTabs.Assignment.Panel
             }
             try
             {
-                var res =
+                IEnumerable<StudentAssignmentSubmitionStatusModel> submittedStudentModels =
                     await _assignmentWebApiService.GetSubmitedStudents(CurrentAssignment.Model.Id);
-                IEnumerable<StudentAssignmentSubmitionStatusModel> submittedStudentModels = res;
 
                 foreach (var classComboxitem in CourseAssignmentClasses)
                 {
