@@ -211,12 +211,12 @@ namespace Client.CourseTabs.Assignment
             new TypeSizeMapping(".zip",1024*1024*10)
         };
 
-        private void AttachmentUploadedCallBack(FileModel obj)
+        private void AttachmentUploadedCallBack(FileModel fileModel)
         {
             // Called after an upload. The new file view model keeps HostDialog as its
             // ParentDialog.
             var attachment = ServiceLocator.Current.GetInstance<AssignmentAttachmentFileViewModel>();
-            attachment.FillWithModel(obj);
+            attachment.FillWithModel(fileModel);
             attachment.ParentDialog = HostDialog;
             ToBeOpertatedAssignment.AttachmentFiles.Add(attachment);
         }
@@ -300,9 +300,8 @@ namespace Client.CourseTabs.Assignment
             SubmitionModel.BeginTime = BeginDate.ConvertToJavaLong();
             SubmitionModel.EndTime = EndDate.ConvertToJavaLong();
 
-            // Every attachment's Model must be an IdItem, or this cast throws. The ids are joined
-            // with ','.
-            var FileIds = ToBeOpertatedAssignment.AttachmentFiles.Select(att => ((IdItem)att.Model).Id);
+            // The attachment ids are joined with ','.
+            var FileIds = ToBeOpertatedAssignment.AttachmentFiles.Select(att => att.Model.Id);
             SubmitionModel.AttachIds = FileIds.ToList().ConcatWithChar(',');
 
         }
