@@ -14,10 +14,10 @@ namespace Client.CourseTabs.Learning.Learning
         /// <summary>
         /// The given view model becomes the data context for the dialog's bindings.
         /// </summary>
-        public LearningUnitMessageBox(LearningUnitMessageBoxViewModel announcementDetailMessageBoxViewModel)
+        public LearningUnitMessageBox(LearningUnitMessageBoxViewModel learningUnitMessageBoxViewModel)
         {
             InitializeComponent();
-            this.DataContext=announcementDetailMessageBoxViewModel;
+            this.DataContext=learningUnitMessageBoxViewModel;
         }
 
         private void OkButton_OnPreviewMouseDown(object sender, MouseButtonEventArgs e)

@@ -164,10 +164,10 @@ namespace Client.CourseTabs.Learning.Learning
         /// <summary>
         /// Wraps the uploaded file in a view model that points back to this dialog's host.
         /// </summary>
-        private void AttachmentUploadedCallBack(FileModel obj)
+        private void AttachmentUploadedCallBack(FileModel file)
         {
             var viewModel = ServiceLocator.Current.GetInstance<AnnouncementAttachmentFileViewModel>();
-            viewModel.FillWithModel(obj);
+            viewModel.FillWithModel(file);
             viewModel.ParentDialog = HostDialog;
             CurrentLearningUnit.GuidanceAttachment = viewModel;
             AddAttachmentCommand.RaiseCanExecuteChanged();

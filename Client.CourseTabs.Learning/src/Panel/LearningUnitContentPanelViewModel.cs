@@ -45,7 +45,7 @@ namespace Client.CourseTabs.Learning.Panel
 		/// <summary>
 		/// Leaving the course hides the content but publishes no LearningUnitLeftEvent.
 		/// </summary>
-		private void OnCurrentCourseLeft(CourseViewModel obj)
+		private void OnCurrentCourseLeft(CourseViewModel course)
 		{
 			ShowingLearningUnit = null;
 		}

@@ -244,10 +244,10 @@ namespace Client.CourseTabs.Learning.Service
         }
 
         /// <summary>
-        /// Creates a course topic; i is sent unchanged as the Order of the new topic, so it is up
+        /// Creates a course topic; order is sent unchanged as the Order of the new topic, so it is up
         /// to the caller to pick a position consistent with existing siblings.
         /// </summary>
-        public async Task NewCourseTopic(string courseid, int i, string newtitle)
+        public async Task NewCourseTopic(string courseid, int order, string newtitle)
         {
             Uri webApiUri = new Uri(_hostConfigurationService.MoocWebApiBase);
             var client = _clientTokenService.GetHttpClient();
@@ -265,7 +265,7 @@ namespace Client.CourseTabs.Learning.Service
 
             var postFolderModel = new JsonPostFolderModel();
             postFolderModel.Title = newtitle;
-            postFolderModel.Order = i;
+            postFolderModel.Order = order;
             var jsonContentObj = postFolderModel;
             var jsonString = JsonConvert.SerializeObject(jsonContentObj);
             var response = await client.PostAsync(

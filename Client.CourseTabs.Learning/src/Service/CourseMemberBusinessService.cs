@@ -178,9 +178,9 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         private void UpdateOnlineState(IEnumerable<MemberViewModel> members, IEnumerable<string> ids)
         {
-            foreach (var std in members)
+            foreach (var member in members)
             {
-                std.IsOnline = ids.Any(stu => stu == std.Model.Id);
+                member.IsOnline = ids.Any(id => id == member.Model.Id);
             }
         }
 
@@ -324,21 +324,21 @@ namespace Client.CourseTabs.Learning.Service
 
 
             Dictionary<string, int> dictClassToStuSum = new Dictionary<string, int>();
-            foreach (StudentModel cou in students)
+            foreach (StudentModel stu in students)
             {
                 bool methodFindit = false;
                 foreach (var kv in dictClassToStuSum)
                 {
-                    if (cou.ClassCode == kv.Key)
+                    if (stu.ClassCode == kv.Key)
                     {
                         methodFindit = true;
-                        dictClassToStuSum[cou.ClassCode] = dictClassToStuSum[kv.Key] + 1;
+                        dictClassToStuSum[stu.ClassCode] = dictClassToStuSum[kv.Key] + 1;
                         break;
                     }
                 }
                 if (!methodFindit)
                 {
-                    dictClassToStuSum.Add(cou.ClassCode, 1);
+                    dictClassToStuSum.Add(stu.ClassCode, 1);
                 }
             }
 
@@ -386,8 +386,8 @@ namespace Client.CourseTabs.Learning.Service
                     {
                         // The key without its last "-number" is compared with the student's
                         // original ClassCode.
-                        var nb = kv.Key.Substring(0, kv.Key.LastIndexOf('-'));
-                        if (stu.ClassCode == nb)
+                        var originalClassCode = kv.Key.Substring(0, kv.Key.LastIndexOf('-'));
+                        if (stu.ClassCode == originalClassCode)
                         {
                             //如果当前班级还有名额
                             if (kv.Value != 0)

@@ -26,11 +26,11 @@ namespace Client.CourseTabs.Learning.Service
         {
             var baseaddress = new System.Uri(_hostConfigurationService.MoocWebApiBase);
             var rootclient = _clientTokenService.GetHttpClient();
-            var l = new List<KeyValuePair<string, string>>();
-            l.Add(new KeyValuePair<string, string>("courseid", courseid));
+            var parameters = new List<KeyValuePair<string, string>>();
+            parameters.Add(new KeyValuePair<string, string>("courseid", courseid));
             // FormUrlEncodedContent escapes the course id, so reserved characters such as '&' or
             // spaces cannot split or corrupt the query string.
-            string param = await new FormUrlEncodedContent(l).ReadAsStringAsync();
+            string param = await new FormUrlEncodedContent(parameters).ReadAsStringAsync();
             string paramresult = param ;
             // The relative path is resolved against the base address; if the base lacks a trailing
             // slash, its last segment is replaced rather than extended. A non-success status makes
@@ -46,9 +46,9 @@ namespace Client.CourseTabs.Learning.Service
         {
             var baseaddress = new System.Uri(_hostConfigurationService.MoocWebApiBase);
             var rootclient = _clientTokenService.GetHttpClient();
-            var l = new List<KeyValuePair<string, string>>();
-            l.Add(new KeyValuePair<string, string>("courseid", courseid));
-            string param = await new FormUrlEncodedContent(l).ReadAsStringAsync();
+            var parameters = new List<KeyValuePair<string, string>>();
+            parameters.Add(new KeyValuePair<string, string>("courseid", courseid));
+            string param = await new FormUrlEncodedContent(parameters).ReadAsStringAsync();
             string paramresult = param;
             string requestresult = await rootclient.GetStringAsync(new System.Uri(baseaddress, string.Format("{0}/{1}/?{2}", "MOOC/CourseMember", "GetCourseStudents", paramresult)));
             string strResult = requestresult;

@@ -46,8 +46,8 @@ namespace Client.CourseTabs.Learning.Service
         /// <summary>
         /// 添加一个学习单元
         /// </summary>
-        /// <param name="announcementViewModel">相应的学习单元视图模型</param>
-        public async Task New(LearningUnitViewModel announcementViewModel)
+        /// <param name="learningUnit">相应的学习单元视图模型</param>
+        public async Task New(LearningUnitViewModel learningUnit)
         {
             //在同一时间禁止打开对话框再次操作
             if (_locked)
@@ -69,9 +69,9 @@ namespace Client.CourseTabs.Learning.Service
 
                 //设定当前为新建
                 viewModel.IsNew = true;
-                viewModel.CurrentLearningUnit = announcementViewModel;
+                viewModel.CurrentLearningUnit = learningUnit;
 
-                dialog.Title = "学习单元:" + announcementViewModel.Model.Title;
+                dialog.Title = "学习单元:" + learningUnit.Model.Title;
 
                 // The lock is held until this await completes, and other calls are ignored in the
                 // meantime.

@@ -82,17 +82,17 @@ namespace Client.CourseTabs.Learning.Statistics
             Classes.Clear();
             // Every entry in studentsTemp must carry a StudentModel; any other model type makes
             // this cast throw.
-            var result = _courseMemberBusinessService.studentsTemp.GroupBy(stu => ((StudentModel)stu.Model).ClassCode);
-            var ret = new ObservableCollection<Member.CourseClassViewModel>();
-            foreach (var stuClassGroup in result)
+            var studentsByClass = _courseMemberBusinessService.studentsTemp.GroupBy(stu => ((StudentModel)stu.Model).ClassCode);
+            var courseClasses = new ObservableCollection<Member.CourseClassViewModel>();
+            foreach (var stuClassGroup in studentsByClass)
             {
-                ret.Add(new Member.CourseClassViewModel
+                courseClasses.Add(new Member.CourseClassViewModel
                             {
                                 ClassCode = stuClassGroup.Key,
                                 Students = new ObservableCollection<MemberViewModel>(stuClassGroup)
                             });
             }
-            foreach (var courseClass in ret)
+            foreach (var courseClass in courseClasses)
             {
                 var tempClass = ServiceLocator.Current.GetInstance<ProgressClassViewModel>();
                 tempClass.FillWithMemberClass(courseClass);
@@ -185,9 +185,9 @@ namespace Client.CourseTabs.Learning.Statistics
         /// </summary>
         public void UpdateMe()
         {
-            var temp=_courseMemberBusinessService.CourseMemberContainer.Me[0];
+            var me=_courseMemberBusinessService.CourseMemberContainer.Me[0];
             var item = ServiceLocator.Current.GetInstance<ProgressStudentViewModel>();
-            item.FillWithStudent(temp);
+            item.FillWithStudent(me);
             CurrentStudentProgress.SelectedStudent = item;
         }
 
