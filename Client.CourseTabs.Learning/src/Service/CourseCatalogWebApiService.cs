@@ -161,8 +161,7 @@ namespace Client.CourseTabs.Learning.Service
 
             var postFolderModel = new JsonPutFolderModel();
             postFolderModel.NewTitle = newtitle;
-            var jsonContentObj = postFolderModel;
-            var jsonString = JsonConvert.SerializeObject(jsonContentObj);
+            var jsonString = JsonConvert.SerializeObject(postFolderModel);
             // The body is sent as UTF-8 JSON so non-ASCII titles keep their characters.
             var response = await client.PutAsync(
                 new Uri(webApiUri, url),
@@ -266,8 +265,7 @@ namespace Client.CourseTabs.Learning.Service
             var postFolderModel = new JsonPostFolderModel();
             postFolderModel.Title = newtitle;
             postFolderModel.Order = order;
-            var jsonContentObj = postFolderModel;
-            var jsonString = JsonConvert.SerializeObject(jsonContentObj);
+            var jsonString = JsonConvert.SerializeObject(postFolderModel);
             var response = await client.PostAsync(
                 new Uri(webApiUri, url),
                 new StringContent(jsonString, Encoding.UTF8, "application/json"));
@@ -296,8 +294,7 @@ namespace Client.CourseTabs.Learning.Service
             var postFolderModel = new JsonPostFolderModel();
             postFolderModel.Title = newtitle;
             postFolderModel.Order = order;
-            var jsonContentObj = postFolderModel;
-            var jsonString = JsonConvert.SerializeObject(jsonContentObj);
+            var jsonString = JsonConvert.SerializeObject(postFolderModel);
             var response = await client.PostAsync(
                 new Uri(webApiUri, url),
                 new StringContent(jsonString, Encoding.UTF8, "application/json"));
@@ -327,8 +324,7 @@ namespace Client.CourseTabs.Learning.Service
             var postFolderModel = new JsonPostFolderModel();
             postFolderModel.Title = newtitle;
             postFolderModel.Order = order;
-            var jsonContentObj = postFolderModel;
-            var jsonString = JsonConvert.SerializeObject(jsonContentObj);
+            var jsonString = JsonConvert.SerializeObject(postFolderModel);
             var response = await client.PostAsync(
                 new Uri(webApiUri, url),
                 new StringContent(jsonString, Encoding.UTF8, "application/json"));
@@ -356,8 +352,7 @@ namespace Client.CourseTabs.Learning.Service
                 "NewLearningUnit",
                 q);
 
-            var jsonContentObj = submitionModel;
-            var jsonString = JsonConvert.SerializeObject(jsonContentObj);
+            var jsonString = JsonConvert.SerializeObject(submitionModel);
             var response = await client.PostAsync(
                 new Uri(webApiUri, url),
                 new StringContent(jsonString, Encoding.UTF8, "application/json"));
@@ -385,8 +380,7 @@ namespace Client.CourseTabs.Learning.Service
                 "EditLearningUnit",
                 q);
 
-            var jsonContentObj = submitionModel;
-            var jsonString = JsonConvert.SerializeObject(jsonContentObj);
+            var jsonString = JsonConvert.SerializeObject(submitionModel);
             var response = await client.PutAsync(
                 new Uri(webApiUri, url),
                 new StringContent(jsonString, Encoding.UTF8, "application/json"));
@@ -413,8 +407,7 @@ namespace Client.CourseTabs.Learning.Service
                 "AddFileToFolder",
                 q);
 
-            var jsonContentObj = fileJsonPostModel;
-            var jsonString = JsonConvert.SerializeObject(jsonContentObj);
+            var jsonString = JsonConvert.SerializeObject(fileJsonPostModel);
             var response = await client.PostAsync(
                 new Uri(webApiUri, url),
                 new StringContent(jsonString, Encoding.UTF8, "application/json"));

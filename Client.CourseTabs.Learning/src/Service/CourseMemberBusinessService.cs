@@ -230,8 +230,6 @@ namespace Client.CourseTabs.Learning.Service
 
                 totalNum = studentsTemp.Count;
 
-                var r = new Random();
-                
                 currentPage = thePage;
 
                 // With more than one class, paging is turned off: size becomes the whole count and
@@ -378,8 +376,6 @@ namespace Client.CourseTabs.Learning.Service
 
             try
             {
-                List<StudentModel> students1 = new List<StudentModel>();
-
                 foreach (var stu in students)
                 {
                     foreach (var kv in dictNewClassToStuSum)
@@ -395,7 +391,6 @@ namespace Client.CourseTabs.Learning.Service
                                 dictNewClassToStuSum[kv.Key] = dictNewClassToStuSum[kv.Key] - 1;
                                 //修改原始班级
                                 stu.ClassCode = kv.Key;
-                                students1.Add(stu);
                                 break;
                             }
                         }

@@ -31,12 +31,10 @@ namespace Client.CourseTabs.Learning.Service
             // FormUrlEncodedContent escapes the course id, so reserved characters such as '&' or
             // spaces cannot split or corrupt the query string.
             string param = await new FormUrlEncodedContent(parameters).ReadAsStringAsync();
-            string paramresult = param ;
             // The relative path is resolved against the base address; if the base lacks a trailing
             // slash, its last segment is replaced rather than extended. A non-success status makes
             // GetStringAsync throw.
-            string requestresult = await rootclient.GetStringAsync(new System.Uri(baseaddress, string.Format("{0}/{1}/?{2}", "MOOC/CourseMember", "GetAll", paramresult)));
-            string strResult = requestresult;
+            string strResult = await rootclient.GetStringAsync(new System.Uri(baseaddress, string.Format("{0}/{1}/?{2}", "MOOC/CourseMember", "GetAll", param)));
             // A JSON "null" reply yields null rather than an empty list.
             var members = JsonConvert.DeserializeObject<IEnumerable<MemberModel>>(strResult);
             return members;
@@ -49,9 +47,7 @@ namespace Client.CourseTabs.Learning.Service
             var parameters = new List<KeyValuePair<string, string>>();
             parameters.Add(new KeyValuePair<string, string>("courseid", courseid));
             string param = await new FormUrlEncodedContent(parameters).ReadAsStringAsync();
-            string paramresult = param;
-            string requestresult = await rootclient.GetStringAsync(new System.Uri(baseaddress, string.Format("{0}/{1}/?{2}", "MOOC/CourseMember", "GetCourseStudents", paramresult)));
-            string strResult = requestresult;
+            string strResult = await rootclient.GetStringAsync(new System.Uri(baseaddress, string.Format("{0}/{1}/?{2}", "MOOC/CourseMember", "GetCourseStudents", param)));
             var members = JsonConvert.DeserializeObject<IEnumerable<StudentModel>>(strResult);
             return members;
         }

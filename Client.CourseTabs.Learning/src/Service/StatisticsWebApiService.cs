@@ -35,8 +35,7 @@ namespace Client.CourseTabs.Learning.Service
             // FormUrlEncodedContent is used only to build an escaped query string, so values
             // containing '&', '=' or spaces cannot break the URL; nothing is sent as a body.
             FormUrlEncodedContent content = new FormUrlEncodedContent(parameters);
-            string contentdata = await content.ReadAsStringAsync();
-            string querystring = contentdata;
+            string querystring = await content.ReadAsStringAsync();
 
             string apiUrl = String.Format("{0}/{1}/?{2}", "MOOC/Progress", "LearningUnit", querystring);
             HttpResponseMessage response = await client.GetAsync(new Uri(baseAddress, apiUrl));
@@ -57,8 +56,7 @@ namespace Client.CourseTabs.Learning.Service
             parameters.Add(new KeyValuePair<string, string>("courseid", courseid));
             parameters.Add(new KeyValuePair<string, string>("termcode", termcode));
             FormUrlEncodedContent content = new FormUrlEncodedContent(parameters);
-            string contentdata = await content.ReadAsStringAsync();
-            string querystring = contentdata;
+            string querystring = await content.ReadAsStringAsync();
 
             // Same query encoding and relative-path rule as the per-unit call, but without
             // studentid: this returns every member of the course for the term.
@@ -80,8 +78,7 @@ namespace Client.CourseTabs.Learning.Service
             parameters.Add(new KeyValuePair<string, string>("courseid", courseid));
             parameters.Add(new KeyValuePair<string, string>("termcode", termcode));
             FormUrlEncodedContent content = new FormUrlEncodedContent(parameters);
-            string contentdata = await content.ReadAsStringAsync();
-            string querystring = contentdata;
+            string querystring = await content.ReadAsStringAsync();
 
             string apiUrl = String.Format("{0}/{1}/?{2}", "MOOC/Progress", "GetOne", querystring);
             HttpResponseMessage response = await client.GetAsync(new Uri(baseAddress, apiUrl));
