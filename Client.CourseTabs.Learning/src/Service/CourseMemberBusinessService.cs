@@ -178,9 +178,9 @@ namespace Client.CourseTabs.Learning.Service
         /// </summary>
         private void UpdateOnlineState(IEnumerable<MemberViewModel> members, IEnumerable<string> ids)
         {
-            foreach (var std in members)
+            foreach (var member in members)
             {
-                std.IsOnline = ids.Any(stu => stu == std.Model.Id);
+                member.IsOnline = ids.Any(id => id == member.Model.Id);
             }
         }
 
@@ -230,8 +230,6 @@ namespace Client.CourseTabs.Learning.Service
 
                 totalNum = studentsTemp.Count;
 
-                var r = new Random();
-                
                 currentPage = thePage;
 
                 // With more than one class, paging is turned off: size becomes the whole count and
@@ -324,21 +322,21 @@ namespace Client.CourseTabs.Learning.Service
 
 
             Dictionary<string, int> dictClassToStuSum = new Dictionary<string, int>();
-            foreach (StudentModel cou in students)
+            foreach (StudentModel stu in students)
             {
                 bool methodFindit = false;
                 foreach (var kv in dictClassToStuSum)
                 {
-                    if (cou.ClassCode == kv.Key)
+                    if (stu.ClassCode == kv.Key)
                     {
                         methodFindit = true;
-                        dictClassToStuSum[cou.ClassCode] = dictClassToStuSum[kv.Key] + 1;
+                        dictClassToStuSum[stu.ClassCode] = dictClassToStuSum[kv.Key] + 1;
                         break;
                     }
                 }
                 if (!methodFindit)
                 {
-                    dictClassToStuSum.Add(cou.ClassCode, 1);
+                    dictClassToStuSum.Add(stu.ClassCode, 1);
                 }
             }
 
@@ -378,16 +376,14 @@ namespace Client.CourseTabs.Learning.Service
 
             try
             {
-                List<StudentModel> students1 = new List<StudentModel>();
-
                 foreach (var stu in students)
                 {
                     foreach (var kv in dictNewClassToStuSum)
                     {
                         // The key without its last "-number" is compared with the student's
                         // original ClassCode.
-                        var nb = kv.Key.Substring(0, kv.Key.LastIndexOf('-'));
-                        if (stu.ClassCode == nb)
+                        var originalClassCode = kv.Key.Substring(0, kv.Key.LastIndexOf('-'));
+                        if (stu.ClassCode == originalClassCode)
                         {
                             //如果当前班级还有名额
                             if (kv.Value != 0)
@@ -395,7 +391,6 @@ namespace Client.CourseTabs.Learning.Service
                                 dictNewClassToStuSum[kv.Key] = dictNewClassToStuSum[kv.Key] - 1;
                                 //修改原始班级
                                 stu.ClassCode = kv.Key;
-                                students1.Add(stu);
                                 break;
                             }
                         }
